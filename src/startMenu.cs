@@ -1,0 +1,741 @@
+using System;
+using System.Collections;
+using Boo.Lang;
+using Boo.Lang.Runtime;
+using UnityEngine;
+
+[Serializable]
+[RequireComponent(typeof(AudioSource))]
+public class startMenu : MonoBehaviour
+{
+	public Texture betaV01;
+	public Texture2D credits01;
+	public Texture2D credits02;
+	public Texture2D credits03;
+	public Texture dataNotif;
+	public GameObject fader;
+	public GUISkin linkSkin;
+	public GUISkin webSkin;
+	public float center;
+	public UIButton gameLogo;
+	public UIButton fingerCursor;
+	public UIButton playBtn;
+	public UIButton quitBtn;
+	public UIToolkit UIButtons;
+	public UIButton lvlsButton;
+	public UIButton menuButton;
+	public UIButton mImMenu;
+	public UIButton mimReturn;
+	public UIButton mimClearD;
+	public UIButton mimCredits;
+	public UIButton mimYes;
+	public UIButton mimNo;
+	public UIButton youSure;
+	public AudioClip clipStartLoop;
+	private float buttonScale;
+	private float _screenWidth;
+	private float _screenRatio;
+	private bool playTrigger;
+	private float playTimer;
+	private bool levelsTrigger;
+	private bool menuGUINote;
+	private bool expirationOn;
+	private DateTime expirationDate;
+	private bool menuInMenu;
+	private bool clearData;
+	private float clearDataTimer;
+	private bool creditsTrigger;
+	private float creditsTimer;
+	private Texture gameCredits;
+	private bool onClearData;
+	private bool onWebPlayer;
+
+	public virtual void Start()
+	{
+		Screen.showCursor = false;
+		// Runs before the level scan so "level_1" exists and at least level 1 counts as reached.
+		AddStartData();
+		if (DateTime.Now >= expirationDate)
+		{
+		}
+		// Keys are probed in ascending order, so "level" ends up as the highest level from 1 to
+		// 200 that has a saved "level_N" entry. Gaps are skipped, and when no key exists "level"
+		// keeps whatever AddStartData wrote.
+		for (int i = 1; i <= 200; i++)
+		{
+			if (PlayerPrefs.HasKey(RuntimeServices.op_Addition("level_", i)))
+			{
+				PlayerPrefs.SetInt("level", i);
+			}
+		}
+		// Must run before any button is created, because every scale below reads buttonScale and
+		// it is zero until this call.
+		setButtonsScale();
+		playBtn = UIButton.create(UIButtons, "play_sd_NORMAL.png", "play_sd_CLICK.png", 0, 0, 1);
+		float scaleXButton = buttonScale;
+		// Vector3 is a struct, so scale is copied, one component changed, then written back.
+		// Assigning to .scale.x directly would not compile on a property.
+		Vector3 scaleButton = ((UISprite)playBtn).scale;
+		scaleButton.x = scaleXButton;
+		((UISprite)playBtn).scale = scaleButton;
+		float scaleYButton = buttonScale;
+		Vector3 scaleButton2 = ((UISprite)playBtn).scale;
+		scaleButton2.y = scaleYButton;
+		((UISprite)playBtn).scale = scaleButton2;
+		((UITouchableSprite)playBtn).normalTouchOffsets = new UIEdgeOffsets((int)(0f - ((UISprite)playBtn).height * 0.2f));
+		// A positioning value above 1 puts the button beyond the screen edge, so the positionTo
+		// call that follows visibly slides it in.
+		IPositionablePositioningExtensions.positionFromTopLeft((IPositionable)playBtn, 5f, 0.16f);
+		// UIToolkit measures y downward as negative, hence -Screen.height. This centres the
+		// button: on 480x320 with a 200x100 sprite the target is (140, -110).
+		UIObjectAnimationExtensions.positionTo((UIObject)playBtn, 2.1f, new Vector3((float)Screen.width * 0.5f - ((UISprite)playBtn).width * 0.5f, (float)(0 - Screen.height) * 0.5f + ((UISprite)playBtn).height * 0.5f, 0f), new Func<float, float>(Easing.Quintic.easeOut));
+		playBtn.onTouchUpInside += playHandler;
+		quitBtn = UIButton.create("quit_sd_NORMAL.png", "quit_sd_CLICK.png", 0, 0);
+		IPositionablePositioningExtensions.positionFromTopLeft((IPositionable)quitBtn, 3f, 0f);
+		float scaleXButton2 = buttonScale / 1.5f;
+		Vector3 scaleQuitButton = ((UISprite)quitBtn).scale;
+		scaleQuitButton.x = scaleXButton2;
+		((UISprite)quitBtn).scale = scaleQuitButton;
+		float scaleYButton3 = buttonScale / 1.5f;
+		Vector3 scaleQuitButton2 = ((UISprite)quitBtn).scale;
+		scaleQuitButton2.y = scaleYButton3;
+		((UISprite)quitBtn).scale = scaleQuitButton2;
+		((UITouchableSprite)quitBtn).normalTouchOffsets = new UIEdgeOffsets((int)(0f - ((UISprite)quitBtn).height * 0.2f));
+		// The target is the bottom-left corner: y = -(Screen.height - height) puts the sprite's
+		// bottom edge on the screen's bottom edge.
+		UIObjectAnimationExtensions.positionTo((UIObject)quitBtn, 2f, new Vector3(0f, -((float)Screen.height - ((UISprite)quitBtn).height), 0f), new Func<float, float>(Easing.Quintic.easeOut));
+		quitBtn.onTouchUpInside += quitHandler;
+		lvlsButton = UIButton.create("levels_sd_NORMAL.png", "levels_sd_CLICK.png", 0, 0);
+		IPositionablePositioningExtensions.positionFromTopLeft((IPositionable)lvlsButton, 3f, 0f);
+		float scaleXButton3 = buttonScale / 1.5f;
+		Vector3 scaleLvlsButton = ((UISprite)lvlsButton).scale;
+		scaleLvlsButton.x = scaleXButton3;
+		((UISprite)lvlsButton).scale = scaleLvlsButton;
+		float scaleYButton4 = buttonScale / 1.5f;
+		Vector3 scaleLvlsButton2 = ((UISprite)lvlsButton).scale;
+		scaleLvlsButton2.y = scaleYButton4;
+		((UISprite)lvlsButton).scale = scaleLvlsButton2;
+		((UITouchableSprite)lvlsButton).normalTouchOffsets = new UIEdgeOffsets((int)(0f - ((UISprite)lvlsButton).height * 0.2f));
+		UIObjectAnimationExtensions.positionTo((UIObject)lvlsButton, 2f, new Vector3((float)Screen.width * 0.45f, -((float)Screen.height - ((UISprite)lvlsButton).height * 0.85f), 0f), new Func<float, float>(Easing.Quintic.easeOut));
+		lvlsButton.onTouchUpInside += levelsHandler;
+		menuButton = UIButton.create("menu_sd_NORMAL.png", "menu_sd_CLICK.png", 0, 0);
+		IPositionablePositioningExtensions.positionFromTopLeft((IPositionable)menuButton, 3f, 0f);
+		float scaleXButton4 = buttonScale / 1.5f;
+		Vector3 scaleMenuButton = ((UISprite)menuButton).scale;
+		scaleMenuButton.x = scaleXButton4;
+		((UISprite)menuButton).scale = scaleMenuButton;
+		float scaleYButton5 = buttonScale / 1.5f;
+		Vector3 scaleMenuButton2 = ((UISprite)menuButton).scale;
+		scaleMenuButton2.y = scaleYButton5;
+		((UISprite)menuButton).scale = scaleMenuButton2;
+		// The target is the bottom-right corner: x = Screen.width - width keeps the sprite fully
+		// on screen.
+		UIObjectAnimationExtensions.positionTo((UIObject)menuButton, 2f, new Vector3((float)Screen.width - ((UISprite)menuButton).width, -((float)Screen.height - ((UISprite)menuButton).height), 0f), new Func<float, float>(Easing.Quintic.easeOut));
+		menuButton.onTouchUpInside += menuHandler;
+		gameLogo = UIButton.create(UIButtons, "infektedLogo_sd.png", "infektedLogo_sd.png", 0, 0, 2);
+		((UITouchableSprite)gameLogo).normalTouchOffsets = new UIEdgeOffsets(-200);
+		float scaleXButton5 = buttonScale;
+		Vector3 scaleGameLogo = ((UISprite)gameLogo).scale;
+		scaleGameLogo.x = scaleXButton5;
+		((UISprite)gameLogo).scale = scaleGameLogo;
+		float scaleYButton6 = buttonScale;
+		Vector3 scaleGameLogo2 = ((UISprite)gameLogo).scale;
+		scaleGameLogo2.y = scaleYButton6;
+		((UISprite)gameLogo).scale = scaleGameLogo2;
+		IPositionablePositioningExtensions.positionFromTopLeft((IPositionable)gameLogo, -3f, 0.035f);
+		UIObjectAnimationExtensions.positionTo((UIObject)gameLogo, 1.5f, new Vector3((float)Screen.width * 0.5f - ((UISprite)gameLogo).width * 0.5f, (float)(0 - Screen.height) * 0.01f, 0f), new Func<float, float>(Easing.Quintic.easeOut));
+		mImMenu = UIButton.create(UIButtons, "menuInMenu_Menu_01.png", "menuInMenu_Menu_01.png", 0, 0, 2);
+		float scaleXButton6 = buttonScale;
+		Vector3 scaleMImMenu = ((UISprite)mImMenu).scale;
+		scaleMImMenu.x = scaleXButton6;
+		((UISprite)mImMenu).scale = scaleMImMenu;
+		float scaleYButton7 = buttonScale;
+		Vector3 scaleMImMenu2 = ((UISprite)mImMenu).scale;
+		scaleMImMenu2.y = scaleYButton7;
+		((UISprite)mImMenu).scale = scaleMImMenu2;
+		((UITouchableSprite)mImMenu).normalTouchOffsets = new UIEdgeOffsets(-200);
+		// The sub-menu panel starts out of view. Only its fly-out animation appears in this class.
+		IPositionablePositioningExtensions.positionFromTopLeft((IPositionable)mImMenu, -5f, 0.035f);
+		mimReturn = UIButton.create("menuInMenu_return_NORMAL_01.png", "menuInMenu_return_CLICK_01.png", 0, 0);
+		IPositionablePositioningExtensions.positionFromTopLeft((IPositionable)mimReturn, 3f, 0f);
+		float scaleXButton7 = buttonScale;
+		Vector3 scaleMimReturn = ((UISprite)mimReturn).scale;
+		scaleMimReturn.x = scaleXButton7;
+		((UISprite)mimReturn).scale = scaleMimReturn;
+		float scaleYButton8 = buttonScale;
+		Vector3 scaleMimReturn2 = ((UISprite)mimReturn).scale;
+		scaleMimReturn2.y = scaleYButton8;
+		((UISprite)mimReturn).scale = scaleMimReturn2;
+		mimReturn.onTouchUpInside += mimReturnHandler;
+		mimClearD = UIButton.create("menuInMenu_ClearData_NORMAL_01.png", "menuInMenu_ClearData_CLICK_01.png", 0, 0);
+		IPositionablePositioningExtensions.positionFromTopLeft((IPositionable)mimClearD, 3f, 0f);
+		float scaleXButton8 = buttonScale;
+		Vector3 scaleMimClear = ((UISprite)mimClearD).scale;
+		scaleMimClear.x = scaleXButton8;
+		((UISprite)mimClearD).scale = scaleMimClear;
+		float scaleYButton9 = buttonScale;
+		Vector3 scaleMimClear2 = ((UISprite)mimClearD).scale;
+		scaleMimClear2.y = scaleYButton9;
+		((UISprite)mimClearD).scale = scaleMimClear2;
+		mimClearD.onTouchUpInside += mimClearDHandler;
+		mimCredits = UIButton.create("menuInMenu_credits_NORMAL_01.png", "menuInMenu_credits_CLICK_01.png", 0, 0);
+		IPositionablePositioningExtensions.positionFromTopLeft((IPositionable)mimCredits, 10f, 0f);
+		float scaleXButton9 = buttonScale;
+		Vector3 scaleMimCredits = ((UISprite)mimCredits).scale;
+		scaleMimCredits.x = scaleXButton9;
+		((UISprite)mimCredits).scale = scaleMimCredits;
+		float scaleYButton10 = buttonScale;
+		Vector3 scaleMimCredits2 = ((UISprite)mimCredits).scale;
+		scaleMimCredits2.y = scaleYButton10;
+		((UISprite)mimCredits).scale = scaleMimCredits2;
+		mimCredits.onTouchUpInside += mimCreditsHandler;
+		mimYes = UIButton.create("menuInMenu_yes_NORMAL.png", "menuInMenu_yes_CLICK.png", 0, 0);
+		IPositionablePositioningExtensions.positionFromTopLeft((IPositionable)mimYes, 10f, 0f);
+		float scaleXButton10 = buttonScale;
+		Vector3 scaleYes = ((UISprite)mimYes).scale;
+		scaleYes.x = scaleXButton10;
+		((UISprite)mimYes).scale = scaleYes;
+		float scaleYButton11 = buttonScale;
+		Vector3 scaleYes2 = ((UISprite)mimYes).scale;
+		scaleYes2.y = scaleYButton11;
+		((UISprite)mimYes).scale = scaleYes2;
+		mimYes.onTouchUpInside += mimYesClearData;
+		mimNo = UIButton.create("menuInMenu_no_NORMAL.png", "menuInMenu_no_CLICK.png", 0, 0);
+		IPositionablePositioningExtensions.positionFromTopLeft((IPositionable)mimNo, 10f, 0f);
+		float scaleXButton11 = buttonScale;
+		Vector3 scaleNo = ((UISprite)mimNo).scale;
+		scaleNo.x = scaleXButton11;
+		((UISprite)mimNo).scale = scaleNo;
+		float scaleYButton12 = buttonScale;
+		Vector3 scaleNo2 = ((UISprite)mimNo).scale;
+		scaleNo2.y = scaleYButton12;
+		((UISprite)mimNo).scale = scaleNo2;
+		mimNo.onTouchUpInside += mimNoClearData;
+		youSure = UIButton.create(UIButtons, "menuInMenu_youSure.png", "menuInMenu_youSure.png", 0, 0, 2);
+		float scaleXButton12 = buttonScale;
+		Vector3 scaleYouSure = ((UISprite)youSure).scale;
+		scaleYouSure.x = scaleXButton12;
+		((UISprite)youSure).scale = scaleYouSure;
+		float scaleYButton13 = buttonScale;
+		Vector3 scaleYouSure2 = ((UISprite)youSure).scale;
+		scaleYouSure2.y = scaleYButton13;
+		((UISprite)youSure).scale = scaleYouSure2;
+		((UITouchableSprite)youSure).normalTouchOffsets = new UIEdgeOffsets(-200);
+		// The confirmation prompt starts out of view and is brought in only by the Clear Data
+		// handlers.
+		IPositionablePositioningExtensions.positionFromTopLeft((IPositionable)youSure, -5f, 0.035f);
+		// A software cursor sprite replaces the hidden system cursor. Update repositions it every
+		// frame.
+		fingerCursor = UIButton.create(UIButtons, "cursor.png", "cursor.png", 0, 0, 5);
+		((UITouchableSprite)fingerCursor).normalTouchOffsets = new UIEdgeOffsets(-200);
+		((UITouchableSprite)playBtn).hoveredUVframe = ((UISpriteManager)UI.firstToolkit).uvRectForFilename("play_sd_OVER.png");
+		((UITouchableSprite)quitBtn).hoveredUVframe = ((UISpriteManager)UI.firstToolkit).uvRectForFilename("quit_sd_OVER.png");
+		((UITouchableSprite)lvlsButton).hoveredUVframe = ((UISpriteManager)UI.firstToolkit).uvRectForFilename("levels_sd_OVER.png");
+		((UITouchableSprite)menuButton).hoveredUVframe = ((UISpriteManager)UI.firstToolkit).uvRectForFilename("menu_sd_OVER.png");
+		((UITouchableSprite)mimReturn).hoveredUVframe = ((UISpriteManager)UI.firstToolkit).uvRectForFilename("menuInMenu_return_OVER_01.png");
+		((UITouchableSprite)mimClearD).hoveredUVframe = ((UISpriteManager)UI.firstToolkit).uvRectForFilename("menuInMenu_ClearData_OVER_01.png");
+		((UITouchableSprite)mimCredits).hoveredUVframe = ((UISpriteManager)UI.firstToolkit).uvRectForFilename("menuInMenu_credits_OVER_01.png");
+		((UITouchableSprite)mimYes).hoveredUVframe = ((UISpriteManager)UI.firstToolkit).uvRectForFilename("menuInMenu_yes_OVER.png");
+		((UITouchableSprite)mimNo).hoveredUVframe = ((UISpriteManager)UI.firstToolkit).uvRectForFilename("menuInMenu_no_OVER.png");
+		// Starts with the fader fading out, so the menu is revealed behind it.
+		fadefx("fadeout");
+	}
+
+	/// <summary>
+	/// Ignored while the sub-menu is open, so the play transition cannot start over it. It only
+	/// starts the exit animation and sets playTrigger; Update does the actual scene change.
+	/// </summary>
+	public virtual void playHandler(UIButton sender)
+	{
+		if (!expirationOn && !menuInMenu)
+		{
+			UIObjectAnimationExtensions.positionTo((UIObject)gameLogo, 0.5f, new Vector3(200f, 2000f + (float)Screen.height, 0f), new Func<float, float>(Easing.Quintic.easeIn));
+			UIObjectAnimationExtensions.positionTo((UIObject)playBtn, 0.5f, new Vector3(130f, -4000f - (float)Screen.height, 0f), new Func<float, float>(Easing.Quintic.easeIn));
+			UIObjectAnimationExtensions.positionTo((UIObject)quitBtn, 0.3f, new Vector3(4000f + (float)Screen.width, -275f, 0f), new Func<float, float>(Easing.Quintic.easeIn));
+			UIObjectAnimationExtensions.positionTo((UIObject)lvlsButton, 0.4f, new Vector3(4000f + (float)Screen.width, -275f, 0f), new Func<float, float>(Easing.Quintic.easeIn));
+			UIObjectAnimationExtensions.positionTo((UIObject)menuButton, 0.5f, new Vector3(4000f + (float)Screen.width, -275f, 0f), new Func<float, float>(Easing.Quintic.easeIn));
+			playTrigger = true;
+		}
+	}
+
+	public virtual void quitHandler(UIButton sender)
+	{
+		Application.Quit();
+	}
+
+	/// <summary>
+	/// Same guard and flow as playHandler, but the side buttons leave to the left and Update loads
+	/// the level-select scene.
+	/// </summary>
+	public virtual void levelsHandler(UIButton sender)
+	{
+		if (!expirationOn && !menuInMenu)
+		{
+			UIObjectAnimationExtensions.positionTo((UIObject)gameLogo, 0.5f, new Vector3(200f, 2000f + (float)Screen.height, 0f), new Func<float, float>(Easing.Quintic.easeIn));
+			UIObjectAnimationExtensions.positionTo((UIObject)playBtn, 0.5f, new Vector3(130f, -4000f - (float)Screen.height, 0f), new Func<float, float>(Easing.Quintic.easeIn));
+			UIObjectAnimationExtensions.positionTo((UIObject)quitBtn, 0.3f, new Vector3(-4000f - (float)Screen.width, -275f, 0f), new Func<float, float>(Easing.Quintic.easeIn));
+			UIObjectAnimationExtensions.positionTo((UIObject)lvlsButton, 0.4f, new Vector3(-4000f - (float)Screen.width, -275f, 0f), new Func<float, float>(Easing.Quintic.easeIn));
+			UIObjectAnimationExtensions.positionTo((UIObject)menuButton, 0.5f, new Vector3(-4000f - (float)Screen.width, -275f, 0f), new Func<float, float>(Easing.Quintic.easeIn));
+			levelsTrigger = true;
+		}
+	}
+
+	/// <summary>
+	/// Sets menuInMenu first. Every other handler checks that flag, so the main buttons stop
+	/// responding as soon as they start leaving.
+	/// </summary>
+	public virtual void menuHandler(UIButton sender)
+	{
+		if (!menuInMenu)
+		{
+			menuInMenu = true;
+			UIObjectAnimationExtensions.positionTo((UIObject)gameLogo, 0.5f, new Vector3((float)Screen.width * 0.45f - (float)((UISprite)gameLogo).width * 0.5f, 1000f, 0f), new Func<float, float>(Easing.Quintic.easeIn));
+			UIObjectAnimationExtensions.positionTo((UIObject)playBtn, 0.5f, new Vector3(130f, -2000f, 0f), new Func<float, float>(Easing.Quintic.easeIn));
+			UIObjectAnimationExtensions.positionTo((UIObject)quitBtn, 0.3f, new Vector3(2000f, -275f, 0f), new Func<float, float>(Easing.Quintic.easeIn));
+			UIObjectAnimationExtensions.positionTo((UIObject)lvlsButton, 0.4f, new Vector3(2000f, -275f, 0f), new Func<float, float>(Easing.Quintic.easeIn));
+			UIObjectAnimationExtensions.positionTo((UIObject)menuButton, 0.5f, new Vector3(2000f, -275f, 0f), new Func<float, float>(Easing.Quintic.easeIn));
+			UIObjectAnimationExtensions.positionTo((UIObject)mimReturn, 2f, new Vector3((float)Screen.width * 0.05f, -((float)Screen.height - ((UISprite)mimReturn).height), 0f), new Func<float, float>(Easing.Quintic.easeOut));
+			UIObjectAnimationExtensions.positionTo((UIObject)mimClearD, 2f, new Vector3((float)Screen.width * 0.5f - (float)((UISprite)mimClearD).width * 0.5f, -((float)Screen.height - ((UISprite)mimClearD).height * 1.25f), 0f), new Func<float, float>(Easing.Quintic.easeOut));
+			UIObjectAnimationExtensions.positionTo((UIObject)mimCredits, 1.8f, new Vector3((float)Screen.width * 0.9f - (float)((UISprite)mimCredits).width, -((float)Screen.height - ((UISprite)mimCredits).height * 0.9f), 0f), new Func<float, float>(Easing.Quintic.easeOut));
+		}
+	}
+
+	/// <summary>
+	/// Refused while the confirmation prompt is up, so the menu cannot close and leave the Yes/No
+	/// buttons on screen. All credits and clear-data state is reset so that reopening the menu
+	/// starts clean.
+	/// </summary>
+	public virtual void mimReturnHandler(UIButton sender)
+	{
+		if (menuInMenu && !onClearData)
+		{
+			menuInMenu = false;
+			menuGUINote = false;
+			creditsTimer = 0f;
+			creditsTrigger = false;
+			clearData = false;
+			clearDataTimer = 0f;
+			UIObjectAnimationExtensions.positionTo((UIObject)mImMenu, 0.5f, new Vector3(200f, 1000f, 0f), new Func<float, float>(Easing.Quintic.easeIn));
+			UIObjectAnimationExtensions.positionTo((UIObject)mimReturn, 0.3f, new Vector3(200f, -1000f, 0f), new Func<float, float>(Easing.Quintic.easeIn));
+			UIObjectAnimationExtensions.positionTo((UIObject)mimClearD, 0.4f, new Vector3(200f, -1000f, 0f), new Func<float, float>(Easing.Quintic.easeIn));
+			UIObjectAnimationExtensions.positionTo((UIObject)mimCredits, 0.5f, new Vector3(200f, -1000f, 0f), new Func<float, float>(Easing.Quintic.easeIn));
+			UIObjectAnimationExtensions.positionTo((UIObject)playBtn, 2.1f, new Vector3((float)Screen.width * 0.5f - (float)((UISprite)playBtn).width * 0.5f, (float)(0 - Screen.height) * 0.5f + ((UISprite)playBtn).height * 0.5f, 0f), new Func<float, float>(Easing.Quintic.easeOut));
+			UIObjectAnimationExtensions.positionTo((UIObject)quitBtn, 2f, new Vector3(0f, -((float)Screen.height - ((UISprite)quitBtn).height), 0f), new Func<float, float>(Easing.Quintic.easeOut));
+			UIObjectAnimationExtensions.positionTo((UIObject)lvlsButton, 2f, new Vector3((float)Screen.width * 0.45f, -((float)Screen.height - ((UISprite)lvlsButton).height * 0.85f), 0f), new Func<float, float>(Easing.Quintic.easeOut));
+			UIObjectAnimationExtensions.positionTo((UIObject)menuButton, 2f, new Vector3((float)Screen.width - ((UISprite)menuButton).width, -((float)Screen.height - ((UISprite)menuButton).height), 0f), new Func<float, float>(Easing.Quintic.easeOut));
+			UIObjectAnimationExtensions.positionTo((UIObject)gameLogo, 1.5f, new Vector3((float)Screen.width * 0.5f - (float)((UISprite)gameLogo).width * 0.5f, (float)(0 - Screen.height) * 0.01f, 0f), new Func<float, float>(Easing.Quintic.easeOut));
+			fadefx("fadeout");
+		}
+	}
+
+	/// <summary>
+	/// Opening the prompt hides any credits being shown, so the two overlays never overlap.
+	/// </summary>
+	public virtual void mimClearDHandler(UIButton sender)
+	{
+		if (menuInMenu && !onClearData)
+		{
+			menuGUINote = false;
+			creditsTimer = 0f;
+			creditsTrigger = false;
+			onClearData = true;
+			UIObjectAnimationExtensions.positionTo((UIObject)mimYes, 1f, new Vector3((float)Screen.width * 0.37f, -((float)Screen.height * 0.7f - ((UISprite)mimYes).height), 0f), new Func<float, float>(Easing.Quintic.easeOut));
+			// The No button's y uses mimYes.height on purpose to line the pair up. This assumes
+			// both sprites share a height.
+			UIObjectAnimationExtensions.positionTo((UIObject)mimNo, 1f, new Vector3((float)Screen.width * 0.52f, -((float)Screen.height * 0.7f - ((UISprite)mimYes).height), 0f), new Func<float, float>(Easing.Quintic.easeOut));
+			UIObjectAnimationExtensions.positionTo((UIObject)youSure, 0.5f, new Vector3((float)Screen.width * 0.5f - (float)((UISprite)youSure).width * 0.5f, -((float)Screen.height * 0.5f - (float)((UISprite)youSure).height * 0.5f), 0f), new Func<float, float>(Easing.Quintic.easeOut));
+		}
+	}
+
+	/// <summary>
+	/// Acts only while the prompt is open. Clearing onClearData at the end makes a second tap do
+	/// nothing.
+	/// </summary>
+	public virtual void mimYesClearData(UIButton sender)
+	{
+		if (onClearData)
+		{
+			clearData = true;
+			// Deletes every PlayerPrefs key, including "tutorial", so the next Play goes to the
+			// tutorial scene again. The start data is reseeded later from OnGUI while clearData is
+			// set.
+			PlayerPrefs.DeleteAll();
+			UIObjectAnimationExtensions.positionTo((UIObject)mimYes, 1f, new Vector3((float)Screen.width * 0.37f, (float)(0 - Screen.height) * 1.5f, 0f), new Func<float, float>(Easing.Quintic.easeOut));
+			UIObjectAnimationExtensions.positionTo((UIObject)mimNo, 1f, new Vector3((float)Screen.width * 0.52f, (float)(0 - Screen.height) * 1.5f, 0f), new Func<float, float>(Easing.Quintic.easeOut));
+			UIObjectAnimationExtensions.positionTo((UIObject)youSure, 1f, new Vector3((float)Screen.width * 0.5f - (float)((UISprite)youSure).width * 0.5f, (float)Screen.height * 0.5f, 0f), new Func<float, float>(Easing.Quintic.easeOut));
+			onClearData = false;
+		}
+	}
+
+	public virtual void mimNoClearData(UIButton sender)
+	{
+		if (onClearData)
+		{
+			onClearData = false;
+			UIObjectAnimationExtensions.positionTo((UIObject)mimYes, 1f, new Vector3((float)Screen.width * 0.37f, (float)(0 - Screen.height) * 1.5f, 0f), new Func<float, float>(Easing.Quintic.easeOut));
+			UIObjectAnimationExtensions.positionTo((UIObject)mimNo, 1f, new Vector3((float)Screen.width * 0.52f, (float)(0 - Screen.height) * 1.5f, 0f), new Func<float, float>(Easing.Quintic.easeOut));
+			UIObjectAnimationExtensions.positionTo((UIObject)youSure, 1f, new Vector3((float)Screen.width * 0.5f - (float)((UISprite)youSure).width * 0.5f, (float)Screen.height * 0.5f, 0f), new Func<float, float>(Easing.Quintic.easeOut));
+		}
+	}
+
+	public virtual void mimCreditsHandler(UIButton sender)
+	{
+		// menuGUINote blocks a second tap from restarting the credits cycle while it is already
+		// running.
+		if (menuInMenu && !onClearData && !menuGUINote)
+		{
+			menuGUINote = true;
+			creditsTimer = 0f;
+			creditsTrigger = true;
+		}
+	}
+
+	public virtual void Update()
+	{
+		// The cursor sprite is offset so its tip sits on the pointer.
+		float scalesFingerCursorX = Input.mousePosition.x - 16f;
+		Vector3 scaleFingerCursor = ((UISprite)fingerCursor).position;
+		scaleFingerCursor.x = scalesFingerCursorX;
+		((UISprite)fingerCursor).position = scaleFingerCursor;
+		// Mouse y grows upward from the bottom, while UIToolkit y grows negative downward from the
+		// top. Mouse (100, 50) on a 480-high screen gives (84, -398).
+		float scalesFingerCursorY = Input.mousePosition.y - (float)Screen.height + 32f;
+		Vector3 scaleFingerCursor2 = ((UISprite)fingerCursor).position;
+		scaleFingerCursor2.y = scalesFingerCursorY;
+		((UISprite)fingerCursor).position = scaleFingerCursor2;
+		if (!expirationOn)
+		{
+			if (playTrigger)
+			{
+				// Both timers here advance per frame, not per second, so the fade length depends
+				// on frame rate. Volume drops 0.05 a frame, playTimer passes 2.7 after 28 frames,
+				// and the scene loads after 38 frames.
+				audio.volume = audio.volume - 0.05f;
+				playTimer += 0.1f;
+				if (playTimer > 2.7f)
+				{
+					audio.Pause();
+				}
+				// playTimer is shared with the levels branch. Resetting it and clearing the
+				// trigger stops the load from firing again on the next frame.
+				if (playTimer > 3.7f)
+				{
+					// The tutorial runs until some scene writes the "tutorial" key. Clearing data
+					// removes that key again.
+					if (!PlayerPrefs.HasKey("tutorial"))
+					{
+						Application.LoadLevel("tutorial");
+					}
+					else
+					{
+						Application.LoadLevel("infekted_v02");
+					}
+					playTimer = 0f;
+					playTrigger = false;
+				}
+			}
+			if (levelsTrigger)
+			{
+				audio.volume = audio.volume - 0.05f;
+				playTimer += 0.1f;
+				if (playTimer > 2.7f)
+				{
+					audio.Pause();
+				}
+				if (playTimer > 3.7f)
+				{
+					Application.LoadLevel("selectLevel");
+					playTimer = 0f;
+					levelsTrigger = false;
+				}
+			}
+		}
+		// Escape also reports the Android back button, so back quits from the main menu.
+		if (Input.GetKeyDown(KeyCode.Escape))
+		{
+			Application.Quit();
+		}
+	}
+
+	public virtual void OnGUI()
+	{
+		if (onWebPlayer)
+		{
+			GUI.skin = webSkin;
+			if (!menuInMenu)
+			{
+				if (GUI.Button(new Rect((float)Screen.width * 0.5f - (float)((UISprite)playBtn).width * 0.4f, (float)Screen.height * 0.5f - (float)((UISprite)playBtn).height * 0.2f, (float)((UISprite)playBtn).width * 0.8f, (float)((UISprite)playBtn).height * 0.5f), "Play") && !expirationOn)
+				{
+					UIObjectAnimationExtensions.positionTo((UIObject)gameLogo, 0.5f, new Vector3(200f, 1000f, 0f), new Func<float, float>(Easing.Quintic.easeIn));
+					UIObjectAnimationExtensions.positionTo((UIObject)playBtn, 0.5f, new Vector3(130f, -2000f, 0f), new Func<float, float>(Easing.Quintic.easeIn));
+					UIObjectAnimationExtensions.positionTo((UIObject)quitBtn, 0.3f, new Vector3(2000f, -275f, 0f), new Func<float, float>(Easing.Quintic.easeIn));
+					UIObjectAnimationExtensions.positionTo((UIObject)lvlsButton, 0.4f, new Vector3(2000f, -275f, 0f), new Func<float, float>(Easing.Quintic.easeIn));
+					UIObjectAnimationExtensions.positionTo((UIObject)menuButton, 0.5f, new Vector3(2000f, -275f, 0f), new Func<float, float>(Easing.Quintic.easeIn));
+					playTrigger = true;
+				}
+				if (GUI.Button(new Rect((float)Screen.width * 0.48f, (float)Screen.height - (float)((UISprite)lvlsButton).height * 0.5f, (float)((UISprite)lvlsButton).width * 0.6f, (float)((UISprite)lvlsButton).height * 0.45f), "Levels") && !expirationOn)
+				{
+					UIObjectAnimationExtensions.positionTo((UIObject)gameLogo, 0.5f, new Vector3(200f, 1000f, 0f), new Func<float, float>(Easing.Quintic.easeIn));
+					UIObjectAnimationExtensions.positionTo((UIObject)playBtn, 0.5f, new Vector3(130f, -2000f, 0f), new Func<float, float>(Easing.Quintic.easeIn));
+					UIObjectAnimationExtensions.positionTo((UIObject)quitBtn, 0.3f, new Vector3(-2000f, -275f, 0f), new Func<float, float>(Easing.Quintic.easeIn));
+					UIObjectAnimationExtensions.positionTo((UIObject)lvlsButton, 0.4f, new Vector3(-2000f, -275f, 0f), new Func<float, float>(Easing.Quintic.easeIn));
+					UIObjectAnimationExtensions.positionTo((UIObject)menuButton, 0.5f, new Vector3(-2000f, -275f, 0f), new Func<float, float>(Easing.Quintic.easeIn));
+					levelsTrigger = true;
+				}
+				if (GUI.Button(new Rect(((UISprite)quitBtn).width * 0.25f, (float)Screen.height - ((UISprite)quitBtn).height * 0.75f, ((UISprite)quitBtn).width * 0.6f, ((UISprite)quitBtn).height * 0.75f), "Quit?"))
+				{
+					Application.Quit();
+				}
+				if (GUI.Button(new Rect((float)Screen.width - ((UISprite)menuButton).width * 0.9f, (float)Screen.height - ((UISprite)menuButton).height * 0.75f, ((UISprite)menuButton).width * 0.8f, ((UISprite)menuButton).height * 0.75f), "Menu") && !menuInMenu)
+				{
+					menuInMenu = true;
+					UIObjectAnimationExtensions.positionTo((UIObject)gameLogo, 0.5f, new Vector3((float)Screen.width * 0.45f - (float)((UISprite)gameLogo).width * 0.5f, 1000f, 0f), new Func<float, float>(Easing.Quintic.easeIn));
+					UIObjectAnimationExtensions.positionTo((UIObject)playBtn, 0.5f, new Vector3(130f, -2000f, 0f), new Func<float, float>(Easing.Quintic.easeIn));
+					UIObjectAnimationExtensions.positionTo((UIObject)quitBtn, 0.3f, new Vector3(2000f, -275f, 0f), new Func<float, float>(Easing.Quintic.easeIn));
+					UIObjectAnimationExtensions.positionTo((UIObject)lvlsButton, 0.4f, new Vector3(2000f, -275f, 0f), new Func<float, float>(Easing.Quintic.easeIn));
+					UIObjectAnimationExtensions.positionTo((UIObject)menuButton, 0.5f, new Vector3(2000f, -275f, 0f), new Func<float, float>(Easing.Quintic.easeIn));
+					UIObjectAnimationExtensions.positionTo((UIObject)mimReturn, 2f, new Vector3((float)Screen.width * 0.05f, -((float)Screen.height - ((UISprite)mimReturn).height), 0f), new Func<float, float>(Easing.Quintic.easeOut));
+					UIObjectAnimationExtensions.positionTo((UIObject)mimClearD, 2f, new Vector3((float)Screen.width * 0.5f - (float)((UISprite)mimClearD).width * 0.5f, -((float)Screen.height - ((UISprite)mimClearD).height * 1.25f), 0f), new Func<float, float>(Easing.Quintic.easeOut));
+					UIObjectAnimationExtensions.positionTo((UIObject)mimCredits, 1.8f, new Vector3((float)Screen.width * 0.9f - (float)((UISprite)mimCredits).width, -((float)Screen.height - ((UISprite)mimCredits).height * 0.9f), 0f), new Func<float, float>(Easing.Quintic.easeOut));
+					// Unlike the UIToolkit menu button, this path also darkens the background with
+					// the fader.
+					fadefx("fadein");
+				}
+			}
+			if (menuInMenu)
+			{
+				if (GUI.Button(new Rect((float)Screen.width * 0.5f - (float)((UISprite)mimClearD).width * 0.5f, (float)Screen.height - ((UISprite)mimClearD).height * 1.05f, ((UISprite)mimClearD).width, ((UISprite)mimClearD).height * 0.6f), "Clear Data") && !onClearData)
+				{
+					menuGUINote = false;
+					creditsTimer = 0f;
+					creditsTrigger = false;
+					onClearData = true;
+					UIObjectAnimationExtensions.positionTo((UIObject)mimYes, 1f, new Vector3((float)Screen.width * 0.37f, -((float)Screen.height * 0.7f - ((UISprite)mimYes).height), 0f), new Func<float, float>(Easing.Quintic.easeOut));
+					UIObjectAnimationExtensions.positionTo((UIObject)mimNo, 1f, new Vector3((float)Screen.width * 0.52f, -((float)Screen.height * 0.7f - ((UISprite)mimYes).height), 0f), new Func<float, float>(Easing.Quintic.easeOut));
+					UIObjectAnimationExtensions.positionTo((UIObject)youSure, 0.5f, new Vector3((float)Screen.width * 0.5f - (float)((UISprite)youSure).width * 0.5f, -((float)Screen.height * 0.5f - (float)((UISprite)youSure).height * 0.5f), 0f), new Func<float, float>(Easing.Quintic.easeOut));
+				}
+				if (onClearData)
+				{
+					// The GUI rectangle is built from the same screen fractions as the Yes
+					// sprite's animation target, so the clickable area sits over the sprite.
+					if (GUI.Button(new Rect((float)Screen.width * 0.37f, (float)Screen.height * 0.72f - ((UISprite)mimYes).height, ((UISprite)mimYes).width, ((UISprite)mimYes).height * 0.8f), "yes") && onClearData)
+					{
+						clearData = true;
+						PlayerPrefs.DeleteAll();
+						UIObjectAnimationExtensions.positionTo((UIObject)mimYes, 1f, new Vector3((float)Screen.width * 0.37f, (float)(0 - Screen.height) * 1.5f, 0f), new Func<float, float>(Easing.Quintic.easeOut));
+						UIObjectAnimationExtensions.positionTo((UIObject)mimNo, 1f, new Vector3((float)Screen.width * 0.52f, (float)(0 - Screen.height) * 1.5f, 0f), new Func<float, float>(Easing.Quintic.easeOut));
+						UIObjectAnimationExtensions.positionTo((UIObject)youSure, 1f, new Vector3((float)Screen.width * 0.5f - (float)((UISprite)youSure).width * 0.5f, (float)Screen.height * 0.5f, 0f), new Func<float, float>(Easing.Quintic.easeOut));
+						onClearData = false;
+					}
+					if (GUI.Button(new Rect((float)Screen.width * 0.52f, (float)Screen.height * 0.72f - ((UISprite)mimNo).height, ((UISprite)mimNo).width, ((UISprite)mimNo).height * 0.8f), "no") && onClearData)
+					{
+						onClearData = false;
+						UIObjectAnimationExtensions.positionTo((UIObject)mimYes, 1f, new Vector3((float)Screen.width * 0.37f, (float)(0 - Screen.height) * 1.5f, 0f), new Func<float, float>(Easing.Quintic.easeOut));
+						UIObjectAnimationExtensions.positionTo((UIObject)mimNo, 1f, new Vector3((float)Screen.width * 0.52f, (float)(0 - Screen.height) * 1.5f, 0f), new Func<float, float>(Easing.Quintic.easeOut));
+						UIObjectAnimationExtensions.positionTo((UIObject)youSure, 1f, new Vector3((float)Screen.width * 0.5f - (float)((UISprite)youSure).width * 0.5f, (float)Screen.height * 0.5f, 0f), new Func<float, float>(Easing.Quintic.easeOut));
+					}
+				}
+				// Same guard and reset as mimReturnHandler, kept in step with it so both input
+				// paths leave identical state.
+				if (GUI.Button(new Rect(((UISprite)mimReturn).width * 0.5f, (float)Screen.height - ((UISprite)mimReturn).height * 0.77f, ((UISprite)mimReturn).width * 0.55f, ((UISprite)mimReturn).height * 0.7f), "Return") && !onClearData)
+				{
+					menuInMenu = false;
+					menuGUINote = false;
+					creditsTimer = 0f;
+					creditsTrigger = false;
+					clearData = false;
+					clearDataTimer = 0f;
+					UIObjectAnimationExtensions.positionTo((UIObject)mImMenu, 0.5f, new Vector3(200f, 1000f, 0f), new Func<float, float>(Easing.Quintic.easeIn));
+					UIObjectAnimationExtensions.positionTo((UIObject)mimReturn, 0.3f, new Vector3(200f, -1000f, 0f), new Func<float, float>(Easing.Quintic.easeIn));
+					UIObjectAnimationExtensions.positionTo((UIObject)mimClearD, 0.4f, new Vector3(200f, -1000f, 0f), new Func<float, float>(Easing.Quintic.easeIn));
+					UIObjectAnimationExtensions.positionTo((UIObject)mimCredits, 0.5f, new Vector3(200f, -1000f, 0f), new Func<float, float>(Easing.Quintic.easeIn));
+					UIObjectAnimationExtensions.positionTo((UIObject)playBtn, 2.1f, new Vector3((float)Screen.width * 0.5f - (float)((UISprite)playBtn).width * 0.5f, (float)(0 - Screen.height) * 0.5f + ((UISprite)playBtn).height * 0.5f, 0f), new Func<float, float>(Easing.Quintic.easeOut));
+					UIObjectAnimationExtensions.positionTo((UIObject)quitBtn, 2f, new Vector3(0f, -((float)Screen.height - ((UISprite)quitBtn).height), 0f), new Func<float, float>(Easing.Quintic.easeOut));
+					UIObjectAnimationExtensions.positionTo((UIObject)lvlsButton, 2f, new Vector3((float)Screen.width * 0.45f, -((float)Screen.height - ((UISprite)lvlsButton).height * 0.85f), 0f), new Func<float, float>(Easing.Quintic.easeOut));
+					UIObjectAnimationExtensions.positionTo((UIObject)menuButton, 2f, new Vector3((float)Screen.width - ((UISprite)menuButton).width, -((float)Screen.height - ((UISprite)menuButton).height), 0f), new Func<float, float>(Easing.Quintic.easeOut));
+					UIObjectAnimationExtensions.positionTo((UIObject)gameLogo, 1.5f, new Vector3((float)Screen.width * 0.5f - (float)((UISprite)gameLogo).width * 0.5f, (float)(0 - Screen.height) * 0.01f, 0f), new Func<float, float>(Easing.Quintic.easeOut));
+					fadefx("fadeout");
+				}
+				if (GUI.Button(new Rect((float)Screen.width - ((UISprite)mimCredits).width * 1.42f, (float)Screen.height - ((UISprite)mimCredits).height * 0.75f, ((UISprite)mimCredits).width * 0.8f, ((UISprite)mimCredits).height * 0.75f), "Credits") && !onClearData && !menuGUINote)
+				{
+					menuGUINote = true;
+					creditsTimer = 0f;
+					creditsTrigger = true;
+				}
+			}
+		}
+		// The notice image is drawn only on the main screen, never over the sub-menu.
+		if (expirationOn && !menuInMenu)
+		{
+			GUI.Label(new Rect(10f, (float)Screen.height * 0.35f - (float)((Texture)betaV01).height * 0.5f, 500f, 100f), betaV01);
+		}
+		// OnGUI can run several times per frame, once for each GUI event. The 0.05 step therefore
+		// counts GUI calls, not time. Below 20 (400 calls) the first card shows, between 20 and 60
+		// the second card shows with its two link buttons, then the cycle restarts.
+		if (creditsTrigger)
+		{
+			GUI.skin = linkSkin;
+			creditsTimer += 0.05f;
+			// An exact value of 20 matches neither range. gameCredits then keeps its previous
+			// texture for that call.
+			if (creditsTimer < 20f)
+			{
+				gameCredits = credits02;
+				linkSkin.label.normal.background = credits02;
+			}
+			if (creditsTimer > 20f && creditsTimer < 60f)
+			{
+				gameCredits = credits03;
+				linkSkin.label.normal.background = credits03;
+				// The link hit areas are placed relative to credits03's size, so they line up only
+				// with that card.
+				if (GUI.Button(new Rect((float)Screen.width * 0.5f + (float)((Texture)credits03).width * 0.42f, (float)Screen.height * 0.5f - (float)((Texture)credits03).height * 0.12f, 50f, 50f), string.Empty))
+				{
+					Application.OpenURL("http://www.fasticon.com/");
+				}
+				if (GUI.Button(new Rect((float)Screen.width * 0.5f + (float)((Texture)credits03).width * 0.5f, (float)Screen.height * 0.5f + (float)((Texture)credits03).height * 0.16f, 50f, 50f), string.Empty))
+				{
+					Application.OpenURL("http://www.music-credits.example/");
+				}
+			}
+			if (creditsTimer > 60f)
+			{
+				creditsTimer = 0f;
+			}
+		}
+		// gameCredits is null until the creditsTrigger block has run once. This block must stay
+		// after it, and menuGUINote must not be set without creditsTrigger.
+		if (menuGUINote)
+		{
+			// The empty label draws the card through linkSkin's background, which was set to the
+			// current credits texture above.
+			GUI.Label(new Rect((float)Screen.width * 0.5f - (float)gameCredits.width * 0.5f, (float)Screen.height * 0.5f - (float)gameCredits.height * 0.5f, gameCredits.width, gameCredits.height), string.Empty);
+		}
+		// Shares the OnGUI call rate with the credits timer. The notice appears after 21 calls and
+		// is dismissed after 200.
+		if (clearData)
+		{
+			clearDataTimer += 0.1f;
+			if (clearDataTimer > 2f && clearDataTimer < 20f)
+			{
+				GUI.Label(new Rect((float)Screen.width * 0.5f - (float)dataNotif.width * 0.5f, (float)Screen.height * 0.5f, dataNotif.width, dataNotif.height), dataNotif);
+				// Reseeds the defaults on every call in this window. Because of the HasKey guards,
+				// repeated calls leave the same keys and values.
+				AddStartData();
+			}
+			// Clearing both values lets a later clear restart the notice from zero.
+			if (clearDataTimer > 20f)
+			{
+				clearData = false;
+				clearDataTimer = 0f;
+			}
+		}
+	}
+
+	public virtual void IconCharacterHandler(int lvl, string charctr)
+	{
+		// The flag is keyed by the character name, not by the level. Two levels passing the same
+		// name share one flag.
+		if (!PlayerPrefs.HasKey(RuntimeServices.op_Addition("level_", lvl)))
+		{
+			PlayerPrefs.SetString(charctr, "on");
+		}
+	}
+
+	public virtual void IconBlocksHandler(int lvl)
+	{
+		// The flag key embeds the level number, e.g. level 35 gives "moreBlocks_35".
+		if (!PlayerPrefs.HasKey(RuntimeServices.op_Addition("level_", lvl)))
+		{
+			PlayerPrefs.SetString(RuntimeServices.op_Addition("moreBlocks_", lvl), "on");
+		}
+	}
+
+	/// <summary>
+	/// Seeds first-run progress and per-level unlock flags. It is safe to call again because every
+	/// write is guarded by a HasKey check or rewrites the same value.
+	/// </summary>
+	public virtual void AddStartData()
+	{
+		if (!PlayerPrefs.HasKey("level_1"))
+		{
+			PlayerPrefs.SetInt("level", 1);
+			// The four space-separated values are the starting record for level 1. They are
+			// written only when no level_1 entry exists, so existing progress is never
+			// overwritten.
+			PlayerPrefs.SetString("level_1", "1 0 0 999");
+		}
+		// The block flags and character flags below are set only for levels not yet saved. A
+		// player who has already reached a level does not get its unlock flag again after the flag
+		// was consumed elsewhere.
+		IconBlocksHandler(10);
+		IconBlocksHandler(35);
+		IconBlocksHandler(70);
+		IconBlocksHandler(115);
+		IconBlocksHandler(170);
+		IconBlocksHandler(200);
+		IconCharacterHandler(20, "newCharacter01");
+		IconCharacterHandler(50, "newCharacter02");
+		IconCharacterHandler(90, "newCharacter03");
+		IconCharacterHandler(140, "newCharacter04");
+	}
+
+	/// <summary>
+	/// Only "fadein" and "fadeout" are recognised; any other string does nothing. Both paths fade
+	/// the fader object and then move it along x.
+	/// </summary>
+	public virtual void fadefx(string effect)
+	{
+		string text = effect;
+		if (text == "fadein")
+		{
+			GameObject gameObject1 = fader;
+			Hash hash = new Hash();
+			((Hashtable)hash).Add("delay", 0.5f);
+			((Hashtable)hash).Add("alpha", 0.9f);
+			((Hashtable)hash).Add("time", 0.5f);
+			((Hashtable)hash).Add("onComplete", "guiToogle(0)");
+			((Hashtable)hash).Add("oncompletetarget", gameObject);
+			iTween.FadeTo(gameObject1, (Hashtable)hash);
+			GameObject gameObject2 = fader;
+			Hash obj2 = new Hash();
+			((Hashtable)obj2).Add("delay", 0);
+			((Hashtable)obj2).Add("x", 0);
+			((Hashtable)obj2).Add("time", 0);
+			iTween.MoveTo(gameObject2, (Hashtable)obj2);
+		}
+		else if (text == "fadeout")
+		{
+			GameObject gameObject3 = fader;
+			Hash hash2 = new Hash();
+			((Hashtable)hash2).Add("delay", 0.1f);
+			((Hashtable)hash2).Add("alpha", 0);
+			((Hashtable)hash2).Add("time", 0.5f);
+			((Hashtable)hash2).Add("onComplete", "startTimer");
+			((Hashtable)hash2).Add("oncompletetarget", gameObject);
+			iTween.FadeTo(gameObject3, (Hashtable)hash2);
+			GameObject gameObject4 = fader;
+			Hash hash3 = new Hash();
+			((Hashtable)hash3).Add("delay", 0.8f);
+			((Hashtable)hash3).Add("x", 1000);
+			((Hashtable)hash3).Add("time", 0);
+			iTween.MoveTo(gameObject4, (Hashtable)hash3);
+		}
+	}
+
+	public virtual void setButtonsScale()
+	{
+		_screenWidth = Screen.width;
+		// Integer 800 divided by a float field gives float division, so the ratio keeps its
+		// fraction. For a 1600-pixel-wide screen: ratio = 800 / 1600 = 0.5.
+		_screenRatio = 800 / _screenWidth;
+		// buttonScale is Screen.width / 800, so an 800-pixel-wide screen keeps sprites at their
+		// authored size. For example 1600 gives 2, 480 gives 0.6, 400 gives 0.5.
+		buttonScale = 1 / _screenRatio;
+	}
+
+	public startMenu()
+	{
+		expirationDate = new DateTime(2013, 2, 28);
+	}
+}
