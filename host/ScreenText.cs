@@ -50,7 +50,8 @@ public static class ScreenText
 				if (p.x < 0 || p.x > Screen.width || p.y < 0 || p.y > Screen.height)
 					continue;
 			}
-			o.WriteLine("  shows " + go.name + " alpha " + r.material.color.a.ToString("0.00"));
+			Texture art = r.material.mainTexture;
+			o.WriteLine("  shows " + go.name + (art != null && art.name != go.name ? " [" + art.name + "]" : "") + " alpha " + r.material.color.a.ToString("0.00"));
 		}
 	}
 

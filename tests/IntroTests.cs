@@ -17,7 +17,9 @@ public class IntroTests : HostTest
 		Assert.Equal(0.99f, logo.material.color.a, 3);
 		Assert.Equal("intro", Engine.loadedLevelName);
 		string shown = Run("frames 80");
-		Assert.Contains("scene 2 startMenu", shown);
+		Assert.Contains("load scene 2 startMenu", shown);
+		Assert.Equal("startMenu", Engine.loadedLevelName);
 		Assert.NotNull(GameObject.Find("dontKillMe"));
+		Assert.Null(GameObject.Find("studioLogo"));
 	}
 }

@@ -1,5 +1,7 @@
 // The build's scenes, in build order: each builder lays out the objects a scene file would hold,
 // with their inspector fields assigned and blank placeholder art.
+using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 public static partial class Scenes
@@ -7,18 +9,18 @@ public static partial class Scenes
 	public static void Register()
 	{
 		Add("intro", Intro);
-		Add("infekted_demo", null);
-		Add("startMenu", null);
-		Add("menu", null);
-		Add("selectLevel", null);
-		Add("tutorial", null);
-		Add("infekted_v02", null);
-		Add("prototype", null);
+		Add("infekted_demo", Demo);
+		Add("startMenu", StartMenu);
+		Add("menu", Menu);
+		Add("selectLevel", SelectLevel);
+		Add("tutorial", Tutorial);
+		Add("infekted_v02", Level);
+		Add("prototype", Prototype);
 	}
 
-	static void Add(string name, System.Action build)
+	static void Add(string name, Action build)
 	{
-		Engine.scenes.Add(new System.Collections.Generic.KeyValuePair<string, System.Action>(name, build));
+		Engine.scenes.Add(new KeyValuePair<string, Action>(name, build));
 	}
 
 	static GameObject MainCamera()
@@ -42,6 +44,43 @@ public static partial class Scenes
 	static Texture2D Blank(string name, int width, int height)
 	{
 		return new Texture2D(width, height) { name = name };
+	}
+
+	static GUISkin Skin(string name)
+	{
+		return new GUISkin { name = name };
+	}
+
+	static Font Font(string name)
+	{
+		return new Font { name = name };
+	}
+
+	static AudioClip Clip(string name)
+	{
+		return new AudioClip { name = name };
+	}
+
+	static UIToolkit Toolkit(string name)
+	{
+		UIToolkit kit = new GameObject(name).AddComponent<UIToolkit>();
+		kit.texturePackerConfigName = name;
+		return kit;
+	}
+
+	static LinkedSpriteManager SpriteSheet(string name, int width, int height)
+	{
+		LinkedSpriteManager sm = new GameObject(name).AddComponent<LinkedSpriteManager>();
+		sm.material = new Material { name = name, mainTexture = Blank(name, width, height) };
+		return sm;
+	}
+
+	/// <summary>Sets an inspector field by name, where the script has one.</summary>
+	static void Set(object script, string field, object value)
+	{
+		System.Reflection.FieldInfo f = script.GetType().GetField(field);
+		if (f != null)
+			f.SetValue(script, value);
 	}
 
 	static void Intro()

@@ -48,7 +48,8 @@ namespace UnityEngine
 		static GUISkin _skin;
 		static readonly GUISkin defaultSkin = new GUISkin { name = "default" };
 		static readonly Stack<Vector2> groups = new Stack<Vector2>();
-		static Vector2 pressedAt;
+		static int buttons;
+		static int hot = -1;
 
 		public static readonly List<GUIControl> controls = new List<GUIControl>();
 
@@ -61,13 +62,15 @@ namespace UnityEngine
 			_skin = null;
 			controls.Clear();
 			groups.Clear();
+			hot = -1;
 		}
 
 		internal static void BeginFrame()
 		{
 			controls.Clear();
+			buttons = 0;
 			if (Input.GetMouseButtonDown(0))
-				pressedAt = mouse;
+				hot = -1;
 		}
 
 		internal static void BeginScript()
@@ -85,9 +88,13 @@ namespace UnityEngine
 			return at;
 		}
 
+		/// <summary>The first button drawn under the press takes it; it alone answers the release inside it.</summary>
 		internal static bool Clicked(Rect at)
 		{
-			return Input.GetMouseButtonUp(0) && at.Contains(mouse) && at.Contains(pressedAt);
+			int id = buttons++;
+			if (Input.GetMouseButtonDown(0) && hot < 0 && at.Contains(mouse))
+				hot = id;
+			return Input.GetMouseButtonUp(0) && hot == id && at.Contains(mouse);
 		}
 
 		public static bool Button(Rect position, string text)

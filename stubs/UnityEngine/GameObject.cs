@@ -128,8 +128,18 @@ namespace UnityEngine
 	{
 		internal readonly List<Transform> children = new List<Transform>();
 		Transform _parent;
+		Vector3 _position;
 
-		public Vector3 position;
+		/// <summary>The world position; children move along with it.</summary>
+		public Vector3 position {
+			get { return _position; }
+			set {
+				Vector3 by = new Vector3(value.x - _position.x, value.y - _position.y, value.z - _position.z);
+				_position = value;
+				foreach (Transform child in children)
+					child.position = child.position + by;
+			}
+		}
 		public Vector3 localScale = Vector3.one;
 		public Quaternion rotation = Quaternion.identity;
 
