@@ -73,8 +73,10 @@ namespace UnityEngine
 				hot = -1;
 		}
 
+		/// <summary>Each script's OnGUI starts on the default skin, at the top-left.</summary>
 		internal static void BeginScript()
 		{
+			_skin = null;
 			groups.Clear();
 			GUILayout.Reset();
 		}
