@@ -101,6 +101,7 @@ public class UIToggleButton : UITouchableSprite
 		UIToggleButton b = UI.firstToolkit.Add(new UIToggleButton(), file, new Vector3(x, y, 1));
 		b.normalFile = file;
 		b.selectedFile = selFile;
+		b.manager.uvRectForFilename(selFile);
 		return b;
 	}
 
