@@ -28,7 +28,7 @@ public static class Game
 		string[] w = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
 		if (w.Length == 0)
 			return;
-		float[] n = w.Skip(1).Select(s => float.Parse(s, CultureInfo.InvariantCulture)).ToArray();
+		float[] n = w[0] == "key" ? new float[0] : w.Skip(1).Select(s => float.Parse(s, CultureInfo.InvariantCulture)).ToArray();
 		switch (w[0]) {
 			case "frames":
 				for (int i = 0; i < n[0] && !Engine.quit; i++)
