@@ -1918,7 +1918,7 @@ public class _MainGame_DEMO : MonoBehaviour
 		        // Seeds the next level's record with empty stats: 0 bites, 0 points and time 999,
 		        // so any real time beats it.
 		        if (!PlayerPrefs.HasKey(Boo.Lang.Runtime.RuntimeServices.op_Addition("level_",level)))PlayerPrefs.SetString(Boo.Lang.Runtime.RuntimeServices.op_Addition("level_",level),Boo.Lang.Runtime.RuntimeServices.op_Addition(level," 0 0 999"));
-		        HeadStarsHandler(level);
+		        HeadStarsHandler(level-1);
 		        checkScores=false;
 		}
 	}
