@@ -1913,12 +1913,12 @@ public class _MainGame_DEMO : MonoBehaviour
 		                if (points>totalScore)totalScore=points;
 		                if (gTime<gameTimer&&gTime!=0)gameTimer=gTime;
 		                PlayerPrefs.SetString(Boo.Lang.Runtime.RuntimeServices.op_Addition("level_",level-1),Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(level-1," "),bitesAmount)," "),totalScore)," "),gameTimer));
+		                HeadStarsHandler(level-1);
 		        }
 		        PlayerPrefs.SetInt("level",level);
 		        // Seeds the next level's record with empty stats: 0 bites, 0 points and time 999,
 		        // so any real time beats it.
 		        if (!PlayerPrefs.HasKey(Boo.Lang.Runtime.RuntimeServices.op_Addition("level_",level)))PlayerPrefs.SetString(Boo.Lang.Runtime.RuntimeServices.op_Addition("level_",level),Boo.Lang.Runtime.RuntimeServices.op_Addition(level," 0 0 999"));
-		        HeadStarsHandler(level-1);
 		        checkScores=false;
 		}
 	}

@@ -91,7 +91,7 @@ public class OtherScenesTests : HostTest
 			_MainGame_DEMO game = Find<_MainGame_DEMO>("gameContainer");
 			Board("infekted");
 			game.countInfekted();
-			Run("frames 320");
+			Assert.DoesNotContain("exception", Run("frames 320"));
 			Assert.Equal(sequence[n + 1], PlayerPrefs.GetInt("level"));
 			game.restartLevelHandler(null);
 			Assert.Equal(sequence[n] == 81 ? 1 : sequence[n], PlayerPrefs.GetInt("level"));
