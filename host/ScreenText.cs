@@ -43,7 +43,7 @@ public static class ScreenText
 			PrintBoard(o, cam, blocks);
 		foreach (GameObject go in Engine.objects) {
 			Renderer r = go.renderer;
-			if (r == null || !r.enabled || IsBlock(go) || r.material.color.a <= 0f)
+			if (r == null || !r.enabled || IsBlock(go))
 				continue;
 			if (cam != null) {
 				Vector3 p = cam.WorldToScreenPoint(go.transform.position);

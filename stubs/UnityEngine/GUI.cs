@@ -35,12 +35,6 @@ namespace UnityEngine
 		public string text;
 		public Texture image;
 		public Texture background;
-
-		public override string ToString()
-		{
-			string shown = image != null ? "[" + image.name + "]" : "\"" + text + "\"";
-			return kind + " " + rect + " " + shown + (background != null ? " on " + background.name : "");
-		}
 	}
 
 	public static class GUI

@@ -11,11 +11,6 @@ namespace UnityEngine
 			this.x = x;
 			this.y = y;
 		}
-
-		public override string ToString()
-		{
-			return "(" + x + ", " + y + ")";
-		}
 	}
 
 	public struct Vector3
@@ -46,11 +41,6 @@ namespace UnityEngine
 		public static Vector3 Lerp(Vector3 a, Vector3 b, float t)
 		{
 			return new Vector3(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t);
-		}
-
-		public override string ToString()
-		{
-			return "(" + x + ", " + y + ", " + z + ")";
 		}
 	}
 
@@ -113,11 +103,6 @@ namespace UnityEngine
 		{
 			return point.x >= x && point.x < x + width && point.y >= y && point.y < y + height;
 		}
-
-		public override string ToString()
-		{
-			return "(" + x + ", " + y + ", " + width + " x " + height + ")";
-		}
 	}
 
 	public struct Quaternion
@@ -151,7 +136,6 @@ namespace UnityEngine
 
 	public enum Space
 	{
-		World,
-		Self
+		World
 	}
 }

@@ -34,11 +34,6 @@ namespace UnityEngine
 			GameObject go = obj as GameObject ?? (obj as Component).gameObject;
 			go.keepOnLoad = true;
 		}
-
-		public override string ToString()
-		{
-			return name + " (" + GetType().Name + ")";
-		}
 	}
 
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]

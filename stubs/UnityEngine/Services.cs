@@ -8,11 +8,9 @@ namespace UnityEngine
 {
 	public enum KeyCode
 	{
-		None,
 		A,
 		Space,
-		Escape,
-		Return
+		Escape
 	}
 
 	/// <summary>The host sets the mouse, its left button, keys and touches; scripts read them per frame.</summary>
@@ -130,12 +128,7 @@ namespace UnityEngine
 
 	public static class Random
 	{
-		static System.Random generator = new System.Random();
-
-		public static void InitState(int seed)
-		{
-			generator = new System.Random(seed);
-		}
+		static readonly System.Random generator = new System.Random();
 
 		/// <summary>The int overload: max is excluded.</summary>
 		public static int Range(int min, int max)
