@@ -18,7 +18,7 @@ namespace UnityEngine
 		public static TextWriter Out = Console.Out;
 		public static int frameCount;
 		public static bool quit;
-		public static bool building;
+		internal static bool building;
 		public static string loadedLevelName;
 		public static int loadedLevel = -1;
 
@@ -247,10 +247,6 @@ namespace UnityEngine
 			int index = level is int ? (int)level : scenes.FindIndex(s => s.Key == (string)level);
 			if (index < 0 || index >= scenes.Count) {
 				Out.WriteLine("no scene " + level + " in the build");
-				return;
-			}
-			if (scenes[index].Value == null) {
-				Out.WriteLine("scene " + index + " " + scenes[index].Key + " is not built yet");
 				return;
 			}
 			foreach (GameObject go in objects.ToArray())
