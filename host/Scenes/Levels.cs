@@ -90,11 +90,11 @@ public static partial class Scenes
 		loading.headStar2 = Blank("headStar2", 64, 64);
 		loading.headStar3 = Blank("headStar3", 64, 64);
 		script_iconControl icon = Shown("unlockIcon", 0f, 0f, -35f).AddComponent<script_iconControl>();
-		icon.moreBlocksMat = new Material { name = "moreBlocks", mainTexture = Blank("moreBlocks", 128, 128) };
-		icon.newChar01 = new Material { name = "newCharacter01", mainTexture = Blank("newCharacter01", 128, 128) };
-		icon.newChar02 = new Material { name = "newCharacter02", mainTexture = Blank("newCharacter02", 128, 128) };
-		icon.newChar03 = new Material { name = "newCharacter03", mainTexture = Blank("newCharacter03", 128, 128) };
-		icon.newChar04 = new Material { name = "newCharacter04", mainTexture = Blank("newCharacter04", 128, 128) };
+		icon.moreBlocksMat = Art("moreBlocks");
+		icon.newChar01 = Art("newCharacter01");
+		icon.newChar02 = Art("newCharacter02");
+		icon.newChar03 = Art("newCharacter03");
+		icon.newChar04 = Art("newCharacter04");
 		GameObject spawner = new GameObject("pointerSpawner");
 		spawner.transform.position = new Vector3(50f, 110f, -5f);
 		GameObject pointer = Shown("pointer", 50f, 110f, -5f);

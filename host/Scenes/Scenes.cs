@@ -37,8 +37,13 @@ public static partial class Scenes
 	{
 		GameObject go = new GameObject(name);
 		go.transform.position = new Vector3(x, y, z);
-		go.AddComponent<Renderer>().sharedMaterial = new Material { name = name, mainTexture = Blank(name, 256, 256) };
+		go.AddComponent<Renderer>().sharedMaterial = Art(name);
 		return go;
+	}
+
+	static Material Art(string name)
+	{
+		return new Material { name = name, mainTexture = Blank(name, 256, 256) };
 	}
 
 	static Texture2D Blank(string name, int width, int height)
