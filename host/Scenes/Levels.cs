@@ -4,11 +4,6 @@ using UnityEngine;
 
 public static partial class Scenes
 {
-	static GameObject Prefab(GameObject go)
-	{
-		return Engine.Prefab(go);
-	}
-
 	static GameObject Sound(string name)
 	{
 		GameObject go = new GameObject(name);
@@ -23,14 +18,14 @@ public static partial class Scenes
 		SpriteSheet("SpriteManager", 1024, 1024);
 		UIToolkit buttons = Toolkit("UIButtons");
 		UIToolkit text = Toolkit("UIText");
-		GameObject block = Prefab(new GameObject("block"));
+		GameObject block = Engine.Prefab(new GameObject("block"));
 		block.AddComponent<BoxCollider>();
 		block.AddComponent<Renderer>();
 		GameObject container = new GameObject("gameContainer");
 		MonoBehaviour game = (MonoBehaviour)container.AddComponent(type);
 		Set(game, "objectPrefab", block);
 		foreach (string size in new[] { "40", "70", "100" }) {
-			GameObject ex = Prefab(new GameObject("explosion" + size));
+			GameObject ex = Engine.Prefab(new GameObject("explosion" + size));
 			ex.AddComponent<ParticleSystem>();
 			ex.AddComponent<killExplosion>();
 			Set(game, "explosion" + size, ex.transform);
@@ -62,7 +57,7 @@ public static partial class Scenes
 
 	static Transform Popup(string name)
 	{
-		GameObject popup = Prefab(Shown(name, 0f, -100f, -20f));
+		GameObject popup = Engine.Prefab(Shown(name, 0f, -100f, -20f));
 		popup.AddComponent<script_BounsPoints>();
 		return popup.transform;
 	}
@@ -123,7 +118,7 @@ public static partial class Scenes
 	static void Tutorial()
 	{
 		i tutorial = (i)Controller(typeof(i));
-		GameObject hint = Prefab(Shown("hint", 0f, 0f, -2f));
+		GameObject hint = Engine.Prefab(Shown("hint", 0f, 0f, -2f));
 		tutorial.infektablePrefab = hint;
 		tutorial.instructions = Shown("instructions", 0f, 700f, -60f);
 		tutorial.tutTexts = Shown("tutTexts", 0f, 700f, -61f);

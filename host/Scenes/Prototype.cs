@@ -8,10 +8,10 @@ public static partial class Scenes
 		MainCamera();
 		SpriteSheet("SpriteManager", 1024, 1024);
 		UIToolkit buttons = Toolkit("UIButtons");
-		GameObject block = Prefab(new GameObject("block"));
+		GameObject block = Engine.Prefab(new GameObject("block"));
 		block.AddComponent<BoxCollider>().size = new Vector3(40f, 40f, 1f);
 		block.AddComponent<Renderer>();
-		GameObject explosion = Prefab(new GameObject("explosion"));
+		GameObject explosion = Engine.Prefab(new GameObject("explosion"));
 		explosion.AddComponent<ParticleSystem>();
 		explosion.AddComponent<killExplosion>();
 		GameObject revenge = Shown("revenge", 230f, 1000f, -20f);

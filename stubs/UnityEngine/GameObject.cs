@@ -158,11 +158,6 @@ namespace UnityEngine
 		{
 			position = position + new Vector3(x, y, z);
 		}
-
-		internal override Component Clone()
-		{
-			throw new InvalidOperationException("a transform is copied with its object");
-		}
 	}
 
 	public class Behaviour : Component
