@@ -37,6 +37,7 @@ public class OLD_MainGame : MonoBehaviour
 	private bool playing;
 	private float offsetTime;
 	private bool showGui;
+	private int fillsRunning;
 	/// <summary>
 	/// Every press of the revenge button routes to ReplayGame.
 	/// </summary>
@@ -293,7 +294,8 @@ public class OLD_MainGame : MonoBehaviour
 			yield return new WaitForSeconds(wait);
 			StartCoroutine(floodFill(selBlock));
 		}
-		// Unlocks input and spends a move once every fill has been started.
+		// Unlocks input and spends a move once every fill has ended, so the result counts them all.
+		while (fillsRunning > 0) { yield return null; }
 		blockBoard = false;
 		this.updateScore();
 	}
@@ -364,6 +366,7 @@ public class OLD_MainGame : MonoBehaviour
 		GameObject block = getBlockAtIndex(blockIndex);
 		if (block.transform.tag == "infekted") { yield break; }
 		;
+		fillsRunning++;
 		string currColor = block.transform.tag;
 		int col = blockIndex % 20;
 		int row = blockIndex / 20;
@@ -394,6 +397,7 @@ public class OLD_MainGame : MonoBehaviour
 			this.infekt(block, blockIndex);
 			StartCoroutine(floodFill(blockIndex + 20));
 		}
+		fillsRunning--;
 	}
 	/// <summary>
 	/// Ignores blocks that are already infected, so repeated calls add no extra explosions or

@@ -129,16 +129,19 @@ public class OtherScenesTests : HostTest
 		Assert.Contains("you cliked the button that's inside javascript", Run("click 630 360"));
 	}
 
-	[Fact]
-	public void PrototypeFilledByTheLastMoveIsAWinWithoutTheLostMenu()
+	[Theory]
+	[InlineData("infekted", "block_90_10_4", "cyan")]
+	[InlineData("cyan", "block_89_9_4", "infekted")]
+	public void PrototypeFilledByTheLastMoveIsAWinWithoutTheLostMenu(string board, string block, string tag)
 	{
 		Start(7);
 		Run("frames 130");
 		OLD_MainGame game = Find<OLD_MainGame>("gameContainer");
-		Board("infekted");
-		GameObject.Find("block_90_10_4").tag = "cyan";
+		Board(board);
+		GameObject.Find(block).tag = tag;
 		game.virusMoves = 1;
-		Run("click 420 300", "frames 150");
+		Run("click 420 300", "frames 600");
+		Assert.All(Engine.objects.Where(o => o.name.StartsWith("block_")), b => Assert.Equal("infekted", b.tag));
 		Assert.Equal(0, game.virusMoves);
 		Assert.DoesNotContain("VIRUS", Run("screen"));
 		Assert.Equal(1000f, game.youLost.transform.position.y);
