@@ -522,18 +522,9 @@ public class i : MonoBehaviour
 			case "lost":
 				aMenuIsShown = true;
 				yield return new WaitForSeconds(1);
-				youWinImage.positionTo(0.5f, new Vector3(Screen.width * 0.5f - ((UISprite)youWinImage).width * 0.4f, 0, 10), Easing.Quintic.easeOut);
-				restartLevelWinBtn.positionTo(1.5f, new Vector3(((UISprite)restartLevelWinBtn).width * 0.2f, -50, 2), Easing.Quintic.easeOut);
-				nextLevelBtn.positionTo(1.5f, new Vector3(Screen.width - ((UISprite)nextLevelBtn).width * 1.15f, -80, 2), Easing.Quintic.easeOut);
-				score.positionTo(1.5f, new Vector3(Screen.width * 0.3f, -Screen.height * 0.6667f, 0), Easing.Quintic.easeOut);
-				best.positionTo(1.5f, new Vector3(Screen.width * 0.675f, -Screen.height * 0.54f, 0), Easing.Quintic.easeOut);
-				((UISprite)headStar1).color = new Vector4(1, 1, 1, 1);
-				((UISprite)headStar2).color = new Vector4(1, 1, 1, 1);
-				((UISprite)headStar3).color = new Vector4(1, 1, 1, 1);
-				headStar1.positionTo(1.5f, new Vector3((Screen.width * 0.5f) - ((UISprite)headStar1).width * 1.5f, -Screen.height * 0.4f, 0), Easing.Quintic.easeOut);
-				headStar2.positionTo(1.5f, new Vector3((Screen.width * 0.5f) - ((UISprite)headStar1).width * 0.5f, -Screen.height * 0.4f, 0), Easing.Quintic.easeOut);
-				headStar3.positionTo(1.5f, new Vector3((Screen.width * 0.5f) + ((UISprite)headStar1).width * 0.5f, -Screen.height * 0.4f, 0), Easing.Quintic.easeOut);
-				quitBtn.positionTo(1, new Vector3(-((UISprite)quitBtn).width * 0.15f, -Screen.height + ((UISprite)quitBtn).height, 0), Easing.Quintic.easeOut);
+				youLostImage.positionTo(0.5f, new Vector3(Screen.width * 0.65f - ((UISprite)youLostImage).width * 0.5f, 0, 0), Easing.Quintic.easeOut);
+				revengeBtn.positionTo(1.5f, new Vector3(Screen.width * 0.5f - ((UISprite)revengeBtn).width * 0.5f, -50, 0), Easing.Quintic.easeOut);
+				quitBtn.positionTo(1, new Vector3(0, -Screen.height + ((UISprite)quitBtn).height, 0), Easing.Quintic.easeOut);
 				break;
 			case "win":
 				aMenuIsShown = true;

@@ -82,6 +82,20 @@ public class TutorialTests : HostTest
 	}
 
 	[Fact]
+	public void NoBitesLeftShowsTheLostMenuAndRevengeReplaysTheTutorial()
+	{
+		ToTutorial();
+		Run("frames 200");
+		Find<i>("gameContainer").bitesAmount = 0;
+		string menu = Run("frames 200", "screen");
+		Assert.Contains("sprite youlost.png", menu);
+		Assert.Contains("sprite revenge_NORMAL.png", menu);
+		Assert.DoesNotContain("sprite won_sd_NORMAL.png", menu);
+		ClickSprite("revenge_NORMAL.png");
+		Assert.Contains("load scene 5 tutorial", Run("frames 70"));
+	}
+
+	[Fact]
 	public void QuitMarksTheTutorialDoneAndTheNextPlayStartsTheLevelAtLevelOne()
 	{
 		ToTutorial();
