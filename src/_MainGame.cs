@@ -1712,9 +1712,10 @@ public class _MainGame : MonoBehaviour
 			return;
 		
         // Each infection restarts the short board lock that Points counts down. Clicks therefore
-        // stay blocked while a chain is still spreading.
+        // stay blocked while a chain is still spreading, and the result waits for it to end.
         blBordTrigger = true;
 		blBoardTimer = 0;
+		zeroBitesTimer = 0;
 		
 		// scoring related
 		scoreTimer = 0;

@@ -1357,9 +1357,10 @@ public class _MainGame_DEMO : MonoBehaviour
 		        return;
 		}
 		// Each infection restarts the input-lock window and the combo timer in Points, so a long
-		// chain keeps the board locked and the bonus pending.
+		// chain keeps the board locked, the bonus and the result pending.
 		blBordTrigger=true;
 		blBoardTimer=0;
+		zeroBitesTimer=0;
 		scoreTimer=0;
 		scoreCount.Add(block);
 		totalScore+=100;
@@ -1393,7 +1394,7 @@ public class _MainGame_DEMO : MonoBehaviour
 		        if (!zeroBites)
 		        {
 		                // The end check runs once, about 41 frames after bites run out or the
-		                // board fills; zeroBites stops repeats.
+		                // board fills and the last infection; zeroBites stops repeats.
 		                zeroBitesTimer+=0.05f;
 		                if (!(zeroBitesTimer<=2))
 		                {

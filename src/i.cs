@@ -1245,9 +1245,11 @@ public class i : MonoBehaviour
 		{
 			return;
 		}
-		// Every new infection restarts the board-lock window that Points() counts down.
+		// Every new infection restarts the board-lock window that Points() counts down, and the
+		// delay before the result is checked.
 		blBordTrigger = true;
 		blBoardTimer = 0;
+		zeroBitesTimer = 0;
 		// Resetting scoreTimer here means the combo pays out only once infections stop for the
 		// wait time.
 		scoreTimer = 0;
@@ -1356,7 +1358,7 @@ public class i : MonoBehaviour
 		bool on = true;
 		// zeroBites latches after the first call, so this path checks the result once per scene
 		// load. The later checks come from the inPauseTrigger path. 0.05 per frame over 2 gives
-		// roughly 40 frames of delay.
+		// roughly 40 frames of delay after the last bite or infection.
 		if (bitesAmount == 0 || totalInfekted.length == totalBlocks)
 		{
 			if (!zeroBites)

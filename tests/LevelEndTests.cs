@@ -58,6 +58,18 @@ public class LevelEndTests : HostTest
 		Assert.Contains(shown, after);
 	}
 
+	[Fact]
+	public void ALastBiteWhoseSpreadFillsTheBoardLaterStillWins()
+	{
+		OneColourBoard("cyan");
+		_MainGame game = Find<_MainGame>("gameContainer");
+		game.bitesAmount = 1;
+		string menu = Run("click 350 230", "frames 450", "screen");
+		Assert.Contains("sprite won_sd_NORMAL.png", menu);
+		Assert.DoesNotContain("sprite youlost.png", menu);
+		Assert.Equal(2, PlayerPrefs.GetInt("level"));
+	}
+
 	[Theory]
 	[InlineData("click 400 110", "infekted_v02", "gui label (376, 38, 300 x 150) \"1\"")]
 	[InlineData("click 40 448", "startMenu", "sprite play_sd_NORMAL.png")]

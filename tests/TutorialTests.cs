@@ -71,8 +71,10 @@ public class TutorialTests : HostTest
 		Run("click 520 280");
 		Assert.Equal("yellow", GameObject.Find("block_26_6_2").tag);
 		Until(() => InstructionsY() == 700, 300);
+		Find<i>("gameContainer").bitesAmount = 1;
 		Run("click 520 280");
 		Until(() => Run("screen").Contains("sprite won_sd_NORMAL.png"), 600);
+		Assert.DoesNotContain("sprite youlost.png", Run("screen"));
 		Run("frames 90");
 		Assert.All(Engine.objects.Where(o => o.name.StartsWith("block_")), b => Assert.Equal("infekted", b.tag));
 		ClickSprite("nextLevel_NORMAL.png");
