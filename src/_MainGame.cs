@@ -1539,7 +1539,7 @@ public class _MainGame : MonoBehaviour
 	public virtual void HeadStarsHandler(int lvlToUse) {
 			// levels up to 200 read the saved stats, higher levels use the current values
 		if (PlayerPrefs.GetInt("level") <= 200) {
-			levelStats = PlayerPrefs.GetString("level_" + (lvlToUse));
+			levelStats = PlayerPrefs.GetString("level_" + (lvlToUse), lvlToUse + " 0 0 999");
 			lvlStatSplit = levelStats.Split(' ');					
 			bites = System.Int32.Parse(lvlStatSplit[1]);
 			points = System.Int32.Parse(lvlStatSplit[2]);

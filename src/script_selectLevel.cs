@@ -239,11 +239,11 @@ public class script_selectLevel : MonoBehaviour
 					while (column < 5)
 					{
 						num++;
-						// Level 1 is always playable; other levels unlock only once a "level_N"
-						// key is saved.
+						// Level 1 is always playable, read as an empty record until one is saved;
+						// other levels unlock only once a "level_N" key is saved.
 						if (PlayerPrefs.HasKey(RuntimeServices.op_Addition("level_", num)) || num == 1)
 						{
-							this.lvlStat = PlayerPrefs.GetString(RuntimeServices.op_Addition("level_", num));
+							this.lvlStat = PlayerPrefs.GetString(RuntimeServices.op_Addition("level_", num), RuntimeServices.op_Addition(num, " 0 0 999"));
 							// Saved value is four space-separated integers: level, bites, points,
 							// time.
 							string[] statParts = this.lvlStat.Split(new char[]{" "[0]});

@@ -60,6 +60,20 @@ public class LevelSelectTests : HostTest
 	}
 
 	[Fact]
+	public void WithNoRecordsYetLevelOneIsOpenAndPlays()
+	{
+		Start(4);
+		string shown = Run("frames 2", "screen");
+		Assert.DoesNotContain("exception", shown);
+		Assert.Contains("(145, 12, 100 x 100) \"1\" on lvlStatStar0", shown);
+		Assert.Contains("(247, 12, 100 x 100) \"2\" on lvlStatLock", shown);
+		shown = Run("click 195 62", "frames 300", "screen");
+		Assert.Equal("infekted_v02", Engine.loadedLevelName);
+		Assert.DoesNotContain("exception", shown);
+		Assert.Contains("board 8 x 4", shown);
+	}
+
+	[Fact]
 	public void PagesStayWithinOneToTenAndOnlyAFiftyPixelSwipeInTheMiddleTurnsOne()
 	{
 		Start(4);

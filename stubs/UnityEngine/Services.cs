@@ -171,10 +171,10 @@ namespace UnityEngine
 			return values.TryGetValue(key, out v) && v is int ? (int)v : 0;
 		}
 
-		public static string GetString(string key)
+		public static string GetString(string key, string defaultValue = "")
 		{
 			object v;
-			return values.TryGetValue(key, out v) && v is string ? (string)v : "";
+			return values.TryGetValue(key, out v) && v is string ? (string)v : defaultValue;
 		}
 
 		public static void SetInt(string key, int value)
