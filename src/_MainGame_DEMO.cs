@@ -140,6 +140,7 @@ public class _MainGame_DEMO : MonoBehaviour
 	public AudioClip clipMusic;
 	private bool soundTrigger;
 	private int ppLevel;
+	private int playedLevel;
 	/// <summary>
 	/// Sets up the scene. Every demo record is reset to empty stats on each load, so saved bests
 	/// only last until the scene starts again.
@@ -1251,9 +1252,10 @@ public class _MainGame_DEMO : MonoBehaviour
 		        gameWon=true;
 		        checkScores=true;
 		        print(Boo.Lang.Runtime.RuntimeServices.op_Addition("ppLevel ",ppLevel));
+		        playedLevel=ppLevel;
 		        // Advances through the demo level sequence, skipping numbers; level 81 wraps back
-		        // to 1. SaveLevel later stores the record under ppLevel-1, which only matches when
-		        // the step was exactly 1.
+		        // to 1. SaveLevel later stores the record under playedLevel, the level before the
+		        // step.
 		        if (ppLevel==1)ppLevel=ppLevel+1;
 		        else if (ppLevel==2)ppLevel=ppLevel+1;
 		        else if (ppLevel==3)ppLevel=ppLevel+1;
@@ -1890,7 +1892,7 @@ public class _MainGame_DEMO : MonoBehaviour
 	}
 	/// <summary>
 	/// Runs from OnGUI, so checkScores limits it to one pass. level is the already advanced level,
-	/// so level-1 names the record of the level just played.
+	/// and playedLevel names the record of the level just played.
 	/// </summary>
 	public virtual void SaveLevel(int level)
 	{
@@ -1900,9 +1902,9 @@ public class _MainGame_DEMO : MonoBehaviour
 		        thisLvlPoints=totalScore;
 		        thisLvlBites=bitesAmount;
 		        thisLvlTime=gameTimer;
-		        if (PlayerPrefs.GetInt("level")<=200&&PlayerPrefs.HasKey(Boo.Lang.Runtime.RuntimeServices.op_Addition("level_",level-1)))
+		        if (PlayerPrefs.GetInt("level")<=200&&PlayerPrefs.HasKey(Boo.Lang.Runtime.RuntimeServices.op_Addition("level_",playedLevel)))
 		        {
-		                lvlStat=PlayerPrefs.GetString(Boo.Lang.Runtime.RuntimeServices.op_Addition("level_",level-1));
+		                lvlStat=PlayerPrefs.GetString(Boo.Lang.Runtime.RuntimeServices.op_Addition("level_",playedLevel));
 		                lvlStatSplit=lvlStat.Split(' ');
 		                bites=  UnityScript.Lang.UnityBuiltins.parseInt(lvlStatSplit[1]);
 		                points=  UnityScript.Lang.UnityBuiltins.parseInt(lvlStatSplit[2]);
@@ -1913,8 +1915,8 @@ public class _MainGame_DEMO : MonoBehaviour
 		                if (bites>bitesAmount)bitesAmount=bites;
 		                if (points>totalScore)totalScore=points;
 		                if (gTime<gameTimer&&gTime!=0)gameTimer=gTime;
-		                PlayerPrefs.SetString(Boo.Lang.Runtime.RuntimeServices.op_Addition("level_",level-1),Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(level-1," "),bitesAmount)," "),totalScore)," "),gameTimer));
-		                HeadStarsHandler(level-1);
+		                PlayerPrefs.SetString(Boo.Lang.Runtime.RuntimeServices.op_Addition("level_",playedLevel),Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(playedLevel," "),bitesAmount)," "),totalScore)," "),gameTimer));
+		                HeadStarsHandler(playedLevel);
 		        }
 		        PlayerPrefs.SetInt("level",level);
 		        // Seeds the next level's record with empty stats: 0 bites, 0 points and time 999,
