@@ -658,20 +658,19 @@ public class _MainGame : MonoBehaviour
 		levels();		
 		startBites = bitesAmount;
 		
-		// The ranges leave gaps (69, 89, 139, 169, 199), so those levels keep the default of 15.
-		if (ppLevel >= 50 && ppLevel < 69) 
+		if (ppLevel >= 50 && ppLevel < 70) 
 			timeForBonus = 20;
 		
-		if (ppLevel >= 70 && ppLevel < 89) 
+		if (ppLevel >= 70 && ppLevel < 90) 
 			timeForBonus = 25;
 		
-		if (ppLevel >= 90 && ppLevel < 139) 
+		if (ppLevel >= 90 && ppLevel < 140) 
 			timeForBonus = 30;
 		
-		if (ppLevel >= 140 && ppLevel < 169) 
+		if (ppLevel >= 140 && ppLevel < 170) 
 			timeForBonus = 50;
 		
-		if (ppLevel >= 170 && ppLevel < 199) 
+		if (ppLevel >= 170 && ppLevel < 200) 
 			timeForBonus = 60;
 		
 		if (ppLevel >= 200 && ppLevel < 250) 
