@@ -74,7 +74,9 @@ public class OLD_MainGame : MonoBehaviour
 					}, {
 						"time", 1
 					}, {
-						"onComplete", "guiToogle(0)"
+						"onComplete", "guiToogle"
+					}, {
+						"oncompleteparams", 0
 					}, {
 						"oncompletetarget", this.gameObject
 					}

@@ -903,7 +903,7 @@ public class _MainGame : MonoBehaviour
 
 			// onComplete hides the in-game GUI once the overlay is opaque. The fader is moved on
 			// screen at once so it covers the board.
-			iTween.FadeTo(fader,iTween.Hash("delay",0.2f, "alpha",0.9f, "time",0.4f, "onComplete","guiToogle(0)", "oncompletetarget",gameObject));
+			iTween.FadeTo(fader,iTween.Hash("delay",0.2f, "alpha",0.9f, "time",0.4f, "onComplete","guiToogle", "oncompleteparams",0, "oncompletetarget",gameObject));
 			iTween.MoveTo(fader, iTween.Hash("delay", 0, "x", 0 ,"time", .01f));
 
 		}

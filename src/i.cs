@@ -477,7 +477,8 @@ public class i : MonoBehaviour
 					"delay", 0.2f,
 					"alpha", 0.9f,
 					"time", 0.4f,
-					"onComplete", "guiToogle(0)",
+					"onComplete", "guiToogle",
+					"oncompleteparams", 0,
 					"oncompletetarget", gameObject));
 				iTween.MoveTo(fader, iTween.Hash(
 					"delay", 0,
