@@ -410,7 +410,7 @@ public class OLD_MainGame : MonoBehaviour
 		if (block.transform.tag == "infekted") { return; }
 		;
 		// z - 1 places the explosion in front of the block.
-		GameObject exInstance = Object.Instantiate(explosion, block.transform.position + new Vector3(0, 0, -1), Quaternion.AngleAxis(-90, Vector3.right)) as GameObject;
+		GameObject exInstance = (Object.Instantiate(explosion, block.transform.position + new Vector3(0, 0, -1), Quaternion.AngleAxis(-90, Vector3.right)) as Transform).gameObject;
 		explosionsContainer.Add(exInstance);
 		block.transform.tag = "infekted";
 		spm.AddSprite(blocks[blockIndex] as GameObject, blockSize, blockSize, setBlock(1), 0, 128, 128);

@@ -1734,7 +1734,7 @@ public class _MainGame : MonoBehaviour
 			explosion = explosion40;
 	
 		
-		GameObject thisClone = Instantiate(explosion, block.transform.position + new Vector3(0,0,-1), Quaternion.AngleAxis(-90f, Vector3.right)) as GameObject;
+		GameObject thisClone = (Instantiate(explosion, block.transform.position + new Vector3(0,0,-1), Quaternion.AngleAxis(-90f, Vector3.right)) as Transform).gameObject;
 		explosionsContainer.Add(thisClone);
 		
 		

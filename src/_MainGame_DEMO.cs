@@ -1371,7 +1371,7 @@ public class _MainGame_DEMO : MonoBehaviour
 		if (blockSize>=80)explosion=explosion100;
 		if (blockSize>=60&&blockSize<80)explosion=explosion70;
 		if (blockSize<=60)explosion=explosion40;
-		var explosionObject=Instantiate(explosion,block.transform.position + new Vector3(0,0, -1), Quaternion.AngleAxis(-90,Vector3.right)) as GameObject;
+		var explosionObject=(Instantiate(explosion,block.transform.position + new Vector3(0,0, -1), Quaternion.AngleAxis(-90,Vector3.right)) as Transform).gameObject;
 		explosionsContainer.Add(explosionObject);
 		block.transform.tag="infekted";
 		spm.AddSprite((GameObject)blocks[blockIndex],blockSize,blockSize,setBlock(1),0,128,128,false);

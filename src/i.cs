@@ -1270,7 +1270,7 @@ public class i : MonoBehaviour
 		{
 			explosion = explosion40;
 		}
-		GameObject obj = UnityEngine.Object.Instantiate(explosion, block.transform.position + new Vector3(0, 0, -1), Quaternion.AngleAxis(-90, Vector3.right)) as GameObject;
+		GameObject obj = (UnityEngine.Object.Instantiate(explosion, block.transform.position + new Vector3(0, 0, -1), Quaternion.AngleAxis(-90, Vector3.right)) as Transform).gameObject;
 		explosionsContainer.Add(obj);
 		block.transform.tag = "infekted";
 		spm.AddSprite(blocks[blockIndex] as GameObject, blockSize, blockSize, setBlock(1), 0, 128, 128, false);
