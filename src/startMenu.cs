@@ -72,16 +72,7 @@ public class startMenu : MonoBehaviour
 		// it is zero until this call.
 		setButtonsScale();
 		playBtn = UIButton.create(UIButtons, "play_sd_NORMAL.png", "play_sd_CLICK.png", 0, 0, 1);
-		float scaleXButton = buttonScale;
-		// Vector3 is a struct, so scale is copied, one component changed, then written back.
-		// Assigning to .scale.x directly would not compile on a property.
-		Vector3 scaleButton = ((UISprite)playBtn).scale;
-		scaleButton.x = scaleXButton;
-		((UISprite)playBtn).scale = scaleButton;
-		float scaleYButton = buttonScale;
-		Vector3 scaleButton2 = ((UISprite)playBtn).scale;
-		scaleButton2.y = scaleYButton;
-		((UISprite)playBtn).scale = scaleButton2;
+		playBtn.scale = new Vector3(buttonScale, buttonScale, playBtn.scale.z);
 		((UITouchableSprite)playBtn).normalTouchOffsets = new UIEdgeOffsets((int)(0f - ((UISprite)playBtn).height * 0.2f));
 		// A positioning value above 1 puts the button beyond the screen edge, so the positionTo
 		// call that follows visibly slides it in.
@@ -92,14 +83,7 @@ public class startMenu : MonoBehaviour
 		playBtn.onTouchUpInside += playHandler;
 		quitBtn = UIButton.create("quit_sd_NORMAL.png", "quit_sd_CLICK.png", 0, 0);
 		IPositionablePositioningExtensions.positionFromTopLeft((IPositionable)quitBtn, 3f, 0f);
-		float scaleXButton2 = buttonScale / 1.5f;
-		Vector3 scaleQuitButton = ((UISprite)quitBtn).scale;
-		scaleQuitButton.x = scaleXButton2;
-		((UISprite)quitBtn).scale = scaleQuitButton;
-		float scaleYButton3 = buttonScale / 1.5f;
-		Vector3 scaleQuitButton2 = ((UISprite)quitBtn).scale;
-		scaleQuitButton2.y = scaleYButton3;
-		((UISprite)quitBtn).scale = scaleQuitButton2;
+		quitBtn.scale = new Vector3(buttonScale / 1.5f, buttonScale / 1.5f, quitBtn.scale.z);
 		((UITouchableSprite)quitBtn).normalTouchOffsets = new UIEdgeOffsets((int)(0f - ((UISprite)quitBtn).height * 0.2f));
 		// The target is the bottom-left corner: y = -(Screen.height - height) puts the sprite's
 		// bottom edge on the screen's bottom edge.
@@ -107,119 +91,49 @@ public class startMenu : MonoBehaviour
 		quitBtn.onTouchUpInside += quitHandler;
 		lvlsButton = UIButton.create("levels_sd_NORMAL.png", "levels_sd_CLICK.png", 0, 0);
 		IPositionablePositioningExtensions.positionFromTopLeft((IPositionable)lvlsButton, 3f, 0f);
-		float scaleXButton3 = buttonScale / 1.5f;
-		Vector3 scaleLvlsButton = ((UISprite)lvlsButton).scale;
-		scaleLvlsButton.x = scaleXButton3;
-		((UISprite)lvlsButton).scale = scaleLvlsButton;
-		float scaleYButton4 = buttonScale / 1.5f;
-		Vector3 scaleLvlsButton2 = ((UISprite)lvlsButton).scale;
-		scaleLvlsButton2.y = scaleYButton4;
-		((UISprite)lvlsButton).scale = scaleLvlsButton2;
+		lvlsButton.scale = new Vector3(buttonScale / 1.5f, buttonScale / 1.5f, lvlsButton.scale.z);
 		((UITouchableSprite)lvlsButton).normalTouchOffsets = new UIEdgeOffsets((int)(0f - ((UISprite)lvlsButton).height * 0.2f));
 		UIObjectAnimationExtensions.positionTo((UIObject)lvlsButton, 2f, new Vector3((float)Screen.width * 0.45f, -((float)Screen.height - ((UISprite)lvlsButton).height * 0.85f), 0f), new Func<float, float>(Easing.Quintic.easeOut));
 		lvlsButton.onTouchUpInside += levelsHandler;
 		menuButton = UIButton.create("menu_sd_NORMAL.png", "menu_sd_CLICK.png", 0, 0);
 		IPositionablePositioningExtensions.positionFromTopLeft((IPositionable)menuButton, 3f, 0f);
-		float scaleXButton4 = buttonScale / 1.5f;
-		Vector3 scaleMenuButton = ((UISprite)menuButton).scale;
-		scaleMenuButton.x = scaleXButton4;
-		((UISprite)menuButton).scale = scaleMenuButton;
-		float scaleYButton5 = buttonScale / 1.5f;
-		Vector3 scaleMenuButton2 = ((UISprite)menuButton).scale;
-		scaleMenuButton2.y = scaleYButton5;
-		((UISprite)menuButton).scale = scaleMenuButton2;
+		menuButton.scale = new Vector3(buttonScale / 1.5f, buttonScale / 1.5f, menuButton.scale.z);
 		// The target is the bottom-right corner: x = Screen.width - width keeps the sprite fully
 		// on screen.
 		UIObjectAnimationExtensions.positionTo((UIObject)menuButton, 2f, new Vector3((float)Screen.width - ((UISprite)menuButton).width, -((float)Screen.height - ((UISprite)menuButton).height), 0f), new Func<float, float>(Easing.Quintic.easeOut));
 		menuButton.onTouchUpInside += menuHandler;
 		gameLogo = UIButton.create(UIButtons, "infektedLogo_sd.png", "infektedLogo_sd.png", 0, 0, 2);
 		((UITouchableSprite)gameLogo).normalTouchOffsets = new UIEdgeOffsets(-200);
-		float scaleXButton5 = buttonScale;
-		Vector3 scaleGameLogo = ((UISprite)gameLogo).scale;
-		scaleGameLogo.x = scaleXButton5;
-		((UISprite)gameLogo).scale = scaleGameLogo;
-		float scaleYButton6 = buttonScale;
-		Vector3 scaleGameLogo2 = ((UISprite)gameLogo).scale;
-		scaleGameLogo2.y = scaleYButton6;
-		((UISprite)gameLogo).scale = scaleGameLogo2;
+		gameLogo.scale = new Vector3(buttonScale, buttonScale, gameLogo.scale.z);
 		IPositionablePositioningExtensions.positionFromTopLeft((IPositionable)gameLogo, -3f, 0.035f);
 		UIObjectAnimationExtensions.positionTo((UIObject)gameLogo, 1.5f, new Vector3((float)Screen.width * 0.5f - ((UISprite)gameLogo).width * 0.5f, (float)(0 - Screen.height) * 0.01f, 0f), new Func<float, float>(Easing.Quintic.easeOut));
 		mImMenu = UIButton.create(UIButtons, "menuInMenu_Menu_01.png", "menuInMenu_Menu_01.png", 0, 0, 2);
-		float scaleXButton6 = buttonScale;
-		Vector3 scaleMImMenu = ((UISprite)mImMenu).scale;
-		scaleMImMenu.x = scaleXButton6;
-		((UISprite)mImMenu).scale = scaleMImMenu;
-		float scaleYButton7 = buttonScale;
-		Vector3 scaleMImMenu2 = ((UISprite)mImMenu).scale;
-		scaleMImMenu2.y = scaleYButton7;
-		((UISprite)mImMenu).scale = scaleMImMenu2;
+		mImMenu.scale = new Vector3(buttonScale, buttonScale, mImMenu.scale.z);
 		((UITouchableSprite)mImMenu).normalTouchOffsets = new UIEdgeOffsets(-200);
 		// The sub-menu panel starts out of view. Only its fly-out animation appears in this class.
 		IPositionablePositioningExtensions.positionFromTopLeft((IPositionable)mImMenu, -5f, 0.035f);
 		mimReturn = UIButton.create("menuInMenu_return_NORMAL_01.png", "menuInMenu_return_CLICK_01.png", 0, 0);
 		IPositionablePositioningExtensions.positionFromTopLeft((IPositionable)mimReturn, 3f, 0f);
-		float scaleXButton7 = buttonScale;
-		Vector3 scaleMimReturn = ((UISprite)mimReturn).scale;
-		scaleMimReturn.x = scaleXButton7;
-		((UISprite)mimReturn).scale = scaleMimReturn;
-		float scaleYButton8 = buttonScale;
-		Vector3 scaleMimReturn2 = ((UISprite)mimReturn).scale;
-		scaleMimReturn2.y = scaleYButton8;
-		((UISprite)mimReturn).scale = scaleMimReturn2;
+		mimReturn.scale = new Vector3(buttonScale, buttonScale, mimReturn.scale.z);
 		mimReturn.onTouchUpInside += mimReturnHandler;
 		mimClearD = UIButton.create("menuInMenu_ClearData_NORMAL_01.png", "menuInMenu_ClearData_CLICK_01.png", 0, 0);
 		IPositionablePositioningExtensions.positionFromTopLeft((IPositionable)mimClearD, 3f, 0f);
-		float scaleXButton8 = buttonScale;
-		Vector3 scaleMimClear = ((UISprite)mimClearD).scale;
-		scaleMimClear.x = scaleXButton8;
-		((UISprite)mimClearD).scale = scaleMimClear;
-		float scaleYButton9 = buttonScale;
-		Vector3 scaleMimClear2 = ((UISprite)mimClearD).scale;
-		scaleMimClear2.y = scaleYButton9;
-		((UISprite)mimClearD).scale = scaleMimClear2;
+		mimClearD.scale = new Vector3(buttonScale, buttonScale, mimClearD.scale.z);
 		mimClearD.onTouchUpInside += mimClearDHandler;
 		mimCredits = UIButton.create("menuInMenu_credits_NORMAL_01.png", "menuInMenu_credits_CLICK_01.png", 0, 0);
 		IPositionablePositioningExtensions.positionFromTopLeft((IPositionable)mimCredits, 10f, 0f);
-		float scaleXButton9 = buttonScale;
-		Vector3 scaleMimCredits = ((UISprite)mimCredits).scale;
-		scaleMimCredits.x = scaleXButton9;
-		((UISprite)mimCredits).scale = scaleMimCredits;
-		float scaleYButton10 = buttonScale;
-		Vector3 scaleMimCredits2 = ((UISprite)mimCredits).scale;
-		scaleMimCredits2.y = scaleYButton10;
-		((UISprite)mimCredits).scale = scaleMimCredits2;
+		mimCredits.scale = new Vector3(buttonScale, buttonScale, mimCredits.scale.z);
 		mimCredits.onTouchUpInside += mimCreditsHandler;
 		mimYes = UIButton.create("menuInMenu_yes_NORMAL.png", "menuInMenu_yes_CLICK.png", 0, 0);
 		IPositionablePositioningExtensions.positionFromTopLeft((IPositionable)mimYes, 10f, 0f);
-		float scaleXButton10 = buttonScale;
-		Vector3 scaleYes = ((UISprite)mimYes).scale;
-		scaleYes.x = scaleXButton10;
-		((UISprite)mimYes).scale = scaleYes;
-		float scaleYButton11 = buttonScale;
-		Vector3 scaleYes2 = ((UISprite)mimYes).scale;
-		scaleYes2.y = scaleYButton11;
-		((UISprite)mimYes).scale = scaleYes2;
+		mimYes.scale = new Vector3(buttonScale, buttonScale, mimYes.scale.z);
 		mimYes.onTouchUpInside += mimYesClearData;
 		mimNo = UIButton.create("menuInMenu_no_NORMAL.png", "menuInMenu_no_CLICK.png", 0, 0);
 		IPositionablePositioningExtensions.positionFromTopLeft((IPositionable)mimNo, 10f, 0f);
-		float scaleXButton11 = buttonScale;
-		Vector3 scaleNo = ((UISprite)mimNo).scale;
-		scaleNo.x = scaleXButton11;
-		((UISprite)mimNo).scale = scaleNo;
-		float scaleYButton12 = buttonScale;
-		Vector3 scaleNo2 = ((UISprite)mimNo).scale;
-		scaleNo2.y = scaleYButton12;
-		((UISprite)mimNo).scale = scaleNo2;
+		mimNo.scale = new Vector3(buttonScale, buttonScale, mimNo.scale.z);
 		mimNo.onTouchUpInside += mimNoClearData;
 		youSure = UIButton.create(UIButtons, "menuInMenu_youSure.png", "menuInMenu_youSure.png", 0, 0, 2);
-		float scaleXButton12 = buttonScale;
-		Vector3 scaleYouSure = ((UISprite)youSure).scale;
-		scaleYouSure.x = scaleXButton12;
-		((UISprite)youSure).scale = scaleYouSure;
-		float scaleYButton13 = buttonScale;
-		Vector3 scaleYouSure2 = ((UISprite)youSure).scale;
-		scaleYouSure2.y = scaleYButton13;
-		((UISprite)youSure).scale = scaleYouSure2;
+		youSure.scale = new Vector3(buttonScale, buttonScale, youSure.scale.z);
 		((UITouchableSprite)youSure).normalTouchOffsets = new UIEdgeOffsets(-200);
 		// The confirmation prompt starts out of view and is brought in only by the Clear Data
 		// handlers.
@@ -393,16 +307,12 @@ public class startMenu : MonoBehaviour
 	public virtual void Update()
 	{
 		// The cursor sprite is offset so its tip sits on the pointer.
-		float scalesFingerCursorX = Input.mousePosition.x - 16f;
-		Vector3 scaleFingerCursor = ((UISprite)fingerCursor).position;
-		scaleFingerCursor.x = scalesFingerCursorX;
-		((UISprite)fingerCursor).position = scaleFingerCursor;
+		Vector3 cursorPosition = fingerCursor.position;
+		cursorPosition.x = Input.mousePosition.x - 16f;
 		// Mouse y grows upward from the bottom, while UIToolkit y grows negative downward from the
 		// top. Mouse (100, 50) on a 480-high screen gives (84, -398).
-		float scalesFingerCursorY = Input.mousePosition.y - (float)Screen.height + 32f;
-		Vector3 scaleFingerCursor2 = ((UISprite)fingerCursor).position;
-		scaleFingerCursor2.y = scalesFingerCursorY;
-		((UISprite)fingerCursor).position = scaleFingerCursor2;
+		cursorPosition.y = Input.mousePosition.y - Screen.height + 32f;
+		fingerCursor.position = cursorPosition;
 		if (!expirationOn)
 		{
 			if (playTrigger)
@@ -686,40 +596,35 @@ public class startMenu : MonoBehaviour
 	/// </summary>
 	public virtual void fadefx(string effect)
 	{
-		string text = effect;
-		if (text == "fadein")
+		if (effect == "fadein")
 		{
-			GameObject gameObject1 = fader;
-			Hash hash = new Hash();
-			((Hashtable)hash).Add("delay", 0.5f);
-			((Hashtable)hash).Add("alpha", 0.9f);
-			((Hashtable)hash).Add("time", 0.5f);
-			((Hashtable)hash).Add("onComplete", "guiToogle(0)");
-			((Hashtable)hash).Add("oncompletetarget", gameObject);
-			iTween.FadeTo(gameObject1, (Hashtable)hash);
-			GameObject gameObject2 = fader;
-			Hash obj2 = new Hash();
-			((Hashtable)obj2).Add("delay", 0);
-			((Hashtable)obj2).Add("x", 0);
-			((Hashtable)obj2).Add("time", 0);
-			iTween.MoveTo(gameObject2, (Hashtable)obj2);
+			Hash fadeArgs = new Hash();
+			fadeArgs.Add("delay", 0.5f);
+			fadeArgs.Add("alpha", 0.9f);
+			fadeArgs.Add("time", 0.5f);
+			fadeArgs.Add("onComplete", "guiToogle(0)");
+			fadeArgs.Add("oncompletetarget", gameObject);
+			iTween.FadeTo(fader, fadeArgs);
+			Hash moveArgs = new Hash();
+			moveArgs.Add("delay", 0);
+			moveArgs.Add("x", 0);
+			moveArgs.Add("time", 0);
+			iTween.MoveTo(fader, moveArgs);
 		}
-		else if (text == "fadeout")
+		else if (effect == "fadeout")
 		{
-			GameObject gameObject3 = fader;
-			Hash hash2 = new Hash();
-			((Hashtable)hash2).Add("delay", 0.1f);
-			((Hashtable)hash2).Add("alpha", 0);
-			((Hashtable)hash2).Add("time", 0.5f);
-			((Hashtable)hash2).Add("onComplete", "startTimer");
-			((Hashtable)hash2).Add("oncompletetarget", gameObject);
-			iTween.FadeTo(gameObject3, (Hashtable)hash2);
-			GameObject gameObject4 = fader;
-			Hash hash3 = new Hash();
-			((Hashtable)hash3).Add("delay", 0.8f);
-			((Hashtable)hash3).Add("x", 1000);
-			((Hashtable)hash3).Add("time", 0);
-			iTween.MoveTo(gameObject4, (Hashtable)hash3);
+			Hash fadeArgs = new Hash();
+			fadeArgs.Add("delay", 0.1f);
+			fadeArgs.Add("alpha", 0);
+			fadeArgs.Add("time", 0.5f);
+			fadeArgs.Add("onComplete", "startTimer");
+			fadeArgs.Add("oncompletetarget", gameObject);
+			iTween.FadeTo(fader, fadeArgs);
+			Hash moveArgs = new Hash();
+			moveArgs.Add("delay", 0.8f);
+			moveArgs.Add("x", 1000);
+			moveArgs.Add("time", 0);
+			iTween.MoveTo(fader, moveArgs);
 		}
 	}
 
