@@ -274,13 +274,12 @@ public class OLD_MainGame : MonoBehaviour
 	{
 		// Snapshot of every block of the clicked colour that touches the infected area, taken
 		// before anything changes.
-		bool tt = true;
 		string currColor = block.transform.tag;
 		dangerBlock.Clear();
 		for (int h = 0; h < blocks.length; h++)
 		{
 			bool infektable = checkInfektable(h);
-			if ((blocks[h] as GameObject).tag == currColor && infektable == tt)
+			if ((blocks[h] as GameObject).tag == currColor && infektable)
 			{
 				dangerBlock.Add(blocks[h]);
 			}
@@ -419,8 +418,7 @@ public class OLD_MainGame : MonoBehaviour
 	public virtual void updateTimer() { gameTimer = (int)(Time.time - offsetTime); }
 	public virtual void Update()
 	{
-		bool pls = true;
-		if (playing == pls)
+		if (playing)
 		{
 			this.updateTimer();
 		}

@@ -1271,7 +1271,6 @@ public class _MainGame_DEMO : MonoBehaviour
 	/// </summary>
 	public virtual void Update()
 	{
-		var _true=true;
 		if (bitesAmount==0||totalInfekted.length==totalBlocks)
 		{
 		        if (!zeroBites)
@@ -1325,7 +1324,7 @@ public class _MainGame_DEMO : MonoBehaviour
 		        }
 		}
 		if (Input.GetKeyDown(KeyCode.A))IWinMuahaha();
-		if (playing==_true)updateTimer();
+		if (playing)updateTimer();
 		// Play becomes pausable only after 41 frames from a resume, and the end check runs again
 		// at that point.
 		if (inPauseTrigger)

@@ -899,14 +899,13 @@ public class i : MonoBehaviour
 	/// </summary>
 	public virtual IEnumerator collectInfektable(RaycastHit block, int blockIndex)
 	{
-		bool on = true;
 		string currColor = block.transform.tag;
 		dangerBlock.Clear();
 		int i = 0;
 		while (i < blocks.length)
 		{
 			bool infektable = checkInfektable(i);
-			if ((blocks[i] as GameObject).tag == currColor && infektable == on)
+			if ((blocks[i] as GameObject).tag == currColor && infektable)
 			{
 				dangerBlock.Add(blocks[i]);
 			}
@@ -1356,7 +1355,6 @@ public class i : MonoBehaviour
 
 	public virtual void Update()
 	{
-		bool on = true;
 		// zeroBites latches after the first call, so this path checks the result once per scene
 		// load. The later checks come from the inPauseTrigger path. 0.05 per frame over 2 gives
 		// roughly 40 frames of delay after the last bite or infection.
@@ -1408,7 +1406,7 @@ public class i : MonoBehaviour
 		{
 			IWinMuahaha();
 		}
-		if (playing == on)
+		if (playing)
 		{
 			updateTimer();
 		}
@@ -1510,7 +1508,7 @@ public class i : MonoBehaviour
 		// While the board is locked and the instructions rest at y 60, a click advances the
 		// tutorial. The step counter goes up before the call. Step 3 is skipped here because it
 		// waits for a move instead.
-		if (Input.GetButtonDown("Fire1") && blockBoard == on && tutStep != 3)
+		if (Input.GetButtonDown("Fire1") && blockBoard && tutStep != 3)
 		{
 			if (instructions.transform.position.y == 60)
 			{

@@ -31,9 +31,8 @@ public class script_BounsPoints : MonoBehaviour {
 		// frames.
 		if(xform.position.y >= targetPos - 4){
 			alpha -= 0.04f;
-			var trans = alpha;
 			Color thisColor = GetComponent<Renderer>().material.color;
-			thisColor.a = trans;
+			thisColor.a = alpha;
 			GetComponent<Renderer>().material.color = thisColor;
 		}
 		// Destroyed only once fully transparent, so the fade always finishes first.

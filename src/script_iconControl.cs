@@ -73,9 +73,8 @@ public class script_iconControl : MonoBehaviour {
 		}
 		// Hiding moves the object along x off the view and stops both timers for good.
 		if(hideObject == true){
-			var yPos = -548.85f ;
 			var pos = transform.position;
-			pos.x = yPos;
+			pos.x = -548.85f;
 			transform.position = pos;
 			alphaTrigger = false;
 			countTrigger = true;
@@ -83,9 +82,8 @@ public class script_iconControl : MonoBehaviour {
 		}
 
 		// Alpha is written to the material every frame, including after hiding.
-		var trans = alpha;
 		Color thisColor = GetComponent<Renderer>().material.color;
-		thisColor.a = trans;
+		thisColor.a = alpha;
 		GetComponent<Renderer>().material.color = thisColor;
 	}
 	

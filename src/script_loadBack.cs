@@ -37,18 +37,16 @@ public class script_loadBack : MonoBehaviour {
 		}
 		// Moves the object far off to the left along x and stops the timers.
 		if(hideObject == true){
-			var yPos = -1000f ;
 			var pos = transform.position;
-			pos.x = yPos;
+			pos.x = -1000f;
 			transform.position = pos;
 			alphaTrigger = false;
 			countTrigger = true;
 			hideObject = false;
 		}
 
-		var trans = alpha;
 		Color thisColor = GetComponent<Renderer>().material.color;
-		thisColor.a = trans;
+		thisColor.a = alpha;
 		GetComponent<Renderer>().material.color = thisColor;
 	}
 }

@@ -83,8 +83,7 @@ public class script_loadingScene : MonoBehaviour
         nextLvl = PlayerPrefs.GetInt("level");
         // The integer overload excludes the upper bound, giving 0 to 5.
         randomTip = UnityEngine.Random.Range(0, 6);
-        int num = randomTip;
-        switch (num)
+        switch (randomTip)
         {
             case 0:
             {
@@ -183,11 +182,10 @@ public class script_loadingScene : MonoBehaviour
             {
                 alpha -= 0.005f;
             }
-            float num5 = alpha;
             // Color is a struct, so it is copied, changed and written back. Setting the field on
             // the getter result would not compile.
             Color textColor = loadingSkin.label.normal.textColor;
-            textColor.a = num5;
+            textColor.a = alpha;
             loadingSkin.label.normal.textColor = textColor;
             GUILayout.BeginVertical();
             if (Screen.width > 750)
