@@ -209,17 +209,17 @@ public class OLD_MainGame : MonoBehaviour
 			{
 				// The int overload excludes maxRand, so the defaults 1 and 6 give values 1 to 5
 				// only.
-				int ret = UnityEngine.Random.Range(minRand, maxRand);
-				int nW = w % 20;
-				int nH = h % 10;
+				int randColor = UnityEngine.Random.Range(minRand, maxRand);
+				int col = w % 20;
+				int row = h % 10;
 				// Blocks are spaced blockSize apart, and the -380 and -220 offsets shift the whole
 				// grid.
 				GameObject blockInstance = Object.Instantiate(objectPrefab, new Vector3((w * blockSize) - 380, ((h * blockSize) - 220), 0), Quaternion.identity) as GameObject;
-				blockInstance.name = ("block_") + (amount) + ("_") + (nW) + ("_") + (nH);
+				blockInstance.name = ("block_") + (amount) + ("_") + (col) + ("_") + (row);
 				blockInstance.transform.parent = this.transform;
 				this.blocks.Add(blockInstance);
 				currentBlock = blocks[amount] as GameObject;
-				switch (ret)
+				switch (randColor)
 				{
 					case 1: currentBlock.tag = "infekted"; break;
 					case 2: currentBlock.tag = "cyan"; break;
@@ -233,7 +233,7 @@ public class OLD_MainGame : MonoBehaviour
 				// rolled.
 				if (amount != infektStart)
 				{
-					spm.AddSprite(blocks[amount] as GameObject, blockSize, blockSize, setBlock(ret), 0, 128, 128);
+					spm.AddSprite(blocks[amount] as GameObject, blockSize, blockSize, setBlock(randColor), 0, 128, 128);
 				}
 				if (amount == infektStart)
 				{
@@ -306,7 +306,7 @@ public class OLD_MainGame : MonoBehaviour
 	/// </summary>
 	public virtual int countInfekted()
 	{
-		int totalBlocks;
+		int count;
 		totalInfekted.Clear();
 		for (int h = 0; h < blocks.length; h++)
 		{
@@ -315,8 +315,8 @@ public class OLD_MainGame : MonoBehaviour
 				totalInfekted.Add(blocks[h]);
 			}
 		}
-		totalBlocks = totalInfekted.length;
-		return totalBlocks;
+		count = totalInfekted.length;
+		return count;
 	}
 	public virtual void updateScore()
 	{
@@ -438,8 +438,8 @@ public class OLD_MainGame : MonoBehaviour
 					// Splits on '_'. Parts 1 to 3 are index, column and row.
 					string[] nameSplit = name.Split(("_")[0]);
 					int selBlock = UnityBuiltins.parseInt(nameSplit[1]);
-					int posX = UnityBuiltins.parseInt(nameSplit[2]);
-					int posY = UnityBuiltins.parseInt(nameSplit[3]);
+					int col = UnityBuiltins.parseInt(nameSplit[2]);
+					int row = UnityBuiltins.parseInt(nameSplit[3]);
 					// Only a block next to the infected area starts a move.
 					bool infektable = checkInfektable(selBlock);
 					if (infektable)

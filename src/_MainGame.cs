@@ -1257,8 +1257,8 @@ public class _MainGame : MonoBehaviour
 				// minRand to maxRand - 1. With maxRand = 4 only offsets 1 to 3 appear. Offset 1
 				// tags a block "infekted" from the start.
 				int offset = UnityEngine.Random.Range(minRand, maxRand);
-				int iterator = j % x_size;
-				int itx = i % y_size;
+				int col = j % x_size;
+				int row = i % y_size;
 				// Blocks are laid out left to right, then bottom to top, so index = row * X_blocks
 				// + col. checkInfektable and floodFill rely on this. The grid is centred on 800 x
 				// 480 world units: blockSize 800/8 = 100 puts the first column centre at -350.
@@ -1267,9 +1267,9 @@ public class _MainGame : MonoBehaviour
 				// The name encodes index, column and row separated by underscores. Update and
 				// collectInfektable split on '_' and parse fields 1 to 3, so this format must stay
 				// as it is.
-				block.name = "block_" + amount + "_" + iterator + "_" + itx;
-				BoxCollider temp = (BoxCollider)block.GetComponent(typeof(BoxCollider));
-				temp.size = new Vector3(blockSize, blockSize, 1);
+				block.name = "block_" + amount + "_" + col + "_" + row;
+				BoxCollider boxCollider = (BoxCollider)block.GetComponent(typeof(BoxCollider));
+				boxCollider.size = new Vector3(blockSize, blockSize, 1);
 				block.transform.parent = transform; // to parent the blocks
 		
 				blocks.Add(block);

@@ -781,8 +781,8 @@ public class _MainGame_DEMO : MonoBehaviour
 		// The board is always 800 units wide; 8 columns give 100-unit blocks and 14 columns give
 		// 57 (integer division).
 		blockSize=800/x_size;
-		var SpriteManagerScript=GameObject.Find("SpriteManager");
-		spm =  SpriteManagerScript.GetComponent("LinkedSpriteManager") as SpriteManager;
+		var spriteManager=GameObject.Find("SpriteManager");
+		spm =  spriteManager.GetComponent("LinkedSpriteManager") as SpriteManager;
 		for (var i=0; i<y_size; i++)
 		{
 		        for (var x=0; x<x_size; x++)
@@ -790,17 +790,17 @@ public class _MainGame_DEMO : MonoBehaviour
 		                // Random.Range with ints excludes the upper bound, so colours run from
 		                // minRand to maxRand-1; with maxRand=4 only tags 1 to 3 appear.
 		                var randColor=UnityEngine.Random.Range(minRand,maxRand);
-		                var cown=x%x_size;
-		                var cdown=i%y_size;
+		                var col=x%x_size;
+		                var row=i%y_size;
 		                // Centres the board on the origin: with 100-unit blocks, column 0 sits at
 		                // x=-350 and row 0 at y=-190.
 		                var currentBlock=(GameObject)  Instantiate(objectPrefab,new Vector3((float)(x*blockSize-(400-blockSize/2)),(float)(i*blockSize-(240-blockSize/2)),0),Quaternion.identity);
 		                // The name has the form "block_index_col_row", and Update and
 		                // collectInfektable read the index back from field 1, so keep this layout
 		                // if the name changes.
-		                currentBlock.name=Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition("block_",amount),"_"),cown),"_"),cdown);
-		                BoxCollider boxColliderSize=(BoxCollider)  currentBlock.GetComponent(typeof(BoxCollider));
-		                boxColliderSize.size=new Vector3(blockSize,blockSize,1);
+		                currentBlock.name=Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition("block_",amount),"_"),col),"_"),row);
+		                BoxCollider boxCollider=(BoxCollider)  currentBlock.GetComponent(typeof(BoxCollider));
+		                boxCollider.size=new Vector3(blockSize,blockSize,1);
 		                currentBlock.transform.parent=transform;
 		                blocks.Add((GameObject)currentBlock);
 		                this.currentBlock=(GameObject)  blocks[amount];
@@ -853,24 +853,24 @@ public class _MainGame_DEMO : MonoBehaviour
 	/// </summary>
 	public virtual bool checkInfektable(int blockIndex)
 	{
-	var n=default(bool);
+	var isInfektable=false;
 		// Column and row follow from the row-major index; on a 10-wide board, index 25 is column
 		// 5, row 2.
-		var cown=blockIndex%X_blocks;
-		var cdown=blockIndex/X_blocks;
+		var col=blockIndex%X_blocks;
+		var row=blockIndex/X_blocks;
 		var nextBlockBackwards=string.Empty;
 		var nextBlockForwards=string.Empty;
 		var nextBlockDown=string.Empty;
 		var nextBlockUp=string.Empty;
-		if (cown!=0) nextBlockBackwards=((GameObject)blocks[blockIndex-1]).tag;
-		if (cown<X_blocks-1) nextBlockForwards=((GameObject)blocks[blockIndex+1]).tag;
-		if (cdown<Y_blocks-1) nextBlockDown=((GameObject)blocks[blockIndex+X_blocks]).tag;
-		if (cdown!=0) nextBlockUp=((GameObject)blocks[blockIndex-X_blocks]).tag;
+		if (col!=0) nextBlockBackwards=((GameObject)blocks[blockIndex-1]).tag;
+		if (col<X_blocks-1) nextBlockForwards=((GameObject)blocks[blockIndex+1]).tag;
+		if (row<Y_blocks-1) nextBlockDown=((GameObject)blocks[blockIndex+X_blocks]).tag;
+		if (row!=0) nextBlockUp=((GameObject)blocks[blockIndex-X_blocks]).tag;
 		if (nextBlockDown=="infekted"||nextBlockUp=="infekted"||nextBlockBackwards=="infekted"||nextBlockForwards=="infekted")
 		{
-		        n=true;
+		        isInfektable=true;
 		}
-		return n;
+		return isInfektable;
 	}
 	/// <summary>
 	/// A single bite: it first gathers every block of the clicked colour that already touches the
@@ -909,7 +909,7 @@ public class _MainGame_DEMO : MonoBehaviour
 	}
 	public virtual int countInfekted()
 	{
-	var n=default(int);
+	var count=0;
 		totalInfekted.Clear();
 		for (var i = 0; i < blocks.length; i++)
 		{
@@ -918,8 +918,8 @@ public class _MainGame_DEMO : MonoBehaviour
 		                 totalInfekted.Add(blocks[i]);
 		        }
 		}
-		n=totalInfekted.length;
-		return n;
+		count=totalInfekted.length;
+		return count;
 	}
 	/// <summary>
 	/// Runs once per frame. The number of blocks infected since the last click picks the bonus: 5
@@ -1388,19 +1388,17 @@ public class _MainGame_DEMO : MonoBehaviour
 		                {
 		                        var name=hit.transform.name;
 		                        string[] nameSplit = name.Split("_"[0]);
-		                        // Despite its name, cnColor is the block index from field 1 of the
-		                        // name.
-		                        var cnColor=  UnityScript.Lang.UnityBuiltins.parseInt(nameSplit[1]);
-		                        var cown=  UnityScript.Lang.UnityBuiltins.parseInt(nameSplit[2]);
-		                        var cdown=  UnityScript.Lang.UnityBuiltins.parseInt(nameSplit[3]);
-		                        if (checkInfektable(cnColor))
+		                        var blockIndex=  UnityScript.Lang.UnityBuiltins.parseInt(nameSplit[1]);
+		                        var col=  UnityScript.Lang.UnityBuiltins.parseInt(nameSplit[2]);
+		                        var row=  UnityScript.Lang.UnityBuiltins.parseInt(nameSplit[3]);
+		                        if (checkInfektable(blockIndex))
 		                        {
 		                                if (PlayerPrefs.GetString("pointers")!="off")PlayerPrefs.SetString("pointers","used");
 		                                blockBoard=true;
 		                                // Clears the combo count so the Points bonus counts only
 		                                // this bite's infections.
 		                                scoreCount.Clear();
-		                                StartCoroutine(collectInfektable(hit,cnColor));
+		                                StartCoroutine(collectInfektable(hit,blockIndex));
 		                        }
 		                        else
 		                        {

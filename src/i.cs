@@ -793,8 +793,8 @@ public class i : MonoBehaviour
 		// Integer division: 800 / 10 = 80 px per block. The offsets centre the grid, so x runs
 		// from -360 to 360 in steps of 80.
 		blockSize = 800 / x_size;
-		GameObject _sprm = GameObject.Find("SpriteManager");
-		spm = _sprm.GetComponent("LinkedSpriteManager") as SpriteManager;
+		GameObject spriteManager = GameObject.Find("SpriteManager");
+		spm = spriteManager.GetComponent("LinkedSpriteManager") as SpriteManager;
 		for (int y = 0; y < y_size; y++)
 		{
 			for (int x = 0; x < x_size; x++)
@@ -802,13 +802,13 @@ public class i : MonoBehaviour
 				// Random.Range with ints excludes the max. With minRand 1 and maxRand 4 this gives
 				// 1 to 3, so a starting block can already be tagged "infekted".
 				int rand = UnityEngine.Random.Range(minRand, maxRand);
-				int m = x % x_size;
-				int n = y % y_size;
+				int col = x % x_size;
+				int row = y % y_size;
 				GameObject block = (GameObject) UnityEngine.Object.Instantiate(objectPrefab, new Vector3((x * blockSize) - (400 - blockSize / 2), (y * blockSize) - (240 - blockSize / 2)), Quaternion.identity);
 				// The name is "block_<index>_<col>_<row>". Update and collectInfektable read field
 				// 1 back as the board index, so this format must not change. Because x < x_size
-				// and y < y_size, m and n are just x and y.
-				block.name = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("block_", amount), "_"), m), "_"), n);
+				// and y < y_size, col and row are just x and y.
+				block.name = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("block_", amount), "_"), col), "_"), row);
 				BoxCollider boxcol = (BoxCollider) block.GetComponent(typeof(BoxCollider));
 				boxcol.size = new Vector3(blockSize, blockSize, 1);
 				block.transform.parent = xform;
@@ -857,7 +857,7 @@ public class i : MonoBehaviour
 
 	public virtual bool checkInfektable(int blockIndex)
 	{
-		bool result = default(bool);
+		bool isInfektable = false;
 		// Indexes are row-major: index = row * X_blocks + col. With X_blocks 10, index 25 is col
 		// 5, row 2.
 		int col = blockIndex % X_blocks;
@@ -887,9 +887,9 @@ public class i : MonoBehaviour
 		}
 		if (top == "infekted" || bottom == "infekted" || left == "infekted" || right == "infekted")
 		{
-			result = true;
+			isInfektable = true;
 		}
-		return result;
+		return isInfektable;
 	}
 
 	/// <summary>
@@ -930,7 +930,7 @@ public class i : MonoBehaviour
 
 	public virtual int countInfekted()
 	{
-		int result = default(int);
+		int count = 0;
 		totalInfekted.Clear();
 		for (int i = 0; i < blocks.length; i++)
 		{
@@ -939,8 +939,8 @@ public class i : MonoBehaviour
 				totalInfekted.Add(blocks[i]);
 			}
 		}
-		result = totalInfekted.length;
-		return result;
+		count = totalInfekted.length;
+		return count;
 	}
 
 	/// <summary>
@@ -1269,8 +1269,8 @@ public class i : MonoBehaviour
 		{
 			explosion = explosion40;
 		}
-		GameObject obj = (UnityEngine.Object.Instantiate(explosion, block.transform.position + new Vector3(0, 0, -1), Quaternion.AngleAxis(-90, Vector3.right)) as Transform).gameObject;
-		explosionsContainer.Add(obj);
+		GameObject explosionObject = (UnityEngine.Object.Instantiate(explosion, block.transform.position + new Vector3(0, 0, -1), Quaternion.AngleAxis(-90, Vector3.right)) as Transform).gameObject;
+		explosionsContainer.Add(explosionObject);
 		block.transform.tag = "infekted";
 		spm.AddSprite(blocks[blockIndex] as GameObject, blockSize, blockSize, setBlock(1), 0, 128, 128, false);
 		clipBite.audio.Play();
@@ -1474,8 +1474,8 @@ public class i : MonoBehaviour
 					string name = hit.transform.name;
 					string[] split = name.Split('_');
 					int blockIndex = UnityBuiltins.parseInt(split[1]);
-					int joker = UnityBuiltins.parseInt(split[2]);
-					int joker2 = UnityBuiltins.parseInt(split[3]);
+					int col = UnityBuiltins.parseInt(split[2]);
+					int row = UnityBuiltins.parseInt(split[3]);
 					if (checkInfektable(blockIndex))
 					{
 						// Tutorial step 3 waits for a real infection. The first valid move clears

@@ -144,24 +144,24 @@ public class script_loadingScene : MonoBehaviour
     public virtual void OnGUI()
     {
         GUI.skin = loadingSkin;
-        int num;
+        int levelNumber;
         // A saved record is space-separated, with the level number first. Without a record, the
         // saved "level" value is shown instead.
         if (PlayerPrefs.HasKey("level_" + nextLvl))
         {
             lvlStat = PlayerPrefs.GetString("level_" + nextLvl);
-            string[] array = lvlStat.Split(new char[1]
+            string[] statParts = lvlStat.Split(new char[1]
             {
                 ' '
             });
-            num = UnityBuiltins.parseInt(array[0]);
-            int num2 = UnityBuiltins.parseInt(array[1]);
-            int num3 = UnityBuiltins.parseInt(array[2]);
-            int num4 = UnityBuiltins.parseInt(array[3]);
+            levelNumber = UnityBuiltins.parseInt(statParts[0]);
+            int bites = UnityBuiltins.parseInt(statParts[1]);
+            int points = UnityBuiltins.parseInt(statParts[2]);
+            int time = UnityBuiltins.parseInt(statParts[3]);
         }
         else
         {
-            num = PlayerPrefs.GetInt("level");
+            levelNumber = PlayerPrefs.GetInt("level");
         }
         if (statsOn)
         {
@@ -199,7 +199,7 @@ public class script_loadingScene : MonoBehaviour
             GUILayout.BeginHorizontal();
             GUILayout.Space((float) Screen.width * 0.5f);
             // Adding to an empty string turns the number into label text.
-            GUILayout.Label(RuntimeServices.op_Addition(string.Empty, (object) num));
+            GUILayout.Label(RuntimeServices.op_Addition(string.Empty, (object) levelNumber));
             GUILayout.EndHorizontal();
             GUILayout.Space(spaceInLabels * buttonScale);
             GUILayout.BeginHorizontal();

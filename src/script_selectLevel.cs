@@ -225,7 +225,7 @@ public class script_selectLevel : MonoBehaviour
 		GUI.skin = this.infektSkin;
 		// Buttons show currentLvl+1 to currentLvl+20; e.g. page 2 starts with currentLvl 20 and
 		// shows levels 21–40.
-		int num = this.currentLvl;
+		int levelNumber = this.currentLvl;
 		GUILayout.BeginArea(new Rect(this.sideSpace * this.buttonScale, this.topSpace * this.buttonScale, this.areaWidht * this.buttonScale, this.areaHeight * this.buttonScale));
 		GUILayout.BeginVertical(new GUILayoutOption[0]);
 		{
@@ -238,12 +238,12 @@ public class script_selectLevel : MonoBehaviour
 					int column = 0;
 					while (column < 5)
 					{
-						num++;
+						levelNumber++;
 						// Level 1 is always playable, read as an empty record until one is saved;
 						// other levels unlock only once a "level_N" key is saved.
-						if (PlayerPrefs.HasKey(RuntimeServices.op_Addition("level_", num)) || num == 1)
+						if (PlayerPrefs.HasKey(RuntimeServices.op_Addition("level_", levelNumber)) || levelNumber == 1)
 						{
-							this.lvlStat = PlayerPrefs.GetString(RuntimeServices.op_Addition("level_", num), RuntimeServices.op_Addition(num, " 0 0 999"));
+							this.lvlStat = PlayerPrefs.GetString(RuntimeServices.op_Addition("level_", levelNumber), RuntimeServices.op_Addition(levelNumber, " 0 0 999"));
 							// Saved value is four space-separated integers: level, bites, points,
 							// time.
 							string[] statParts = this.lvlStat.Split(new char[]{" "[0]});
@@ -254,17 +254,17 @@ public class script_selectLevel : MonoBehaviour
 							// Sets the shared skin's background before this button is drawn, so it
 							// has to run before GUILayout.Button.
 							this.CheckButtonStat(statLevel, bites, points, time);
-							if (GUILayout.Button(num.ToString(), new GUILayoutOption[]{GUILayout.Width(this.buttonWidth * this.buttonScale), GUILayout.Height(this.buttonHeight * this.buttonScale)}))
+							if (GUILayout.Button(levelNumber.ToString(), new GUILayoutOption[]{GUILayout.Width(this.buttonWidth * this.buttonScale), GUILayout.Height(this.buttonHeight * this.buttonScale)}))
 							{
-								MonoBehaviour.print(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("stats: ", num), " bites: "), bites), " points: "), points), " time: "), time));
-								this.CheckLvl(num);
+								MonoBehaviour.print(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("stats: ", levelNumber), " bites: "), bites), " points: "), points), " time: "), time));
+								this.CheckLvl(levelNumber);
 							}
 						}
 						else
 						{
 							GUI.skin = this.lockedSkin;
 							this.lockedSkin.button.normal.background = this.lvlStatLock;
-							GUILayout.Button(num.ToString(), new GUILayoutOption[]{GUILayout.Width(this.buttonWidth * this.buttonScale), GUILayout.Height(this.buttonHeight * this.buttonScale)});
+							GUILayout.Button(levelNumber.ToString(), new GUILayoutOption[]{GUILayout.Width(this.buttonWidth * this.buttonScale), GUILayout.Height(this.buttonHeight * this.buttonScale)});
 						}
 						GUILayout.Space(this.spaceInRows * this.buttonScale);
 						column++;
@@ -335,7 +335,7 @@ public class script_selectLevel : MonoBehaviour
 		GUI.DrawTexture(new Rect(Input.mousePosition.x - (float) 16, Input.mousePosition.y * (float) -1 + (float) Screen.height - (float) 32, 64f, 64f), this.aTexture);
 	}
 	
-	public virtual void CheckButtonStat(int lvl, int bits, int poin, int tim)
+	public virtual void CheckButtonStat(int lvl, int bites, int points, int time)
 	{
 		// One star each for points over 1000, time within timeForBonus and at least one bite; e.g.
 		// 1200 points, time 20 against a limit of 15, 0 bites gives 1 star.
@@ -343,15 +343,15 @@ public class script_selectLevel : MonoBehaviour
 		int bitesStar = 0;
 		int timeStar = 0;
 		int stars = 0;
-		if (poin > 1000)
+		if (points > 1000)
 		{
 			pointsStar = 1;
 		}
-		if (tim <= this.timeForBonus)
+		if (time <= this.timeForBonus)
 		{
 			timeStar = 1;
 		}
-		if (bits >= 1)
+		if (bites >= 1)
 		{
 			bitesStar = 1;
 		}

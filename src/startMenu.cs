@@ -542,13 +542,13 @@ public class startMenu : MonoBehaviour
 		}
 	}
 
-	public virtual void IconCharacterHandler(int lvl, string charctr)
+	public virtual void IconCharacterHandler(int lvl, string character)
 	{
 		// The flag is keyed by the character name, not by the level. Two levels passing the same
 		// name share one flag.
 		if (!PlayerPrefs.HasKey(RuntimeServices.op_Addition("level_", lvl)))
 		{
-			PlayerPrefs.SetString(charctr, "on");
+			PlayerPrefs.SetString(character, "on");
 		}
 	}
 
