@@ -207,7 +207,7 @@ public class _MainGame_DEMO : MonoBehaviour
 		revengeBtn=UIButton.create(UIButtons,"revenge_NORMAL.png","revenge_CLICK.png",0,0,5);
 		revengeBtn.positionFromTopLeft(-5,0);
 		revengeBtn.normalTouchOffsets=new UIEdgeOffsets(((int)(-revengeBtn.height*0.2f)));
-		revengeBtn.onTouchUpInside+=new System.Action<UIButton>(revengeHandler);
+		revengeBtn.onTouchUpInside+=revengeHandler;
 		revengeBtn.scale=new Vector3(buttonScale,buttonScale,revengeBtn.scale.z);
 		youLostImage=UIButton.create(UIButtons,"youlost.png","youlost.png",0,0,-10);
 		youLostImage.positionFromTopLeft(5,0);
@@ -215,11 +215,11 @@ public class _MainGame_DEMO : MonoBehaviour
 		youLostImage.scale=new Vector3(buttonScale,buttonScale,youLostImage.scale.z);
 		keepInfektingBtn=UIButton.create(UIButtons,"KeepInfekting_NORMAL.png","KeepInfekting_CLICK.png",0,0,5);
 		keepInfektingBtn.positionFromTopLeft(0,-5);
-		keepInfektingBtn.onTouchUpInside+=new System.Action<UIButton>(keepInfektingHandler);
+		keepInfektingBtn.onTouchUpInside+=keepInfektingHandler;
 		keepInfektingBtn.scale=new Vector3(buttonScale,buttonScale,keepInfektingBtn.scale.z);
 		restartLevelPausedBtn=UIButton.create(UIButtons,"RestartLevel_NORMAL.png","RestartLevel_CLICK.png",0,0,2);
 		restartLevelPausedBtn.positionFromTopLeft(0,5);
-		restartLevelPausedBtn.onTouchUpInside+=new System.Action<UIButton>(restartLevelHandler);
+		restartLevelPausedBtn.onTouchUpInside+=restartLevelHandler;
 		restartLevelPausedBtn.scale=new Vector3(buttonScale,buttonScale,restartLevelPausedBtn.scale.z);
 		pausedImage=UIButton.create(UIButtons,"paused.png","paused.png",0,0,0);
 		pausedImage.positionFromTopLeft(5,0);
@@ -230,11 +230,11 @@ public class _MainGame_DEMO : MonoBehaviour
 		score.scale=new Vector3(buttonScale,buttonScale,score.scale.z);
 		restartLevelWinBtn=UIButton.create(UIButtons,"restart_NORMAL.png","restart_CLICK.png",0,0,2);
 		restartLevelWinBtn.positionFromTopLeft(0,-5);
-		restartLevelWinBtn.onTouchUpInside+=new System.Action<UIButton>(restartLevelHandler);
+		restartLevelWinBtn.onTouchUpInside+=restartLevelHandler;
 		restartLevelWinBtn.scale=new Vector3(buttonScale,buttonScale,restartLevelWinBtn.scale.z);
 		nextLevelBtn=UIButton.create(UIButtons,"nextLevel_NORMAL.png","nextLevel_CLICK.png",0,0,2);
 		nextLevelBtn.positionFromTopLeft(0,5);
-		nextLevelBtn.onTouchUpInside+=new System.Action<UIButton>(nextLevelHandler);
+		nextLevelBtn.onTouchUpInside+=nextLevelHandler;
 		nextLevelBtn.scale=new Vector3(buttonScale,buttonScale,nextLevelBtn.scale.z);
 		best=UIButton.create(UIButtons,"scoreLabels_best_01.png","scoreLabels_best_01.png",0,0,0);
 		best.positionFromTopLeft(5,0);
@@ -261,7 +261,7 @@ public class _MainGame_DEMO : MonoBehaviour
 		quitBtn=UIButton.create("quit_sd_NORMAL.png","quit_sd_CLICK.png",0,0);
 		quitBtn.positionFromTopLeft(5,0);
 		quitBtn.normalTouchOffsets=new UIEdgeOffsets(-20);
-		quitBtn.onTouchUpInside+=new System.Action<UIButton>(quitHandler);
+		quitBtn.onTouchUpInside+=quitHandler;
 		quitBtn.scale=new Vector3(buttonScale,buttonScale,quitBtn.scale.z);
 		revengeBtn.hoveredUVframe = UI.firstToolkit.uvRectForFilename("revenge_OVER.png");
 		keepInfektingBtn.hoveredUVframe = UI.firstToolkit.uvRectForFilename("KeepInfekting_OVER.png");
@@ -794,7 +794,7 @@ public class _MainGame_DEMO : MonoBehaviour
 		                var row=i%y_size;
 		                // Centres the board on the origin: with 100-unit blocks, column 0 sits at
 		                // x=-350 and row 0 at y=-190.
-		                var currentBlock=(GameObject)  Instantiate(objectPrefab,new Vector3((float)(x*blockSize-(400-blockSize/2)),(float)(i*blockSize-(240-blockSize/2)),0),Quaternion.identity);
+		                var currentBlock=(GameObject)  Instantiate(objectPrefab,new Vector3(x*blockSize-(400-blockSize/2),i*blockSize-(240-blockSize/2),0),Quaternion.identity);
 		                // The name has the form "block_index_col_row", and Update and
 		                // collectInfektable read the index back from field 1, so keep this layout
 		                // if the name changes.
@@ -802,7 +802,7 @@ public class _MainGame_DEMO : MonoBehaviour
 		                BoxCollider boxCollider=(BoxCollider)  currentBlock.GetComponent(typeof(BoxCollider));
 		                boxCollider.size=new Vector3(blockSize,blockSize,1);
 		                currentBlock.transform.parent=transform;
-		                blocks.Add((GameObject)currentBlock);
+		                blocks.Add(currentBlock);
 		                this.currentBlock=(GameObject)  blocks[amount];
 		                // Colour 1 already counts as infekted, so some random blocks start out
 		                // infected beside the start block.
@@ -1411,7 +1411,7 @@ public class _MainGame_DEMO : MonoBehaviour
 		                }
 		        }
 		}
-		currentBites=(float)bitesAmount;
+		currentBites=bitesAmount;
 		Points();
 		ControlSound();
 	}

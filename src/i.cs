@@ -235,73 +235,73 @@ public class i : MonoBehaviour
 		}
 		revengeBtn = UIButton.create(UIButtons, "revenge_NORMAL.png", "revenge_CLICK.png", 0, 0, 5);
 		revengeBtn.positionFromTopLeft(-5f, 0);
-		((UITouchableSprite)revengeBtn).normalTouchOffsets = new UIEdgeOffsets((int)(-((UISprite)revengeBtn).height * 0.2f));
+		revengeBtn.normalTouchOffsets = new UIEdgeOffsets((int)(-revengeBtn.height * 0.2f));
 		revengeBtn.onTouchUpInside += revengeHandler;
-		((UISprite)revengeBtn).scale = new Vector3(buttonScale, buttonScale, ((UISprite)revengeBtn).scale.z);
+		revengeBtn.scale = new Vector3(buttonScale, buttonScale, revengeBtn.scale.z);
 		youLostImage = UIButton.create(UIButtons, "youlost.png", "youlost.png", 0, 0, -10);
 		youLostImage.positionFromTopLeft(5f, 0);
-		((UITouchableSprite)youLostImage).normalTouchOffsets = new UIEdgeOffsets(-200);
-		((UISprite)youLostImage).scale = new Vector3(buttonScale, buttonScale, ((UISprite)youLostImage).scale.z);
+		youLostImage.normalTouchOffsets = new UIEdgeOffsets(-200);
+		youLostImage.scale = new Vector3(buttonScale, buttonScale, youLostImage.scale.z);
 		keepInfektingBtn = UIButton.create(UIButtons, "KeepInfekting_NORMAL.png", "KeepInfekting_CLICK.png", 0, 0, 5);
 		keepInfektingBtn.positionFromTopLeft(0, -5f);
 		keepInfektingBtn.onTouchUpInside += keepInfektingHandler;
-		((UISprite)keepInfektingBtn).scale = new Vector3(buttonScale, buttonScale, ((UISprite)keepInfektingBtn).scale.z);
+		keepInfektingBtn.scale = new Vector3(buttonScale, buttonScale, keepInfektingBtn.scale.z);
 		restartLevelPausedBtn = UIButton.create(UIButtons, "RestartLevel_NORMAL.png", "RestartLevel_CLICK.png", 0, 0, 2);
 		restartLevelPausedBtn.positionFromTopLeft(0, 5f);
 		restartLevelPausedBtn.onTouchUpInside += restartLevelHandler;
-		((UISprite)restartLevelPausedBtn).scale = new Vector3(buttonScale, buttonScale, ((UISprite)restartLevelPausedBtn).scale.z);
+		restartLevelPausedBtn.scale = new Vector3(buttonScale, buttonScale, restartLevelPausedBtn.scale.z);
 		pausedImage = UIButton.create(UIButtons, "paused.png", "paused.png", 0, 0, 0);
 		pausedImage.positionFromTopLeft(5f, 0);
-		((UISprite)pausedImage).scale = new Vector3(buttonScale, buttonScale, ((UISprite)pausedImage).scale.z);
+		pausedImage.scale = new Vector3(buttonScale, buttonScale, pausedImage.scale.z);
 		score = UIButton.create(UIButtons, "scoreLabels_02.png", "scoreLabels_02.png", 0, 0, 0);
 		score.positionFromTopLeft(5f, 0);
-		((UITouchableSprite)score).normalTouchOffsets = new UIEdgeOffsets(-200);
-		((UISprite)score).scale = new Vector3(buttonScale, buttonScale, ((UISprite)score).scale.z);
+		score.normalTouchOffsets = new UIEdgeOffsets(-200);
+		score.scale = new Vector3(buttonScale, buttonScale, score.scale.z);
 		restartLevelWinBtn = UIButton.create(UIButtons, "restart_NORMAL.png", "restart_CLICK.png", 0, 0, 2);
 		restartLevelWinBtn.positionFromTopLeft(0, -5f);
 		restartLevelWinBtn.onTouchUpInside += restartLevelHandler;
-		((UISprite)restartLevelWinBtn).scale = new Vector3(buttonScale, buttonScale, ((UISprite)restartLevelWinBtn).scale.z);
+		restartLevelWinBtn.scale = new Vector3(buttonScale, buttonScale, restartLevelWinBtn.scale.z);
 		nextLevelBtn = UIButton.create(UIButtons, "nextLevel_NORMAL.png", "nextLevel_CLICK.png", 0, 0, 2);
 		nextLevelBtn.positionFromTopLeft(0, 5f);
 		nextLevelBtn.onTouchUpInside += nextLevelHandler;
-		((UISprite)nextLevelBtn).scale = new Vector3(buttonScale, buttonScale, ((UISprite)nextLevelBtn).scale.z);
+		nextLevelBtn.scale = new Vector3(buttonScale, buttonScale, nextLevelBtn.scale.z);
 		best = UIButton.create(UIButtons, "scoreLabels_best_01.png", "scoreLabels_best_01.png", 0, 0, 0);
 		best.positionFromTopLeft(5f, 0);
-		((UITouchableSprite)best).normalTouchOffsets = new UIEdgeOffsets(-200);
-		((UISprite)best).scale = new Vector3(buttonScale, buttonScale, ((UISprite)best).scale.z);
+		best.normalTouchOffsets = new UIEdgeOffsets(-200);
+		best.scale = new Vector3(buttonScale, buttonScale, best.scale.z);
 		headStar1 = UIToggleButton.create("headDimm.png", "headColor.png", "headDimm.png", 0, 0);
 		headStar1.positionFromTopLeft(5f, 0);
-		((UITouchableSprite)headStar1).normalTouchOffsets = new UIEdgeOffsets(-200);
+		headStar1.normalTouchOffsets = new UIEdgeOffsets(-200);
 		headStar1.selected = false;
-		((UISprite)headStar1).scale = new Vector3(buttonScale, buttonScale, ((UISprite)headStar1).scale.z);
+		headStar1.scale = new Vector3(buttonScale, buttonScale, headStar1.scale.z);
 		headStar2 = UIToggleButton.create("headDimm.png", "headColor.png", "headDimm.png", 0, 0);
 		headStar2.positionFromTopLeft(5f, 0);
 		headStar2.selected = false;
-		((UITouchableSprite)headStar2).normalTouchOffsets = new UIEdgeOffsets(-200);
-		((UISprite)headStar2).scale = new Vector3(buttonScale, buttonScale, ((UISprite)headStar2).scale.z);
+		headStar2.normalTouchOffsets = new UIEdgeOffsets(-200);
+		headStar2.scale = new Vector3(buttonScale, buttonScale, headStar2.scale.z);
 		headStar3 = UIToggleButton.create("headDimm.png", "headColor.png", "headDimm.png", 0, 0);
 		headStar3.positionFromTopLeft(5f, 0);
-		((UITouchableSprite)headStar3).normalTouchOffsets = new UIEdgeOffsets(-200);
+		headStar3.normalTouchOffsets = new UIEdgeOffsets(-200);
 		headStar3.selected = false;
-		((UISprite)headStar3).scale = new Vector3(buttonScale, buttonScale, ((UISprite)headStar3).scale.z);
+		headStar3.scale = new Vector3(buttonScale, buttonScale, headStar3.scale.z);
 		youWinImage = UIButton.create(UIButtons, "won_sd_NORMAL.png", "won_sd_NORMAL.png", 0, 0, 10);
 		youWinImage.positionFromTopLeft(5f, 0);
-		((UISprite)youWinImage).scale = new Vector3(buttonScale, buttonScale, ((UISprite)youWinImage).scale.z);
+		youWinImage.scale = new Vector3(buttonScale, buttonScale, youWinImage.scale.z);
 		quitBtn = UIButton.create("quit_sd_NORMAL.png", "quit_sd_CLICK.png", 0, 0);
 		quitBtn.positionFromTopLeft(5f, 0);
-		((UITouchableSprite)quitBtn).normalTouchOffsets = new UIEdgeOffsets(-20);
+		quitBtn.normalTouchOffsets = new UIEdgeOffsets(-20);
 		quitBtn.onTouchUpInside += quitHandler;
-		((UISprite)quitBtn).scale = new Vector3(buttonScale / 1.5f, buttonScale / 1.5f, ((UISprite)quitBtn).scale.z);
-		((UITouchableSprite)revengeBtn).hoveredUVframe = UI.firstToolkit.uvRectForFilename("revenge_OVER.png");
-		((UITouchableSprite)keepInfektingBtn).hoveredUVframe = UI.firstToolkit.uvRectForFilename("KeepInfekting_OVER.png");
-		((UITouchableSprite)restartLevelPausedBtn).hoveredUVframe = UI.firstToolkit.uvRectForFilename("RestartLevel_OVER.png");
-		((UITouchableSprite)quitBtn).hoveredUVframe = UI.firstToolkit.uvRectForFilename("quit_sd_OVER.png");
-		((UITouchableSprite)restartLevelWinBtn).hoveredUVframe = UI.firstToolkit.uvRectForFilename("restart_OVER.png");
-		((UITouchableSprite)nextLevelBtn).hoveredUVframe = UI.firstToolkit.uvRectForFilename("nextLevel_OVER.png");
+		quitBtn.scale = new Vector3(buttonScale / 1.5f, buttonScale / 1.5f, quitBtn.scale.z);
+		revengeBtn.hoveredUVframe = UI.firstToolkit.uvRectForFilename("revenge_OVER.png");
+		keepInfektingBtn.hoveredUVframe = UI.firstToolkit.uvRectForFilename("KeepInfekting_OVER.png");
+		restartLevelPausedBtn.hoveredUVframe = UI.firstToolkit.uvRectForFilename("RestartLevel_OVER.png");
+		quitBtn.hoveredUVframe = UI.firstToolkit.uvRectForFilename("quit_sd_OVER.png");
+		restartLevelWinBtn.hoveredUVframe = UI.firstToolkit.uvRectForFilename("restart_OVER.png");
+		nextLevelBtn.hoveredUVframe = UI.firstToolkit.uvRectForFilename("nextLevel_OVER.png");
 		HeadStarsHandler(ppLevel);
-		((UISprite)headStar1).scale = new Vector3(0.5f * buttonScale, 0.5f * buttonScale, ((UISprite)headStar1).scale.z);
-		((UISprite)headStar2).scale = new Vector3(0.5f * buttonScale, 0.5f * buttonScale, ((UISprite)headStar2).scale.z);
-		((UISprite)headStar3).scale = new Vector3(0.5f * buttonScale, 0.5f * buttonScale, ((UISprite)headStar3).scale.z);
+		headStar1.scale = new Vector3(0.5f * buttonScale, 0.5f * buttonScale, headStar1.scale.z);
+		headStar2.scale = new Vector3(0.5f * buttonScale, 0.5f * buttonScale, headStar2.scale.z);
+		headStar3.scale = new Vector3(0.5f * buttonScale, 0.5f * buttonScale, headStar3.scale.z);
 		blockBoard = true;
 		// The board stays locked for 2 seconds before the instructions and board appear.
 		yield return new WaitForSeconds(2);
@@ -391,7 +391,7 @@ public class i : MonoBehaviour
 			resumePause = false;
 			pausedImage.positionTo(0.5f, new Vector3(245, 1000, 6), Easing.Quintic.easeOut);
 			keepInfektingBtn.positionTo(1.5f, new Vector3(-1000, -125, 5), Easing.Quintic.easeOut);
-			restartLevelPausedBtn.positionTo(1.5f, new Vector3(Screen.width + ((UISprite)restartLevelPausedBtn).width, -175, 2), Easing.Quintic.easeOut);
+			restartLevelPausedBtn.positionTo(1.5f, new Vector3(Screen.width + restartLevelPausedBtn.width, -175, 2), Easing.Quintic.easeOut);
 			quitBtn.positionTo(0.5f, new Vector3(2000, -275, 0), Easing.Quintic.easeIn);
 			aMenuIsShown = false;
 			blockBoard = false;
@@ -407,15 +407,15 @@ public class i : MonoBehaviour
 		{
 			pausedImage.positionTo(0.5f, new Vector3(245, 1000, 6), Easing.Quintic.easeOut);
 			keepInfektingBtn.positionTo(1.5f, new Vector3(-1000, -125, 5), Easing.Quintic.easeOut);
-			restartLevelPausedBtn.positionTo(1.5f, new Vector3(Screen.width + ((UISprite)restartLevelPausedBtn).width, -175, 2), Easing.Quintic.easeOut);
+			restartLevelPausedBtn.positionTo(1.5f, new Vector3(Screen.width + restartLevelPausedBtn.width, -175, 2), Easing.Quintic.easeOut);
 		}
 		if (gameWon)
 		{
 			youWinImage.positionTo(0.5f, new Vector3(250, -2000, 10), Easing.Quintic.easeOut);
-			score.positionTo(0.5f, new Vector3(100, Screen.height + ((UISprite)score).height, 0), Easing.Quintic.easeOut);
+			score.positionTo(0.5f, new Vector3(100, Screen.height + score.height, 0), Easing.Quintic.easeOut);
 			best.positionTo(0.5f, new Vector3(100, 1000, 0), Easing.Quintic.easeOut);
 			restartLevelWinBtn.positionTo(1f, new Vector3(-1000, 100, 2), Easing.Quintic.easeOut);
-			nextLevelBtn.positionTo(1.2f, new Vector3(Screen.width + ((UISprite)nextLevelBtn).width, 160, 2), Easing.Quintic.easeOut);
+			nextLevelBtn.positionTo(1.2f, new Vector3(Screen.width + nextLevelBtn.width, 160, 2), Easing.Quintic.easeOut);
 			headStar1.positionTo(1.4f, new Vector3(Screen.width * 0.3f, -1600, 0), Easing.Quintic.easeOut);
 			headStar2.positionTo(1.4f, new Vector3(Screen.width * 0.4f, -1600, 0), Easing.Quintic.easeOut);
 			headStar3.positionTo(1.4f, new Vector3(Screen.width * 0.5f, -1600, 0), Easing.Quintic.easeOut);
@@ -431,7 +431,7 @@ public class i : MonoBehaviour
 		score.positionTo(0.5f, new Vector3(100, 1000, 0), Easing.Quintic.easeOut);
 		best.positionTo(0.5f, new Vector3(100, 1000, 0), Easing.Quintic.easeOut);
 		restartLevelWinBtn.positionTo(1f, new Vector3(-1000, 100, 2), Easing.Quintic.easeOut);
-		nextLevelBtn.positionTo(1.2f, new Vector3(Screen.width + ((UISprite)nextLevelBtn).width, 160, 2), Easing.Quintic.easeOut);
+		nextLevelBtn.positionTo(1.2f, new Vector3(Screen.width + nextLevelBtn.width, 160, 2), Easing.Quintic.easeOut);
 		headStar1.positionTo(1.4f, new Vector3(Screen.width * 0.3f, -1600, 0), Easing.Quintic.easeOut);
 		headStar2.positionTo(1.4f, new Vector3(Screen.width * 0.4f, -1600, 0), Easing.Quintic.easeOut);
 		headStar3.positionTo(1.4f, new Vector3(Screen.width * 0.5f, -1600, 0), Easing.Quintic.easeOut);
@@ -516,32 +516,32 @@ public class i : MonoBehaviour
 				StartCoroutine(replayLevel());
 				break;
 			case "pause":
-				keepInfektingBtn.positionTo(1.5f, new Vector3(Screen.width * 0.15f, -(Screen.height * 0.5f) + ((UISprite)keepInfektingBtn).height * 0.5f, 5), Easing.Quintic.easeOut);
-				restartLevelPausedBtn.positionTo(1.5f, new Vector3(Screen.width * 0.47f, -(Screen.height * 0.55f) + ((UISprite)restartLevelPausedBtn).height * 0.5f, 2), Easing.Quintic.easeOut);
-				quitBtn.positionTo(1, new Vector3(0, -Screen.height + ((UISprite)quitBtn).height, 0), Easing.Quintic.easeOut);
+				keepInfektingBtn.positionTo(1.5f, new Vector3(Screen.width * 0.15f, -(Screen.height * 0.5f) + keepInfektingBtn.height * 0.5f, 5), Easing.Quintic.easeOut);
+				restartLevelPausedBtn.positionTo(1.5f, new Vector3(Screen.width * 0.47f, -(Screen.height * 0.55f) + restartLevelPausedBtn.height * 0.5f, 2), Easing.Quintic.easeOut);
+				quitBtn.positionTo(1, new Vector3(0, -Screen.height + quitBtn.height, 0), Easing.Quintic.easeOut);
 				break;
 			case "lost":
 				aMenuIsShown = true;
 				yield return new WaitForSeconds(1);
-				youLostImage.positionTo(0.5f, new Vector3(Screen.width * 0.65f - ((UISprite)youLostImage).width * 0.5f, 0, 0), Easing.Quintic.easeOut);
-				revengeBtn.positionTo(1.5f, new Vector3(Screen.width * 0.5f - ((UISprite)revengeBtn).width * 0.5f, -50, 0), Easing.Quintic.easeOut);
-				quitBtn.positionTo(1, new Vector3(0, -Screen.height + ((UISprite)quitBtn).height, 0), Easing.Quintic.easeOut);
+				youLostImage.positionTo(0.5f, new Vector3(Screen.width * 0.65f - youLostImage.width * 0.5f, 0, 0), Easing.Quintic.easeOut);
+				revengeBtn.positionTo(1.5f, new Vector3(Screen.width * 0.5f - revengeBtn.width * 0.5f, -50, 0), Easing.Quintic.easeOut);
+				quitBtn.positionTo(1, new Vector3(0, -Screen.height + quitBtn.height, 0), Easing.Quintic.easeOut);
 				break;
 			case "win":
 				aMenuIsShown = true;
 				yield return new WaitForSeconds(1);
-				youWinImage.positionTo(0.5f, new Vector3(Screen.width * 0.5f - ((UISprite)youWinImage).width * 0.4f, 0, 10), Easing.Quintic.easeOut);
-				restartLevelWinBtn.positionTo(1.5f, new Vector3(((UISprite)restartLevelWinBtn).width * 0.2f, -50, 2), Easing.Quintic.easeOut);
-				nextLevelBtn.positionTo(1.5f, new Vector3(Screen.width - ((UISprite)nextLevelBtn).width * 1.15f, -80, 2), Easing.Quintic.easeOut);
+				youWinImage.positionTo(0.5f, new Vector3(Screen.width * 0.5f - youWinImage.width * 0.4f, 0, 10), Easing.Quintic.easeOut);
+				restartLevelWinBtn.positionTo(1.5f, new Vector3(restartLevelWinBtn.width * 0.2f, -50, 2), Easing.Quintic.easeOut);
+				nextLevelBtn.positionTo(1.5f, new Vector3(Screen.width - nextLevelBtn.width * 1.15f, -80, 2), Easing.Quintic.easeOut);
 				score.positionTo(1.5f, new Vector3(Screen.width * 0.3f, -Screen.height * 0.6667f, 0), Easing.Quintic.easeOut);
 				best.positionTo(1.5f, new Vector3(Screen.width * 0.675f, -Screen.height * 0.54f, 0), Easing.Quintic.easeOut);
-				((UISprite)headStar1).color = new Vector4(1, 1, 1, 1);
-				((UISprite)headStar2).color = new Vector4(1, 1, 1, 1);
-				((UISprite)headStar3).color = new Vector4(1, 1, 1, 1);
-				headStar1.positionTo(1.5f, new Vector3((Screen.width * 0.5f) - ((UISprite)headStar1).width * 1.5f, -Screen.height * 0.4f, 0), Easing.Quintic.easeOut);
-				headStar2.positionTo(1.5f, new Vector3((Screen.width * 0.5f) - ((UISprite)headStar1).width * 0.5f, -Screen.height * 0.4f, 0), Easing.Quintic.easeOut);
-				headStar3.positionTo(1.5f, new Vector3((Screen.width * 0.5f) + ((UISprite)headStar1).width * 0.5f, -Screen.height * 0.4f, 0), Easing.Quintic.easeOut);
-				quitBtn.positionTo(1, new Vector3(-((UISprite)quitBtn).width * 0.15f, -Screen.height + ((UISprite)quitBtn).height, 0), Easing.Quintic.easeOut);
+				headStar1.color = new Vector4(1, 1, 1, 1);
+				headStar2.color = new Vector4(1, 1, 1, 1);
+				headStar3.color = new Vector4(1, 1, 1, 1);
+				headStar1.positionTo(1.5f, new Vector3((Screen.width * 0.5f) - headStar1.width * 1.5f, -Screen.height * 0.4f, 0), Easing.Quintic.easeOut);
+				headStar2.positionTo(1.5f, new Vector3((Screen.width * 0.5f) - headStar1.width * 0.5f, -Screen.height * 0.4f, 0), Easing.Quintic.easeOut);
+				headStar3.positionTo(1.5f, new Vector3((Screen.width * 0.5f) + headStar1.width * 0.5f, -Screen.height * 0.4f, 0), Easing.Quintic.easeOut);
+				quitBtn.positionTo(1, new Vector3(-quitBtn.width * 0.15f, -Screen.height + quitBtn.height, 0), Easing.Quintic.easeOut);
 				break;
 		}
 	}
@@ -632,13 +632,13 @@ public class i : MonoBehaviour
 				if (onWebPlayer)
 				{
 					GUI.skin = webSkin;
-					if (GUI.Button(new Rect(Screen.width - ((UISprite)nextLevelBtn).width * 0.9f, Screen.height * 0.2f, ((UISprite)nextLevelBtn).width * 0.6f, ((UISprite)nextLevelBtn).height * 0.75f), "next level"))
+					if (GUI.Button(new Rect(Screen.width - nextLevelBtn.width * 0.9f, Screen.height * 0.2f, nextLevelBtn.width * 0.6f, nextLevelBtn.height * 0.75f), "next level"))
 					{
 						youWinImage.positionTo(0.5f, new Vector3(250, -2000, 10), Easing.Quintic.easeOut);
 						score.positionTo(0.5f, new Vector3(100, 1000, 0), Easing.Quintic.easeOut);
 						best.positionTo(0.5f, new Vector3(100, 1000, 0), Easing.Quintic.easeOut);
 						restartLevelWinBtn.positionTo(1f, new Vector3(-1000, 100, 2), Easing.Quintic.easeOut);
-						nextLevelBtn.positionTo(1.2f, new Vector3(Screen.width + ((UISprite)nextLevelBtn).width, 160, 2), Easing.Quintic.easeOut);
+						nextLevelBtn.positionTo(1.2f, new Vector3(Screen.width + nextLevelBtn.width, 160, 2), Easing.Quintic.easeOut);
 						headStar1.positionTo(1.2f, new Vector3(2000, 0, 0), Easing.Quintic.easeOut);
 						headStar2.positionTo(1.4f, new Vector3(1500, 150, 0), Easing.Quintic.easeOut);
 						headStar3.positionTo(1.5f, new Vector3(1000, 300, 0), Easing.Quintic.easeOut);
@@ -646,15 +646,15 @@ public class i : MonoBehaviour
 						DisplayOff();
 						nextLvlTrigger = true;
 					}
-					if (GUI.Button(new Rect(Screen.width * 0.1f, Screen.height * 0.2f, ((UISprite)nextLevelBtn).width * 0.6f, ((UISprite)nextLevelBtn).height * 0.75f), "restart level"))
+					if (GUI.Button(new Rect(Screen.width * 0.1f, Screen.height * 0.2f, nextLevelBtn.width * 0.6f, nextLevelBtn.height * 0.75f), "restart level"))
 					{
 						if (gameWon)
 						{
 							youWinImage.positionTo(0.5f, new Vector3(250, -2000, 10), Easing.Quintic.easeOut);
-							score.positionTo(0.5f, new Vector3(100, Screen.height + ((UISprite)score).height, 0), Easing.Quintic.easeOut);
+							score.positionTo(0.5f, new Vector3(100, Screen.height + score.height, 0), Easing.Quintic.easeOut);
 							best.positionTo(0.5f, new Vector3(100, 1000, 0), Easing.Quintic.easeOut);
 							restartLevelWinBtn.positionTo(1f, new Vector3(-1000, 100, 2), Easing.Quintic.easeOut);
-							nextLevelBtn.positionTo(1.2f, new Vector3(Screen.width + ((UISprite)nextLevelBtn).width, 160, 2), Easing.Quintic.easeOut);
+							nextLevelBtn.positionTo(1.2f, new Vector3(Screen.width + nextLevelBtn.width, 160, 2), Easing.Quintic.easeOut);
 							headStar1.positionTo(1.2f, new Vector3(2000, 0, 0), Easing.Quintic.easeOut);
 							headStar2.positionTo(1.4f, new Vector3(1500, 150, 0), Easing.Quintic.easeOut);
 							headStar3.positionTo(1.5f, new Vector3(1000, 300, 0), Easing.Quintic.easeOut);
@@ -663,7 +663,7 @@ public class i : MonoBehaviour
 						DisplayOff();
 						StartCoroutine(replayLevel());
 					}
-					if (GUI.Button(new Rect(10, Screen.height - ((UISprite)nextLevelBtn).height * 0.75f, ((UISprite)nextLevelBtn).width * 0.6f, ((UISprite)nextLevelBtn).height * 0.75f), "Quit?"))
+					if (GUI.Button(new Rect(10, Screen.height - nextLevelBtn.height * 0.75f, nextLevelBtn.width * 0.6f, nextLevelBtn.height * 0.75f), "Quit?"))
 					{
 						DisplayOff();
 						Application.LoadLevel("startMenu");
@@ -677,14 +677,14 @@ public class i : MonoBehaviour
 			displayTimer += 0.1f;
 			if (displayTimer > 20)
 			{
-				if (GUI.Button(new Rect((Screen.width * 0.5f) - ((UISprite)revengeBtn).width * 0.5f, Screen.height * 0.32f, ((UISprite)revengeBtn).width, ((UISprite)revengeBtn).height * 0.5f), "Revenge!"))
+				if (GUI.Button(new Rect((Screen.width * 0.5f) - revengeBtn.width * 0.5f, Screen.height * 0.32f, revengeBtn.width, revengeBtn.height * 0.5f), "Revenge!"))
 				{
 					youLostImage.positionTo(0.5f, new Vector3(200, 1000, 0), Easing.Quintic.easeIn);
 					revengeBtn.positionTo(0.5f, new Vector3(130, -2000, 0), Easing.Quintic.easeIn);
 					quitBtn.positionTo(0.5f, new Vector3(2000, -275, 0), Easing.Quintic.easeIn);
 					StartCoroutine(replayLevel());
 				}
-				if (GUI.Button(new Rect(((UISprite)quitBtn).width*0.35f, Screen.height - ((UISprite)nextLevelBtn).height*0.55f, ((UISprite)nextLevelBtn).width*0.35f, ((UISprite)nextLevelBtn).height*0.35f), "Quit?"))
+				if (GUI.Button(new Rect(quitBtn.width*0.35f, Screen.height - nextLevelBtn.height*0.55f, nextLevelBtn.width*0.35f, nextLevelBtn.height*0.35f), "Quit?"))
 				{
 					DisplayOff();
 					Application.LoadLevel("startMenu");
@@ -694,12 +694,12 @@ public class i : MonoBehaviour
 		if (resumePause && onWebPlayer)
 		{
 			GUI.skin = webSkin;
-			if (GUI.Button(new Rect(Screen.width * 0.18f, Screen.height * 0.3f, ((UISprite)nextLevelBtn).width * 0.8f, ((UISprite)nextLevelBtn).height * 0.8f), "keep infekting"))
+			if (GUI.Button(new Rect(Screen.width * 0.18f, Screen.height * 0.3f, nextLevelBtn.width * 0.8f, nextLevelBtn.height * 0.8f), "keep infekting"))
 			{
 				resumePause = false;
 				pausedImage.positionTo(0.5f, new Vector3(245, 1000, 6), Easing.Quintic.easeOut);
 				keepInfektingBtn.positionTo(1.5f, new Vector3(-1000, -125, 5), Easing.Quintic.easeOut);
-				restartLevelPausedBtn.positionTo(1.5f, new Vector3(Screen.width + ((UISprite)restartLevelPausedBtn).width, -175, 2), Easing.Quintic.easeOut);
+				restartLevelPausedBtn.positionTo(1.5f, new Vector3(Screen.width + restartLevelPausedBtn.width, -175, 2), Easing.Quintic.easeOut);
 				quitBtn.positionTo(0.5f, new Vector3(2000, -275, 0), Easing.Quintic.easeIn);
 				aMenuIsShown = false;
 				blockBoard = false;
@@ -707,19 +707,19 @@ public class i : MonoBehaviour
 				inPauseTrigger = true;
 				audio.Play();
 			}
-			if (GUI.Button(new Rect(Screen.width - (((UISprite)nextLevelBtn).width) * 1.18f, Screen.height * 0.4f, ((UISprite)nextLevelBtn).width * 0.8f, ((UISprite)nextLevelBtn).height * 0.8f), "Restart level"))
+			if (GUI.Button(new Rect(Screen.width - (nextLevelBtn.width) * 1.18f, Screen.height * 0.4f, nextLevelBtn.width * 0.8f, nextLevelBtn.height * 0.8f), "Restart level"))
 			{
 				if (!gameWon)
 				{
 					pausedImage.positionTo(0.5f, new Vector3(245, 1000, 6), Easing.Quintic.easeOut);
 					keepInfektingBtn.positionTo(1.5f, new Vector3(-1000, -125, 5), Easing.Quintic.easeOut);
-					restartLevelPausedBtn.positionTo(1.5f, new Vector3(Screen.width + ((UISprite)restartLevelPausedBtn).width, -175, 2), Easing.Quintic.easeOut);
+					restartLevelPausedBtn.positionTo(1.5f, new Vector3(Screen.width + restartLevelPausedBtn.width, -175, 2), Easing.Quintic.easeOut);
 				}
 				quitBtn.positionTo(0.5f, new Vector3(2000, -275, 0), Easing.Quintic.easeIn);
 				DisplayOff();
 				StartCoroutine(replayLevel());
 			}
-			if (GUI.Button(new Rect(((UISprite)quitBtn).width*0.25f, Screen.height - ((UISprite)nextLevelBtn).height*0.75f, ((UISprite)nextLevelBtn).width*0.6f, ((UISprite)nextLevelBtn).height*0.75f), "Quit?"))
+			if (GUI.Button(new Rect(quitBtn.width*0.25f, Screen.height - nextLevelBtn.height*0.75f, nextLevelBtn.width*0.6f, nextLevelBtn.height*0.75f), "Quit?"))
 			{
 				DisplayOff();
 				Application.LoadLevel("startMenu");
@@ -1378,9 +1378,9 @@ public class i : MonoBehaviour
 			headStarAlpha -= 0.02f;
 			if (headStarAlpha > 0)
 			{
-				((UISprite)headStar1).color = new Vector4(1, 1, 1, headStarAlpha);
-				((UISprite)headStar2).color = new Vector4(1, 1, 1, headStarAlpha);
-				((UISprite)headStar3).color = new Vector4(1, 1, 1, headStarAlpha);
+				headStar1.color = new Vector4(1, 1, 1, headStarAlpha);
+				headStar2.color = new Vector4(1, 1, 1, headStarAlpha);
+				headStar3.color = new Vector4(1, 1, 1, headStarAlpha);
 			}
 			if (headStarAlpha <= 0)
 			{
@@ -1454,7 +1454,7 @@ public class i : MonoBehaviour
 				resumePause = false;
 				pausedImage.positionTo(0.5f, new Vector3(245, 1000, 6), Easing.Quintic.easeOut);
 				keepInfektingBtn.positionTo(1.5f, new Vector3(-1000, -125, 5), Easing.Quintic.easeOut);
-				restartLevelPausedBtn.positionTo(1.5f, new Vector3(Screen.width + ((UISprite)restartLevelPausedBtn).width, -175, 2), Easing.Quintic.easeOut);
+				restartLevelPausedBtn.positionTo(1.5f, new Vector3(Screen.width + restartLevelPausedBtn.width, -175, 2), Easing.Quintic.easeOut);
 				quitBtn.positionTo(0.5f, new Vector3(2000, -275, 0), Easing.Quintic.easeIn);
 				aMenuIsShown = false;
 				blockBoard = false;

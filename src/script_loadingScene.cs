@@ -60,7 +60,7 @@ public class script_loadingScene : MonoBehaviour
     {
         _screenWidth = Screen.width;
         // 800 is the reference width. At 1600 pixels, the ratio is 0.5 and buttonScale is 2.
-        _screenRatio = (float) 800 / _screenWidth;
+        _screenRatio = 800 / _screenWidth;
         buttonScale = 1 / _screenRatio;
     }
 
@@ -79,7 +79,7 @@ public class script_loadingScene : MonoBehaviour
             loadingSkin.font = smallFont;
         }
         setButtonsScale();
-        areaPosition = new Rect((float) Screen.width * 0.5f, (float) Screen.height * 0.5f, (float) Screen.width, (float) (Screen.height - 100));
+        areaPosition = new Rect(Screen.width * 0.5f, Screen.height * 0.5f, Screen.width, Screen.height - 100);
         nextLvl = PlayerPrefs.GetInt("level");
         // The integer overload excludes the upper bound, giving 0 to 5.
         randomTip = UnityEngine.Random.Range(0, 6);
@@ -190,53 +190,53 @@ public class script_loadingScene : MonoBehaviour
             GUILayout.BeginVertical();
             if (Screen.width > 750)
             {
-                GUILayout.Space((float) Screen.height * 0.2f);
+                GUILayout.Space(Screen.height * 0.2f);
             }
             else
             {
-                GUILayout.Space((float) Screen.height * 0.22f);
+                GUILayout.Space(Screen.height * 0.22f);
             }
             GUILayout.BeginHorizontal();
-            GUILayout.Space((float) Screen.width * 0.5f);
+            GUILayout.Space(Screen.width * 0.5f);
             // Adding to an empty string turns the number into label text.
-            GUILayout.Label(RuntimeServices.op_Addition(string.Empty, (object) levelNumber));
+            GUILayout.Label(RuntimeServices.op_Addition(string.Empty, levelNumber));
             GUILayout.EndHorizontal();
             GUILayout.Space(spaceInLabels * buttonScale);
             GUILayout.BeginHorizontal();
             if (Screen.width < 800)
             {
-                GUILayout.Space((float) Screen.width * 0.365f);
+                GUILayout.Space(Screen.width * 0.365f);
             }
             else
             {
-                GUILayout.Space((float) Screen.width * 0.5f);
-            }
-            GUILayout.EndHorizontal();
-            GUILayout.Space(spaceInLabels * buttonScale);
-            GUILayout.BeginHorizontal();
-            if (Screen.width < 800)
-            {
-                GUILayout.Space((float) Screen.width * 0.365f);
-            }
-            else
-            {
-                GUILayout.Space((float) Screen.width * 0.5f);
+                GUILayout.Space(Screen.width * 0.5f);
             }
             GUILayout.EndHorizontal();
             GUILayout.Space(spaceInLabels * buttonScale);
             GUILayout.BeginHorizontal();
             if (Screen.width < 800)
             {
-                GUILayout.Space((float) Screen.width * 0.365f);
+                GUILayout.Space(Screen.width * 0.365f);
             }
             else
             {
-                GUILayout.Space((float) Screen.width * 0.5f);
+                GUILayout.Space(Screen.width * 0.5f);
             }
             GUILayout.EndHorizontal();
-            GUILayout.Space((float) Screen.height * 0.2f + 2f * buttonScale);
+            GUILayout.Space(spaceInLabels * buttonScale);
             GUILayout.BeginHorizontal();
-            GUILayout.Space((float) Screen.width * 0.25f);
+            if (Screen.width < 800)
+            {
+                GUILayout.Space(Screen.width * 0.365f);
+            }
+            else
+            {
+                GUILayout.Space(Screen.width * 0.5f);
+            }
+            GUILayout.EndHorizontal();
+            GUILayout.Space(Screen.height * 0.2f + 2f * buttonScale);
+            GUILayout.BeginHorizontal();
+            GUILayout.Space(Screen.width * 0.25f);
             GUILayout.EndHorizontal();
             GUILayout.EndVertical();
         }

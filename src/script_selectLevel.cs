@@ -82,7 +82,7 @@ public class script_selectLevel : MonoBehaviour
 	
 	public virtual void setButtonsScale()
 	{
-		this._screenWidth = (float) Screen.width;
+		this._screenWidth = Screen.width;
 		// Layout is authored for an 800-pixel-wide screen; buttonScale = width / 800, e.g. 1600 px
 		// gives 2.
 		this._screenRatio = 800f / this._screenWidth;
@@ -103,16 +103,16 @@ public class script_selectLevel : MonoBehaviour
 			this.infektSkin.font = this.smallFont;
 		}
 		this.setButtonsScale();
-		this.infektSkin.button.fixedWidth = (float) this.lvlStatStar0.width * 0.78f * this.buttonScale;
-		this.infektSkin.button.fixedHeight = (float) this.lvlStatStar0.height * 0.78f * this.buttonScale;
-		this.lockedSkin.button.fixedWidth = (float) this.lvlStatLock.width * 0.78f * this.buttonScale;
-		this.lockedSkin.button.fixedHeight = (float) this.lvlStatLock.height * 0.78f * this.buttonScale;
-		this.returMenuSkin.button.fixedWidth = (float) this.lvlStatLock.width * 0.78f * this.buttonScale;
-		this.returMenuSkin.button.fixedHeight = (float) this.lvlStatLock.height * 0.78f * this.buttonScale;
-		this.lvlSkinBackB.button.fixedWidth = (float) this.lvlStatLock.width * 0.78f * this.buttonScale;
-		this.lvlSkinBackB.button.fixedHeight = (float) this.lvlStatLock.height * 0.78f * this.buttonScale;
-		this.lvlSkinNextB.button.fixedWidth = (float) this.lvlStatLock.width * 0.78f * this.buttonScale;
-		this.lvlSkinNextB.button.fixedHeight = (float) this.lvlStatLock.height * 0.78f * this.buttonScale;
+		this.infektSkin.button.fixedWidth = this.lvlStatStar0.width * 0.78f * this.buttonScale;
+		this.infektSkin.button.fixedHeight = this.lvlStatStar0.height * 0.78f * this.buttonScale;
+		this.lockedSkin.button.fixedWidth = this.lvlStatLock.width * 0.78f * this.buttonScale;
+		this.lockedSkin.button.fixedHeight = this.lvlStatLock.height * 0.78f * this.buttonScale;
+		this.returMenuSkin.button.fixedWidth = this.lvlStatLock.width * 0.78f * this.buttonScale;
+		this.returMenuSkin.button.fixedHeight = this.lvlStatLock.height * 0.78f * this.buttonScale;
+		this.lvlSkinBackB.button.fixedWidth = this.lvlStatLock.width * 0.78f * this.buttonScale;
+		this.lvlSkinBackB.button.fixedHeight = this.lvlStatLock.height * 0.78f * this.buttonScale;
+		this.lvlSkinNextB.button.fixedWidth = this.lvlStatLock.width * 0.78f * this.buttonScale;
+		this.lvlSkinNextB.button.fixedHeight = this.lvlStatLock.height * 0.78f * this.buttonScale;
 		// 200 levels / 20 per page = 10 pages; paging below steps currentLvl by 20 to match.
 		this.numPages = this.numLevels / 20;
 		this.pageTexture = this.pageIndiNormal;
@@ -164,7 +164,7 @@ public class script_selectLevel : MonoBehaviour
 			}
 			// Only moves within the middle 60% of the screen count as swipes; canDrag allows one
 			// page turn per press.
-			if (!(this.startPoint.x < (float) Screen.width * 0.2f) && !(this.startPoint.x > (float) Screen.width * 0.8f) && this.canDrag)
+			if (!(this.startPoint.x < Screen.width * 0.2f) && !(this.startPoint.x > Screen.width * 0.8f) && this.canDrag)
 			{
 				// Moving right by dragDistance (50 px) or more means "swipe right", which shows
 				// the previous page.
@@ -307,7 +307,7 @@ public class script_selectLevel : MonoBehaviour
 		GUI.skin = this.infektSkin;
 		// Centres the indicator row horizontally: x = screen width / 2 minus half of (icon width ×
 		// page count).
-		GUILayout.BeginArea(new Rect((float) Screen.width * 0.5f - (float) this.pageIndiNormal.width * (float) this.numPages * 0.5f, (float) Screen.height - (float) this.pageIndiNormal.height * 1.3f, (float) (this.pageIndiNormal.width * this.numPages), (float) this.pageIndiNormal.height * 1.2f));
+		GUILayout.BeginArea(new Rect(Screen.width * 0.5f - this.pageIndiNormal.width * this.numPages * 0.5f, Screen.height - this.pageIndiNormal.height * 1.3f, this.pageIndiNormal.width * this.numPages, this.pageIndiNormal.height * 1.2f));
 		GUILayout.BeginHorizontal(new GUILayoutOption[0]);
 		{
 			int page = 1;
@@ -321,10 +321,10 @@ public class script_selectLevel : MonoBehaviour
 				{
 					this.pageTexture = this.pageIndiNormal;
 				}
-				GUILayout.Box(this.pageTexture, new GUILayoutOption[]{GUILayout.Width((float) this.pageIndiNormal.width * 1.45f)});
+				GUILayout.Box(this.pageTexture, new GUILayoutOption[]{GUILayout.Width(this.pageIndiNormal.width * 1.45f)});
 				// The negative space overlaps the boxes, so each indicator advances by 0.8 × icon
 				// width (1.45 − 0.65).
-				GUILayout.Space(-(float) this.pageIndiNormal.width * 0.65f);
+				GUILayout.Space(-this.pageIndiNormal.width * 0.65f);
 				page++;
 			}
 		}
@@ -332,7 +332,7 @@ public class script_selectLevel : MonoBehaviour
 		GUILayout.EndArea();
 		// Custom cursor, drawn last so it sits on top; mouse y counts from the bottom and GUI y
 		// from the top, hence Screen.height − y.
-		GUI.DrawTexture(new Rect(Input.mousePosition.x - (float) 16, Input.mousePosition.y * (float) -1 + (float) Screen.height - (float) 32, 64f, 64f), this.aTexture);
+		GUI.DrawTexture(new Rect(Input.mousePosition.x - 16, Input.mousePosition.y * -1 + Screen.height - 32, 64f, 64f), this.aTexture);
 	}
 	
 	public virtual void CheckButtonStat(int lvl, int bites, int points, int time)

@@ -73,84 +73,84 @@ public class startMenu : MonoBehaviour
 		setButtonsScale();
 		playBtn = UIButton.create(UIButtons, "play_sd_NORMAL.png", "play_sd_CLICK.png", 0, 0, 1);
 		playBtn.scale = new Vector3(buttonScale, buttonScale, playBtn.scale.z);
-		((UITouchableSprite)playBtn).normalTouchOffsets = new UIEdgeOffsets((int)(0f - ((UISprite)playBtn).height * 0.2f));
+		playBtn.normalTouchOffsets = new UIEdgeOffsets((int)(-playBtn.height * 0.2f));
 		// A positioning value above 1 puts the button beyond the screen edge, so the positionTo
 		// call that follows visibly slides it in.
-		IPositionablePositioningExtensions.positionFromTopLeft((IPositionable)playBtn, 5f, 0.16f);
+		playBtn.positionFromTopLeft(5f, 0.16f);
 		// UIToolkit measures y downward as negative, hence -Screen.height. This centres the
 		// button: on 480x320 with a 200x100 sprite the target is (140, -110).
-		UIObjectAnimationExtensions.positionTo((UIObject)playBtn, 2.1f, new Vector3((float)Screen.width * 0.5f - ((UISprite)playBtn).width * 0.5f, (float)(0 - Screen.height) * 0.5f + ((UISprite)playBtn).height * 0.5f, 0f), new Func<float, float>(Easing.Quintic.easeOut));
+		playBtn.positionTo(2.1f, new Vector3(Screen.width * 0.5f - playBtn.width * 0.5f, -Screen.height * 0.5f + playBtn.height * 0.5f, 0f), Easing.Quintic.easeOut);
 		playBtn.onTouchUpInside += playHandler;
 		quitBtn = UIButton.create("quit_sd_NORMAL.png", "quit_sd_CLICK.png", 0, 0);
-		IPositionablePositioningExtensions.positionFromTopLeft((IPositionable)quitBtn, 3f, 0f);
+		quitBtn.positionFromTopLeft(3f, 0f);
 		quitBtn.scale = new Vector3(buttonScale / 1.5f, buttonScale / 1.5f, quitBtn.scale.z);
-		((UITouchableSprite)quitBtn).normalTouchOffsets = new UIEdgeOffsets((int)(0f - ((UISprite)quitBtn).height * 0.2f));
+		quitBtn.normalTouchOffsets = new UIEdgeOffsets((int)(-quitBtn.height * 0.2f));
 		// The target is the bottom-left corner: y = -(Screen.height - height) puts the sprite's
 		// bottom edge on the screen's bottom edge.
-		UIObjectAnimationExtensions.positionTo((UIObject)quitBtn, 2f, new Vector3(0f, -((float)Screen.height - ((UISprite)quitBtn).height), 0f), new Func<float, float>(Easing.Quintic.easeOut));
+		quitBtn.positionTo(2f, new Vector3(0f, -(Screen.height - quitBtn.height), 0f), Easing.Quintic.easeOut);
 		quitBtn.onTouchUpInside += quitHandler;
 		lvlsButton = UIButton.create("levels_sd_NORMAL.png", "levels_sd_CLICK.png", 0, 0);
-		IPositionablePositioningExtensions.positionFromTopLeft((IPositionable)lvlsButton, 3f, 0f);
+		lvlsButton.positionFromTopLeft(3f, 0f);
 		lvlsButton.scale = new Vector3(buttonScale / 1.5f, buttonScale / 1.5f, lvlsButton.scale.z);
-		((UITouchableSprite)lvlsButton).normalTouchOffsets = new UIEdgeOffsets((int)(0f - ((UISprite)lvlsButton).height * 0.2f));
-		UIObjectAnimationExtensions.positionTo((UIObject)lvlsButton, 2f, new Vector3((float)Screen.width * 0.45f, -((float)Screen.height - ((UISprite)lvlsButton).height * 0.85f), 0f), new Func<float, float>(Easing.Quintic.easeOut));
+		lvlsButton.normalTouchOffsets = new UIEdgeOffsets((int)(-lvlsButton.height * 0.2f));
+		lvlsButton.positionTo(2f, new Vector3(Screen.width * 0.45f, -(Screen.height - lvlsButton.height * 0.85f), 0f), Easing.Quintic.easeOut);
 		lvlsButton.onTouchUpInside += levelsHandler;
 		menuButton = UIButton.create("menu_sd_NORMAL.png", "menu_sd_CLICK.png", 0, 0);
-		IPositionablePositioningExtensions.positionFromTopLeft((IPositionable)menuButton, 3f, 0f);
+		menuButton.positionFromTopLeft(3f, 0f);
 		menuButton.scale = new Vector3(buttonScale / 1.5f, buttonScale / 1.5f, menuButton.scale.z);
 		// The target is the bottom-right corner: x = Screen.width - width keeps the sprite fully
 		// on screen.
-		UIObjectAnimationExtensions.positionTo((UIObject)menuButton, 2f, new Vector3((float)Screen.width - ((UISprite)menuButton).width, -((float)Screen.height - ((UISprite)menuButton).height), 0f), new Func<float, float>(Easing.Quintic.easeOut));
+		menuButton.positionTo(2f, new Vector3(Screen.width - menuButton.width, -(Screen.height - menuButton.height), 0f), Easing.Quintic.easeOut);
 		menuButton.onTouchUpInside += menuHandler;
 		gameLogo = UIButton.create(UIButtons, "infektedLogo_sd.png", "infektedLogo_sd.png", 0, 0, 2);
-		((UITouchableSprite)gameLogo).normalTouchOffsets = new UIEdgeOffsets(-200);
+		gameLogo.normalTouchOffsets = new UIEdgeOffsets(-200);
 		gameLogo.scale = new Vector3(buttonScale, buttonScale, gameLogo.scale.z);
-		IPositionablePositioningExtensions.positionFromTopLeft((IPositionable)gameLogo, -3f, 0.035f);
-		UIObjectAnimationExtensions.positionTo((UIObject)gameLogo, 1.5f, new Vector3((float)Screen.width * 0.5f - ((UISprite)gameLogo).width * 0.5f, (float)(0 - Screen.height) * 0.01f, 0f), new Func<float, float>(Easing.Quintic.easeOut));
+		gameLogo.positionFromTopLeft(-3f, 0.035f);
+		gameLogo.positionTo(1.5f, new Vector3(Screen.width * 0.5f - gameLogo.width * 0.5f, -Screen.height * 0.01f, 0f), Easing.Quintic.easeOut);
 		mImMenu = UIButton.create(UIButtons, "menuInMenu_Menu_01.png", "menuInMenu_Menu_01.png", 0, 0, 2);
 		mImMenu.scale = new Vector3(buttonScale, buttonScale, mImMenu.scale.z);
-		((UITouchableSprite)mImMenu).normalTouchOffsets = new UIEdgeOffsets(-200);
+		mImMenu.normalTouchOffsets = new UIEdgeOffsets(-200);
 		// The sub-menu panel starts out of view. Only its fly-out animation appears in this class.
-		IPositionablePositioningExtensions.positionFromTopLeft((IPositionable)mImMenu, -5f, 0.035f);
+		mImMenu.positionFromTopLeft(-5f, 0.035f);
 		mimReturn = UIButton.create("menuInMenu_return_NORMAL_01.png", "menuInMenu_return_CLICK_01.png", 0, 0);
-		IPositionablePositioningExtensions.positionFromTopLeft((IPositionable)mimReturn, 3f, 0f);
+		mimReturn.positionFromTopLeft(3f, 0f);
 		mimReturn.scale = new Vector3(buttonScale, buttonScale, mimReturn.scale.z);
 		mimReturn.onTouchUpInside += mimReturnHandler;
 		mimClearD = UIButton.create("menuInMenu_ClearData_NORMAL_01.png", "menuInMenu_ClearData_CLICK_01.png", 0, 0);
-		IPositionablePositioningExtensions.positionFromTopLeft((IPositionable)mimClearD, 3f, 0f);
+		mimClearD.positionFromTopLeft(3f, 0f);
 		mimClearD.scale = new Vector3(buttonScale, buttonScale, mimClearD.scale.z);
 		mimClearD.onTouchUpInside += mimClearDHandler;
 		mimCredits = UIButton.create("menuInMenu_credits_NORMAL_01.png", "menuInMenu_credits_CLICK_01.png", 0, 0);
-		IPositionablePositioningExtensions.positionFromTopLeft((IPositionable)mimCredits, 10f, 0f);
+		mimCredits.positionFromTopLeft(10f, 0f);
 		mimCredits.scale = new Vector3(buttonScale, buttonScale, mimCredits.scale.z);
 		mimCredits.onTouchUpInside += mimCreditsHandler;
 		mimYes = UIButton.create("menuInMenu_yes_NORMAL.png", "menuInMenu_yes_CLICK.png", 0, 0);
-		IPositionablePositioningExtensions.positionFromTopLeft((IPositionable)mimYes, 10f, 0f);
+		mimYes.positionFromTopLeft(10f, 0f);
 		mimYes.scale = new Vector3(buttonScale, buttonScale, mimYes.scale.z);
 		mimYes.onTouchUpInside += mimYesClearData;
 		mimNo = UIButton.create("menuInMenu_no_NORMAL.png", "menuInMenu_no_CLICK.png", 0, 0);
-		IPositionablePositioningExtensions.positionFromTopLeft((IPositionable)mimNo, 10f, 0f);
+		mimNo.positionFromTopLeft(10f, 0f);
 		mimNo.scale = new Vector3(buttonScale, buttonScale, mimNo.scale.z);
 		mimNo.onTouchUpInside += mimNoClearData;
 		youSure = UIButton.create(UIButtons, "menuInMenu_youSure.png", "menuInMenu_youSure.png", 0, 0, 2);
 		youSure.scale = new Vector3(buttonScale, buttonScale, youSure.scale.z);
-		((UITouchableSprite)youSure).normalTouchOffsets = new UIEdgeOffsets(-200);
+		youSure.normalTouchOffsets = new UIEdgeOffsets(-200);
 		// The confirmation prompt starts out of view and is brought in only by the Clear Data
 		// handlers.
-		IPositionablePositioningExtensions.positionFromTopLeft((IPositionable)youSure, -5f, 0.035f);
+		youSure.positionFromTopLeft(-5f, 0.035f);
 		// A software cursor sprite replaces the hidden system cursor. Update repositions it every
 		// frame.
 		fingerCursor = UIButton.create(UIButtons, "cursor.png", "cursor.png", 0, 0, 5);
-		((UITouchableSprite)fingerCursor).normalTouchOffsets = new UIEdgeOffsets(-200);
-		((UITouchableSprite)playBtn).hoveredUVframe = ((UISpriteManager)UI.firstToolkit).uvRectForFilename("play_sd_OVER.png");
-		((UITouchableSprite)quitBtn).hoveredUVframe = ((UISpriteManager)UI.firstToolkit).uvRectForFilename("quit_sd_OVER.png");
-		((UITouchableSprite)lvlsButton).hoveredUVframe = ((UISpriteManager)UI.firstToolkit).uvRectForFilename("levels_sd_OVER.png");
-		((UITouchableSprite)menuButton).hoveredUVframe = ((UISpriteManager)UI.firstToolkit).uvRectForFilename("menu_sd_OVER.png");
-		((UITouchableSprite)mimReturn).hoveredUVframe = ((UISpriteManager)UI.firstToolkit).uvRectForFilename("menuInMenu_return_OVER_01.png");
-		((UITouchableSprite)mimClearD).hoveredUVframe = ((UISpriteManager)UI.firstToolkit).uvRectForFilename("menuInMenu_ClearData_OVER_01.png");
-		((UITouchableSprite)mimCredits).hoveredUVframe = ((UISpriteManager)UI.firstToolkit).uvRectForFilename("menuInMenu_credits_OVER_01.png");
-		((UITouchableSprite)mimYes).hoveredUVframe = ((UISpriteManager)UI.firstToolkit).uvRectForFilename("menuInMenu_yes_OVER.png");
-		((UITouchableSprite)mimNo).hoveredUVframe = ((UISpriteManager)UI.firstToolkit).uvRectForFilename("menuInMenu_no_OVER.png");
+		fingerCursor.normalTouchOffsets = new UIEdgeOffsets(-200);
+		playBtn.hoveredUVframe = UI.firstToolkit.uvRectForFilename("play_sd_OVER.png");
+		quitBtn.hoveredUVframe = UI.firstToolkit.uvRectForFilename("quit_sd_OVER.png");
+		lvlsButton.hoveredUVframe = UI.firstToolkit.uvRectForFilename("levels_sd_OVER.png");
+		menuButton.hoveredUVframe = UI.firstToolkit.uvRectForFilename("menu_sd_OVER.png");
+		mimReturn.hoveredUVframe = UI.firstToolkit.uvRectForFilename("menuInMenu_return_OVER_01.png");
+		mimClearD.hoveredUVframe = UI.firstToolkit.uvRectForFilename("menuInMenu_ClearData_OVER_01.png");
+		mimCredits.hoveredUVframe = UI.firstToolkit.uvRectForFilename("menuInMenu_credits_OVER_01.png");
+		mimYes.hoveredUVframe = UI.firstToolkit.uvRectForFilename("menuInMenu_yes_OVER.png");
+		mimNo.hoveredUVframe = UI.firstToolkit.uvRectForFilename("menuInMenu_no_OVER.png");
 		// Starts with the fader fading out, so the menu is revealed behind it.
 		fadefx("fadeout");
 	}
@@ -163,11 +163,11 @@ public class startMenu : MonoBehaviour
 	{
 		if (!expirationOn && !menuInMenu)
 		{
-			UIObjectAnimationExtensions.positionTo((UIObject)gameLogo, 0.5f, new Vector3(200f, 2000f + (float)Screen.height, 0f), new Func<float, float>(Easing.Quintic.easeIn));
-			UIObjectAnimationExtensions.positionTo((UIObject)playBtn, 0.5f, new Vector3(130f, -4000f - (float)Screen.height, 0f), new Func<float, float>(Easing.Quintic.easeIn));
-			UIObjectAnimationExtensions.positionTo((UIObject)quitBtn, 0.3f, new Vector3(4000f + (float)Screen.width, -275f, 0f), new Func<float, float>(Easing.Quintic.easeIn));
-			UIObjectAnimationExtensions.positionTo((UIObject)lvlsButton, 0.4f, new Vector3(4000f + (float)Screen.width, -275f, 0f), new Func<float, float>(Easing.Quintic.easeIn));
-			UIObjectAnimationExtensions.positionTo((UIObject)menuButton, 0.5f, new Vector3(4000f + (float)Screen.width, -275f, 0f), new Func<float, float>(Easing.Quintic.easeIn));
+			gameLogo.positionTo(0.5f, new Vector3(200f, 2000f + Screen.height, 0f), Easing.Quintic.easeIn);
+			playBtn.positionTo(0.5f, new Vector3(130f, -4000f - Screen.height, 0f), Easing.Quintic.easeIn);
+			quitBtn.positionTo(0.3f, new Vector3(4000f + Screen.width, -275f, 0f), Easing.Quintic.easeIn);
+			lvlsButton.positionTo(0.4f, new Vector3(4000f + Screen.width, -275f, 0f), Easing.Quintic.easeIn);
+			menuButton.positionTo(0.5f, new Vector3(4000f + Screen.width, -275f, 0f), Easing.Quintic.easeIn);
 			playTrigger = true;
 		}
 	}
@@ -185,11 +185,11 @@ public class startMenu : MonoBehaviour
 	{
 		if (!expirationOn && !menuInMenu)
 		{
-			UIObjectAnimationExtensions.positionTo((UIObject)gameLogo, 0.5f, new Vector3(200f, 2000f + (float)Screen.height, 0f), new Func<float, float>(Easing.Quintic.easeIn));
-			UIObjectAnimationExtensions.positionTo((UIObject)playBtn, 0.5f, new Vector3(130f, -4000f - (float)Screen.height, 0f), new Func<float, float>(Easing.Quintic.easeIn));
-			UIObjectAnimationExtensions.positionTo((UIObject)quitBtn, 0.3f, new Vector3(-4000f - (float)Screen.width, -275f, 0f), new Func<float, float>(Easing.Quintic.easeIn));
-			UIObjectAnimationExtensions.positionTo((UIObject)lvlsButton, 0.4f, new Vector3(-4000f - (float)Screen.width, -275f, 0f), new Func<float, float>(Easing.Quintic.easeIn));
-			UIObjectAnimationExtensions.positionTo((UIObject)menuButton, 0.5f, new Vector3(-4000f - (float)Screen.width, -275f, 0f), new Func<float, float>(Easing.Quintic.easeIn));
+			gameLogo.positionTo(0.5f, new Vector3(200f, 2000f + Screen.height, 0f), Easing.Quintic.easeIn);
+			playBtn.positionTo(0.5f, new Vector3(130f, -4000f - Screen.height, 0f), Easing.Quintic.easeIn);
+			quitBtn.positionTo(0.3f, new Vector3(-4000f - Screen.width, -275f, 0f), Easing.Quintic.easeIn);
+			lvlsButton.positionTo(0.4f, new Vector3(-4000f - Screen.width, -275f, 0f), Easing.Quintic.easeIn);
+			menuButton.positionTo(0.5f, new Vector3(-4000f - Screen.width, -275f, 0f), Easing.Quintic.easeIn);
 			levelsTrigger = true;
 		}
 	}
@@ -203,14 +203,14 @@ public class startMenu : MonoBehaviour
 		if (!menuInMenu)
 		{
 			menuInMenu = true;
-			UIObjectAnimationExtensions.positionTo((UIObject)gameLogo, 0.5f, new Vector3((float)Screen.width * 0.45f - (float)((UISprite)gameLogo).width * 0.5f, 1000f, 0f), new Func<float, float>(Easing.Quintic.easeIn));
-			UIObjectAnimationExtensions.positionTo((UIObject)playBtn, 0.5f, new Vector3(130f, -2000f, 0f), new Func<float, float>(Easing.Quintic.easeIn));
-			UIObjectAnimationExtensions.positionTo((UIObject)quitBtn, 0.3f, new Vector3(2000f, -275f, 0f), new Func<float, float>(Easing.Quintic.easeIn));
-			UIObjectAnimationExtensions.positionTo((UIObject)lvlsButton, 0.4f, new Vector3(2000f, -275f, 0f), new Func<float, float>(Easing.Quintic.easeIn));
-			UIObjectAnimationExtensions.positionTo((UIObject)menuButton, 0.5f, new Vector3(2000f, -275f, 0f), new Func<float, float>(Easing.Quintic.easeIn));
-			UIObjectAnimationExtensions.positionTo((UIObject)mimReturn, 2f, new Vector3((float)Screen.width * 0.05f, -((float)Screen.height - ((UISprite)mimReturn).height), 0f), new Func<float, float>(Easing.Quintic.easeOut));
-			UIObjectAnimationExtensions.positionTo((UIObject)mimClearD, 2f, new Vector3((float)Screen.width * 0.5f - (float)((UISprite)mimClearD).width * 0.5f, -((float)Screen.height - ((UISprite)mimClearD).height * 1.25f), 0f), new Func<float, float>(Easing.Quintic.easeOut));
-			UIObjectAnimationExtensions.positionTo((UIObject)mimCredits, 1.8f, new Vector3((float)Screen.width * 0.9f - (float)((UISprite)mimCredits).width, -((float)Screen.height - ((UISprite)mimCredits).height * 0.9f), 0f), new Func<float, float>(Easing.Quintic.easeOut));
+			gameLogo.positionTo(0.5f, new Vector3(Screen.width * 0.45f - gameLogo.width * 0.5f, 1000f, 0f), Easing.Quintic.easeIn);
+			playBtn.positionTo(0.5f, new Vector3(130f, -2000f, 0f), Easing.Quintic.easeIn);
+			quitBtn.positionTo(0.3f, new Vector3(2000f, -275f, 0f), Easing.Quintic.easeIn);
+			lvlsButton.positionTo(0.4f, new Vector3(2000f, -275f, 0f), Easing.Quintic.easeIn);
+			menuButton.positionTo(0.5f, new Vector3(2000f, -275f, 0f), Easing.Quintic.easeIn);
+			mimReturn.positionTo(2f, new Vector3(Screen.width * 0.05f, -(Screen.height - mimReturn.height), 0f), Easing.Quintic.easeOut);
+			mimClearD.positionTo(2f, new Vector3(Screen.width * 0.5f - mimClearD.width * 0.5f, -(Screen.height - mimClearD.height * 1.25f), 0f), Easing.Quintic.easeOut);
+			mimCredits.positionTo(1.8f, new Vector3(Screen.width * 0.9f - mimCredits.width, -(Screen.height - mimCredits.height * 0.9f), 0f), Easing.Quintic.easeOut);
 		}
 	}
 
@@ -229,15 +229,15 @@ public class startMenu : MonoBehaviour
 			creditsTrigger = false;
 			clearData = false;
 			clearDataTimer = 0f;
-			UIObjectAnimationExtensions.positionTo((UIObject)mImMenu, 0.5f, new Vector3(200f, 1000f, 0f), new Func<float, float>(Easing.Quintic.easeIn));
-			UIObjectAnimationExtensions.positionTo((UIObject)mimReturn, 0.3f, new Vector3(200f, -1000f, 0f), new Func<float, float>(Easing.Quintic.easeIn));
-			UIObjectAnimationExtensions.positionTo((UIObject)mimClearD, 0.4f, new Vector3(200f, -1000f, 0f), new Func<float, float>(Easing.Quintic.easeIn));
-			UIObjectAnimationExtensions.positionTo((UIObject)mimCredits, 0.5f, new Vector3(200f, -1000f, 0f), new Func<float, float>(Easing.Quintic.easeIn));
-			UIObjectAnimationExtensions.positionTo((UIObject)playBtn, 2.1f, new Vector3((float)Screen.width * 0.5f - (float)((UISprite)playBtn).width * 0.5f, (float)(0 - Screen.height) * 0.5f + ((UISprite)playBtn).height * 0.5f, 0f), new Func<float, float>(Easing.Quintic.easeOut));
-			UIObjectAnimationExtensions.positionTo((UIObject)quitBtn, 2f, new Vector3(0f, -((float)Screen.height - ((UISprite)quitBtn).height), 0f), new Func<float, float>(Easing.Quintic.easeOut));
-			UIObjectAnimationExtensions.positionTo((UIObject)lvlsButton, 2f, new Vector3((float)Screen.width * 0.45f, -((float)Screen.height - ((UISprite)lvlsButton).height * 0.85f), 0f), new Func<float, float>(Easing.Quintic.easeOut));
-			UIObjectAnimationExtensions.positionTo((UIObject)menuButton, 2f, new Vector3((float)Screen.width - ((UISprite)menuButton).width, -((float)Screen.height - ((UISprite)menuButton).height), 0f), new Func<float, float>(Easing.Quintic.easeOut));
-			UIObjectAnimationExtensions.positionTo((UIObject)gameLogo, 1.5f, new Vector3((float)Screen.width * 0.5f - (float)((UISprite)gameLogo).width * 0.5f, (float)(0 - Screen.height) * 0.01f, 0f), new Func<float, float>(Easing.Quintic.easeOut));
+			mImMenu.positionTo(0.5f, new Vector3(200f, 1000f, 0f), Easing.Quintic.easeIn);
+			mimReturn.positionTo(0.3f, new Vector3(200f, -1000f, 0f), Easing.Quintic.easeIn);
+			mimClearD.positionTo(0.4f, new Vector3(200f, -1000f, 0f), Easing.Quintic.easeIn);
+			mimCredits.positionTo(0.5f, new Vector3(200f, -1000f, 0f), Easing.Quintic.easeIn);
+			playBtn.positionTo(2.1f, new Vector3(Screen.width * 0.5f - playBtn.width * 0.5f, -Screen.height * 0.5f + playBtn.height * 0.5f, 0f), Easing.Quintic.easeOut);
+			quitBtn.positionTo(2f, new Vector3(0f, -(Screen.height - quitBtn.height), 0f), Easing.Quintic.easeOut);
+			lvlsButton.positionTo(2f, new Vector3(Screen.width * 0.45f, -(Screen.height - lvlsButton.height * 0.85f), 0f), Easing.Quintic.easeOut);
+			menuButton.positionTo(2f, new Vector3(Screen.width - menuButton.width, -(Screen.height - menuButton.height), 0f), Easing.Quintic.easeOut);
+			gameLogo.positionTo(1.5f, new Vector3(Screen.width * 0.5f - gameLogo.width * 0.5f, -Screen.height * 0.01f, 0f), Easing.Quintic.easeOut);
 			fadefx("fadeout");
 		}
 	}
@@ -253,11 +253,11 @@ public class startMenu : MonoBehaviour
 			creditsTimer = 0f;
 			creditsTrigger = false;
 			onClearData = true;
-			UIObjectAnimationExtensions.positionTo((UIObject)mimYes, 1f, new Vector3((float)Screen.width * 0.37f, -((float)Screen.height * 0.7f - ((UISprite)mimYes).height), 0f), new Func<float, float>(Easing.Quintic.easeOut));
+			mimYes.positionTo(1f, new Vector3(Screen.width * 0.37f, -(Screen.height * 0.7f - mimYes.height), 0f), Easing.Quintic.easeOut);
 			// The No button's y uses mimYes.height on purpose to line the pair up. This assumes
 			// both sprites share a height.
-			UIObjectAnimationExtensions.positionTo((UIObject)mimNo, 1f, new Vector3((float)Screen.width * 0.52f, -((float)Screen.height * 0.7f - ((UISprite)mimYes).height), 0f), new Func<float, float>(Easing.Quintic.easeOut));
-			UIObjectAnimationExtensions.positionTo((UIObject)youSure, 0.5f, new Vector3((float)Screen.width * 0.5f - (float)((UISprite)youSure).width * 0.5f, -((float)Screen.height * 0.5f - (float)((UISprite)youSure).height * 0.5f), 0f), new Func<float, float>(Easing.Quintic.easeOut));
+			mimNo.positionTo(1f, new Vector3(Screen.width * 0.52f, -(Screen.height * 0.7f - mimYes.height), 0f), Easing.Quintic.easeOut);
+			youSure.positionTo(0.5f, new Vector3(Screen.width * 0.5f - youSure.width * 0.5f, -(Screen.height * 0.5f - youSure.height * 0.5f), 0f), Easing.Quintic.easeOut);
 		}
 	}
 
@@ -274,9 +274,9 @@ public class startMenu : MonoBehaviour
 			// tutorial scene again. The start data is reseeded later from OnGUI while clearData is
 			// set.
 			PlayerPrefs.DeleteAll();
-			UIObjectAnimationExtensions.positionTo((UIObject)mimYes, 1f, new Vector3((float)Screen.width * 0.37f, (float)(0 - Screen.height) * 1.5f, 0f), new Func<float, float>(Easing.Quintic.easeOut));
-			UIObjectAnimationExtensions.positionTo((UIObject)mimNo, 1f, new Vector3((float)Screen.width * 0.52f, (float)(0 - Screen.height) * 1.5f, 0f), new Func<float, float>(Easing.Quintic.easeOut));
-			UIObjectAnimationExtensions.positionTo((UIObject)youSure, 1f, new Vector3((float)Screen.width * 0.5f - (float)((UISprite)youSure).width * 0.5f, (float)Screen.height * 0.5f, 0f), new Func<float, float>(Easing.Quintic.easeOut));
+			mimYes.positionTo(1f, new Vector3(Screen.width * 0.37f, -Screen.height * 1.5f, 0f), Easing.Quintic.easeOut);
+			mimNo.positionTo(1f, new Vector3(Screen.width * 0.52f, -Screen.height * 1.5f, 0f), Easing.Quintic.easeOut);
+			youSure.positionTo(1f, new Vector3(Screen.width * 0.5f - youSure.width * 0.5f, Screen.height * 0.5f, 0f), Easing.Quintic.easeOut);
 			onClearData = false;
 		}
 	}
@@ -286,9 +286,9 @@ public class startMenu : MonoBehaviour
 		if (onClearData)
 		{
 			onClearData = false;
-			UIObjectAnimationExtensions.positionTo((UIObject)mimYes, 1f, new Vector3((float)Screen.width * 0.37f, (float)(0 - Screen.height) * 1.5f, 0f), new Func<float, float>(Easing.Quintic.easeOut));
-			UIObjectAnimationExtensions.positionTo((UIObject)mimNo, 1f, new Vector3((float)Screen.width * 0.52f, (float)(0 - Screen.height) * 1.5f, 0f), new Func<float, float>(Easing.Quintic.easeOut));
-			UIObjectAnimationExtensions.positionTo((UIObject)youSure, 1f, new Vector3((float)Screen.width * 0.5f - (float)((UISprite)youSure).width * 0.5f, (float)Screen.height * 0.5f, 0f), new Func<float, float>(Easing.Quintic.easeOut));
+			mimYes.positionTo(1f, new Vector3(Screen.width * 0.37f, -Screen.height * 1.5f, 0f), Easing.Quintic.easeOut);
+			mimNo.positionTo(1f, new Vector3(Screen.width * 0.52f, -Screen.height * 1.5f, 0f), Easing.Quintic.easeOut);
+			youSure.positionTo(1f, new Vector3(Screen.width * 0.5f - youSure.width * 0.5f, Screen.height * 0.5f, 0f), Easing.Quintic.easeOut);
 		}
 	}
 
@@ -374,39 +374,39 @@ public class startMenu : MonoBehaviour
 			GUI.skin = webSkin;
 			if (!menuInMenu)
 			{
-				if (GUI.Button(new Rect((float)Screen.width * 0.5f - (float)((UISprite)playBtn).width * 0.4f, (float)Screen.height * 0.5f - (float)((UISprite)playBtn).height * 0.2f, (float)((UISprite)playBtn).width * 0.8f, (float)((UISprite)playBtn).height * 0.5f), "Play") && !expirationOn)
+				if (GUI.Button(new Rect(Screen.width * 0.5f - playBtn.width * 0.4f, Screen.height * 0.5f - playBtn.height * 0.2f, playBtn.width * 0.8f, playBtn.height * 0.5f), "Play") && !expirationOn)
 				{
-					UIObjectAnimationExtensions.positionTo((UIObject)gameLogo, 0.5f, new Vector3(200f, 1000f, 0f), new Func<float, float>(Easing.Quintic.easeIn));
-					UIObjectAnimationExtensions.positionTo((UIObject)playBtn, 0.5f, new Vector3(130f, -2000f, 0f), new Func<float, float>(Easing.Quintic.easeIn));
-					UIObjectAnimationExtensions.positionTo((UIObject)quitBtn, 0.3f, new Vector3(2000f, -275f, 0f), new Func<float, float>(Easing.Quintic.easeIn));
-					UIObjectAnimationExtensions.positionTo((UIObject)lvlsButton, 0.4f, new Vector3(2000f, -275f, 0f), new Func<float, float>(Easing.Quintic.easeIn));
-					UIObjectAnimationExtensions.positionTo((UIObject)menuButton, 0.5f, new Vector3(2000f, -275f, 0f), new Func<float, float>(Easing.Quintic.easeIn));
+					gameLogo.positionTo(0.5f, new Vector3(200f, 1000f, 0f), Easing.Quintic.easeIn);
+					playBtn.positionTo(0.5f, new Vector3(130f, -2000f, 0f), Easing.Quintic.easeIn);
+					quitBtn.positionTo(0.3f, new Vector3(2000f, -275f, 0f), Easing.Quintic.easeIn);
+					lvlsButton.positionTo(0.4f, new Vector3(2000f, -275f, 0f), Easing.Quintic.easeIn);
+					menuButton.positionTo(0.5f, new Vector3(2000f, -275f, 0f), Easing.Quintic.easeIn);
 					playTrigger = true;
 				}
-				if (GUI.Button(new Rect((float)Screen.width * 0.48f, (float)Screen.height - (float)((UISprite)lvlsButton).height * 0.5f, (float)((UISprite)lvlsButton).width * 0.6f, (float)((UISprite)lvlsButton).height * 0.45f), "Levels") && !expirationOn)
+				if (GUI.Button(new Rect(Screen.width * 0.48f, Screen.height - lvlsButton.height * 0.5f, lvlsButton.width * 0.6f, lvlsButton.height * 0.45f), "Levels") && !expirationOn)
 				{
-					UIObjectAnimationExtensions.positionTo((UIObject)gameLogo, 0.5f, new Vector3(200f, 1000f, 0f), new Func<float, float>(Easing.Quintic.easeIn));
-					UIObjectAnimationExtensions.positionTo((UIObject)playBtn, 0.5f, new Vector3(130f, -2000f, 0f), new Func<float, float>(Easing.Quintic.easeIn));
-					UIObjectAnimationExtensions.positionTo((UIObject)quitBtn, 0.3f, new Vector3(-2000f, -275f, 0f), new Func<float, float>(Easing.Quintic.easeIn));
-					UIObjectAnimationExtensions.positionTo((UIObject)lvlsButton, 0.4f, new Vector3(-2000f, -275f, 0f), new Func<float, float>(Easing.Quintic.easeIn));
-					UIObjectAnimationExtensions.positionTo((UIObject)menuButton, 0.5f, new Vector3(-2000f, -275f, 0f), new Func<float, float>(Easing.Quintic.easeIn));
+					gameLogo.positionTo(0.5f, new Vector3(200f, 1000f, 0f), Easing.Quintic.easeIn);
+					playBtn.positionTo(0.5f, new Vector3(130f, -2000f, 0f), Easing.Quintic.easeIn);
+					quitBtn.positionTo(0.3f, new Vector3(-2000f, -275f, 0f), Easing.Quintic.easeIn);
+					lvlsButton.positionTo(0.4f, new Vector3(-2000f, -275f, 0f), Easing.Quintic.easeIn);
+					menuButton.positionTo(0.5f, new Vector3(-2000f, -275f, 0f), Easing.Quintic.easeIn);
 					levelsTrigger = true;
 				}
-				if (GUI.Button(new Rect(((UISprite)quitBtn).width * 0.25f, (float)Screen.height - ((UISprite)quitBtn).height * 0.75f, ((UISprite)quitBtn).width * 0.6f, ((UISprite)quitBtn).height * 0.75f), "Quit?"))
+				if (GUI.Button(new Rect(quitBtn.width * 0.25f, Screen.height - quitBtn.height * 0.75f, quitBtn.width * 0.6f, quitBtn.height * 0.75f), "Quit?"))
 				{
 					Application.Quit();
 				}
-				if (GUI.Button(new Rect((float)Screen.width - ((UISprite)menuButton).width * 0.9f, (float)Screen.height - ((UISprite)menuButton).height * 0.75f, ((UISprite)menuButton).width * 0.8f, ((UISprite)menuButton).height * 0.75f), "Menu") && !menuInMenu)
+				if (GUI.Button(new Rect(Screen.width - menuButton.width * 0.9f, Screen.height - menuButton.height * 0.75f, menuButton.width * 0.8f, menuButton.height * 0.75f), "Menu") && !menuInMenu)
 				{
 					menuInMenu = true;
-					UIObjectAnimationExtensions.positionTo((UIObject)gameLogo, 0.5f, new Vector3((float)Screen.width * 0.45f - (float)((UISprite)gameLogo).width * 0.5f, 1000f, 0f), new Func<float, float>(Easing.Quintic.easeIn));
-					UIObjectAnimationExtensions.positionTo((UIObject)playBtn, 0.5f, new Vector3(130f, -2000f, 0f), new Func<float, float>(Easing.Quintic.easeIn));
-					UIObjectAnimationExtensions.positionTo((UIObject)quitBtn, 0.3f, new Vector3(2000f, -275f, 0f), new Func<float, float>(Easing.Quintic.easeIn));
-					UIObjectAnimationExtensions.positionTo((UIObject)lvlsButton, 0.4f, new Vector3(2000f, -275f, 0f), new Func<float, float>(Easing.Quintic.easeIn));
-					UIObjectAnimationExtensions.positionTo((UIObject)menuButton, 0.5f, new Vector3(2000f, -275f, 0f), new Func<float, float>(Easing.Quintic.easeIn));
-					UIObjectAnimationExtensions.positionTo((UIObject)mimReturn, 2f, new Vector3((float)Screen.width * 0.05f, -((float)Screen.height - ((UISprite)mimReturn).height), 0f), new Func<float, float>(Easing.Quintic.easeOut));
-					UIObjectAnimationExtensions.positionTo((UIObject)mimClearD, 2f, new Vector3((float)Screen.width * 0.5f - (float)((UISprite)mimClearD).width * 0.5f, -((float)Screen.height - ((UISprite)mimClearD).height * 1.25f), 0f), new Func<float, float>(Easing.Quintic.easeOut));
-					UIObjectAnimationExtensions.positionTo((UIObject)mimCredits, 1.8f, new Vector3((float)Screen.width * 0.9f - (float)((UISprite)mimCredits).width, -((float)Screen.height - ((UISprite)mimCredits).height * 0.9f), 0f), new Func<float, float>(Easing.Quintic.easeOut));
+					gameLogo.positionTo(0.5f, new Vector3(Screen.width * 0.45f - gameLogo.width * 0.5f, 1000f, 0f), Easing.Quintic.easeIn);
+					playBtn.positionTo(0.5f, new Vector3(130f, -2000f, 0f), Easing.Quintic.easeIn);
+					quitBtn.positionTo(0.3f, new Vector3(2000f, -275f, 0f), Easing.Quintic.easeIn);
+					lvlsButton.positionTo(0.4f, new Vector3(2000f, -275f, 0f), Easing.Quintic.easeIn);
+					menuButton.positionTo(0.5f, new Vector3(2000f, -275f, 0f), Easing.Quintic.easeIn);
+					mimReturn.positionTo(2f, new Vector3(Screen.width * 0.05f, -(Screen.height - mimReturn.height), 0f), Easing.Quintic.easeOut);
+					mimClearD.positionTo(2f, new Vector3(Screen.width * 0.5f - mimClearD.width * 0.5f, -(Screen.height - mimClearD.height * 1.25f), 0f), Easing.Quintic.easeOut);
+					mimCredits.positionTo(1.8f, new Vector3(Screen.width * 0.9f - mimCredits.width, -(Screen.height - mimCredits.height * 0.9f), 0f), Easing.Quintic.easeOut);
 					// Unlike the UIToolkit menu button, this path also darkens the background with
 					// the fader.
 					fadefx("fadein");
@@ -414,40 +414,40 @@ public class startMenu : MonoBehaviour
 			}
 			if (menuInMenu)
 			{
-				if (GUI.Button(new Rect((float)Screen.width * 0.5f - (float)((UISprite)mimClearD).width * 0.5f, (float)Screen.height - ((UISprite)mimClearD).height * 1.05f, ((UISprite)mimClearD).width, ((UISprite)mimClearD).height * 0.6f), "Clear Data") && !onClearData)
+				if (GUI.Button(new Rect(Screen.width * 0.5f - mimClearD.width * 0.5f, Screen.height - mimClearD.height * 1.05f, mimClearD.width, mimClearD.height * 0.6f), "Clear Data") && !onClearData)
 				{
 					menuGUINote = false;
 					creditsTimer = 0f;
 					creditsTrigger = false;
 					onClearData = true;
-					UIObjectAnimationExtensions.positionTo((UIObject)mimYes, 1f, new Vector3((float)Screen.width * 0.37f, -((float)Screen.height * 0.7f - ((UISprite)mimYes).height), 0f), new Func<float, float>(Easing.Quintic.easeOut));
-					UIObjectAnimationExtensions.positionTo((UIObject)mimNo, 1f, new Vector3((float)Screen.width * 0.52f, -((float)Screen.height * 0.7f - ((UISprite)mimYes).height), 0f), new Func<float, float>(Easing.Quintic.easeOut));
-					UIObjectAnimationExtensions.positionTo((UIObject)youSure, 0.5f, new Vector3((float)Screen.width * 0.5f - (float)((UISprite)youSure).width * 0.5f, -((float)Screen.height * 0.5f - (float)((UISprite)youSure).height * 0.5f), 0f), new Func<float, float>(Easing.Quintic.easeOut));
+					mimYes.positionTo(1f, new Vector3(Screen.width * 0.37f, -(Screen.height * 0.7f - mimYes.height), 0f), Easing.Quintic.easeOut);
+					mimNo.positionTo(1f, new Vector3(Screen.width * 0.52f, -(Screen.height * 0.7f - mimYes.height), 0f), Easing.Quintic.easeOut);
+					youSure.positionTo(0.5f, new Vector3(Screen.width * 0.5f - youSure.width * 0.5f, -(Screen.height * 0.5f - youSure.height * 0.5f), 0f), Easing.Quintic.easeOut);
 				}
 				if (onClearData)
 				{
 					// The GUI rectangle is built from the same screen fractions as the Yes
 					// sprite's animation target, so the clickable area sits over the sprite.
-					if (GUI.Button(new Rect((float)Screen.width * 0.37f, (float)Screen.height * 0.72f - ((UISprite)mimYes).height, ((UISprite)mimYes).width, ((UISprite)mimYes).height * 0.8f), "yes") && onClearData)
+					if (GUI.Button(new Rect(Screen.width * 0.37f, Screen.height * 0.72f - mimYes.height, mimYes.width, mimYes.height * 0.8f), "yes") && onClearData)
 					{
 						clearData = true;
 						PlayerPrefs.DeleteAll();
-						UIObjectAnimationExtensions.positionTo((UIObject)mimYes, 1f, new Vector3((float)Screen.width * 0.37f, (float)(0 - Screen.height) * 1.5f, 0f), new Func<float, float>(Easing.Quintic.easeOut));
-						UIObjectAnimationExtensions.positionTo((UIObject)mimNo, 1f, new Vector3((float)Screen.width * 0.52f, (float)(0 - Screen.height) * 1.5f, 0f), new Func<float, float>(Easing.Quintic.easeOut));
-						UIObjectAnimationExtensions.positionTo((UIObject)youSure, 1f, new Vector3((float)Screen.width * 0.5f - (float)((UISprite)youSure).width * 0.5f, (float)Screen.height * 0.5f, 0f), new Func<float, float>(Easing.Quintic.easeOut));
+						mimYes.positionTo(1f, new Vector3(Screen.width * 0.37f, -Screen.height * 1.5f, 0f), Easing.Quintic.easeOut);
+						mimNo.positionTo(1f, new Vector3(Screen.width * 0.52f, -Screen.height * 1.5f, 0f), Easing.Quintic.easeOut);
+						youSure.positionTo(1f, new Vector3(Screen.width * 0.5f - youSure.width * 0.5f, Screen.height * 0.5f, 0f), Easing.Quintic.easeOut);
 						onClearData = false;
 					}
-					if (GUI.Button(new Rect((float)Screen.width * 0.52f, (float)Screen.height * 0.72f - ((UISprite)mimNo).height, ((UISprite)mimNo).width, ((UISprite)mimNo).height * 0.8f), "no") && onClearData)
+					if (GUI.Button(new Rect(Screen.width * 0.52f, Screen.height * 0.72f - mimNo.height, mimNo.width, mimNo.height * 0.8f), "no") && onClearData)
 					{
 						onClearData = false;
-						UIObjectAnimationExtensions.positionTo((UIObject)mimYes, 1f, new Vector3((float)Screen.width * 0.37f, (float)(0 - Screen.height) * 1.5f, 0f), new Func<float, float>(Easing.Quintic.easeOut));
-						UIObjectAnimationExtensions.positionTo((UIObject)mimNo, 1f, new Vector3((float)Screen.width * 0.52f, (float)(0 - Screen.height) * 1.5f, 0f), new Func<float, float>(Easing.Quintic.easeOut));
-						UIObjectAnimationExtensions.positionTo((UIObject)youSure, 1f, new Vector3((float)Screen.width * 0.5f - (float)((UISprite)youSure).width * 0.5f, (float)Screen.height * 0.5f, 0f), new Func<float, float>(Easing.Quintic.easeOut));
+						mimYes.positionTo(1f, new Vector3(Screen.width * 0.37f, -Screen.height * 1.5f, 0f), Easing.Quintic.easeOut);
+						mimNo.positionTo(1f, new Vector3(Screen.width * 0.52f, -Screen.height * 1.5f, 0f), Easing.Quintic.easeOut);
+						youSure.positionTo(1f, new Vector3(Screen.width * 0.5f - youSure.width * 0.5f, Screen.height * 0.5f, 0f), Easing.Quintic.easeOut);
 					}
 				}
 				// Same guard and reset as mimReturnHandler, kept in step with it so both input
 				// paths leave identical state.
-				if (GUI.Button(new Rect(((UISprite)mimReturn).width * 0.5f, (float)Screen.height - ((UISprite)mimReturn).height * 0.77f, ((UISprite)mimReturn).width * 0.55f, ((UISprite)mimReturn).height * 0.7f), "Return") && !onClearData)
+				if (GUI.Button(new Rect(mimReturn.width * 0.5f, Screen.height - mimReturn.height * 0.77f, mimReturn.width * 0.55f, mimReturn.height * 0.7f), "Return") && !onClearData)
 				{
 					menuInMenu = false;
 					menuGUINote = false;
@@ -455,18 +455,18 @@ public class startMenu : MonoBehaviour
 					creditsTrigger = false;
 					clearData = false;
 					clearDataTimer = 0f;
-					UIObjectAnimationExtensions.positionTo((UIObject)mImMenu, 0.5f, new Vector3(200f, 1000f, 0f), new Func<float, float>(Easing.Quintic.easeIn));
-					UIObjectAnimationExtensions.positionTo((UIObject)mimReturn, 0.3f, new Vector3(200f, -1000f, 0f), new Func<float, float>(Easing.Quintic.easeIn));
-					UIObjectAnimationExtensions.positionTo((UIObject)mimClearD, 0.4f, new Vector3(200f, -1000f, 0f), new Func<float, float>(Easing.Quintic.easeIn));
-					UIObjectAnimationExtensions.positionTo((UIObject)mimCredits, 0.5f, new Vector3(200f, -1000f, 0f), new Func<float, float>(Easing.Quintic.easeIn));
-					UIObjectAnimationExtensions.positionTo((UIObject)playBtn, 2.1f, new Vector3((float)Screen.width * 0.5f - (float)((UISprite)playBtn).width * 0.5f, (float)(0 - Screen.height) * 0.5f + ((UISprite)playBtn).height * 0.5f, 0f), new Func<float, float>(Easing.Quintic.easeOut));
-					UIObjectAnimationExtensions.positionTo((UIObject)quitBtn, 2f, new Vector3(0f, -((float)Screen.height - ((UISprite)quitBtn).height), 0f), new Func<float, float>(Easing.Quintic.easeOut));
-					UIObjectAnimationExtensions.positionTo((UIObject)lvlsButton, 2f, new Vector3((float)Screen.width * 0.45f, -((float)Screen.height - ((UISprite)lvlsButton).height * 0.85f), 0f), new Func<float, float>(Easing.Quintic.easeOut));
-					UIObjectAnimationExtensions.positionTo((UIObject)menuButton, 2f, new Vector3((float)Screen.width - ((UISprite)menuButton).width, -((float)Screen.height - ((UISprite)menuButton).height), 0f), new Func<float, float>(Easing.Quintic.easeOut));
-					UIObjectAnimationExtensions.positionTo((UIObject)gameLogo, 1.5f, new Vector3((float)Screen.width * 0.5f - (float)((UISprite)gameLogo).width * 0.5f, (float)(0 - Screen.height) * 0.01f, 0f), new Func<float, float>(Easing.Quintic.easeOut));
+					mImMenu.positionTo(0.5f, new Vector3(200f, 1000f, 0f), Easing.Quintic.easeIn);
+					mimReturn.positionTo(0.3f, new Vector3(200f, -1000f, 0f), Easing.Quintic.easeIn);
+					mimClearD.positionTo(0.4f, new Vector3(200f, -1000f, 0f), Easing.Quintic.easeIn);
+					mimCredits.positionTo(0.5f, new Vector3(200f, -1000f, 0f), Easing.Quintic.easeIn);
+					playBtn.positionTo(2.1f, new Vector3(Screen.width * 0.5f - playBtn.width * 0.5f, -Screen.height * 0.5f + playBtn.height * 0.5f, 0f), Easing.Quintic.easeOut);
+					quitBtn.positionTo(2f, new Vector3(0f, -(Screen.height - quitBtn.height), 0f), Easing.Quintic.easeOut);
+					lvlsButton.positionTo(2f, new Vector3(Screen.width * 0.45f, -(Screen.height - lvlsButton.height * 0.85f), 0f), Easing.Quintic.easeOut);
+					menuButton.positionTo(2f, new Vector3(Screen.width - menuButton.width, -(Screen.height - menuButton.height), 0f), Easing.Quintic.easeOut);
+					gameLogo.positionTo(1.5f, new Vector3(Screen.width * 0.5f - gameLogo.width * 0.5f, -Screen.height * 0.01f, 0f), Easing.Quintic.easeOut);
 					fadefx("fadeout");
 				}
-				if (GUI.Button(new Rect((float)Screen.width - ((UISprite)mimCredits).width * 1.42f, (float)Screen.height - ((UISprite)mimCredits).height * 0.75f, ((UISprite)mimCredits).width * 0.8f, ((UISprite)mimCredits).height * 0.75f), "Credits") && !onClearData && !menuGUINote)
+				if (GUI.Button(new Rect(Screen.width - mimCredits.width * 1.42f, Screen.height - mimCredits.height * 0.75f, mimCredits.width * 0.8f, mimCredits.height * 0.75f), "Credits") && !onClearData && !menuGUINote)
 				{
 					menuGUINote = true;
 					creditsTimer = 0f;
@@ -477,7 +477,7 @@ public class startMenu : MonoBehaviour
 		// The notice image is drawn only on the main screen, never over the sub-menu.
 		if (expirationOn && !menuInMenu)
 		{
-			GUI.Label(new Rect(10f, (float)Screen.height * 0.35f - (float)((Texture)betaV01).height * 0.5f, 500f, 100f), betaV01);
+			GUI.Label(new Rect(10f, Screen.height * 0.35f - betaV01.height * 0.5f, 500f, 100f), betaV01);
 		}
 		// OnGUI can run several times per frame, once for each GUI event. The 0.05 step therefore
 		// counts GUI calls, not time. Below 20 (400 calls) the first card shows, between 20 and 60
@@ -499,11 +499,11 @@ public class startMenu : MonoBehaviour
 				linkSkin.label.normal.background = credits03;
 				// The link hit areas are placed relative to credits03's size, so they line up only
 				// with that card.
-				if (GUI.Button(new Rect((float)Screen.width * 0.5f + (float)((Texture)credits03).width * 0.42f, (float)Screen.height * 0.5f - (float)((Texture)credits03).height * 0.12f, 50f, 50f), string.Empty))
+				if (GUI.Button(new Rect(Screen.width * 0.5f + credits03.width * 0.42f, Screen.height * 0.5f - credits03.height * 0.12f, 50f, 50f), string.Empty))
 				{
 					Application.OpenURL("http://www.fasticon.com/");
 				}
-				if (GUI.Button(new Rect((float)Screen.width * 0.5f + (float)((Texture)credits03).width * 0.5f, (float)Screen.height * 0.5f + (float)((Texture)credits03).height * 0.16f, 50f, 50f), string.Empty))
+				if (GUI.Button(new Rect(Screen.width * 0.5f + credits03.width * 0.5f, Screen.height * 0.5f + credits03.height * 0.16f, 50f, 50f), string.Empty))
 				{
 					Application.OpenURL("http://www.music-credits.example/");
 				}
@@ -519,7 +519,7 @@ public class startMenu : MonoBehaviour
 		{
 			// The empty label draws the card through linkSkin's background, which was set to the
 			// current credits texture above.
-			GUI.Label(new Rect((float)Screen.width * 0.5f - (float)gameCredits.width * 0.5f, (float)Screen.height * 0.5f - (float)gameCredits.height * 0.5f, gameCredits.width, gameCredits.height), string.Empty);
+			GUI.Label(new Rect(Screen.width * 0.5f - gameCredits.width * 0.5f, Screen.height * 0.5f - gameCredits.height * 0.5f, gameCredits.width, gameCredits.height), string.Empty);
 		}
 		// Shares the OnGUI call rate with the credits timer. The notice appears after 21 calls and
 		// is dismissed after 200.
@@ -528,7 +528,7 @@ public class startMenu : MonoBehaviour
 			clearDataTimer += 0.1f;
 			if (clearDataTimer > 2f && clearDataTimer < 20f)
 			{
-				GUI.Label(new Rect((float)Screen.width * 0.5f - (float)dataNotif.width * 0.5f, (float)Screen.height * 0.5f, dataNotif.width, dataNotif.height), dataNotif);
+				GUI.Label(new Rect(Screen.width * 0.5f - dataNotif.width * 0.5f, Screen.height * 0.5f, dataNotif.width, dataNotif.height), dataNotif);
 				// Reseeds the defaults on every call in this window. Because of the HasKey guards,
 				// repeated calls leave the same keys and values.
 				AddStartData();
