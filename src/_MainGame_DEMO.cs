@@ -798,7 +798,7 @@ public class _MainGame_DEMO : MonoBehaviour
 		                // The name has the form "block_index_col_row", and Update and
 		                // collectInfektable read the index back from field 1, so keep this layout
 		                // if the name changes.
-		                currentBlock.name=Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition("block_",amount),"_"),col),"_"),row);
+		                currentBlock.name="block_" + amount + "_" + col + "_" + row;
 		                BoxCollider boxCollider=(BoxCollider)  currentBlock.GetComponent(typeof(BoxCollider));
 		                boxCollider.size=new Vector3(blockSize,blockSize,1);
 		                currentBlock.transform.parent=transform;
@@ -1056,13 +1056,13 @@ public class _MainGame_DEMO : MonoBehaviour
 	/// </summary>
 	public virtual void HeadStarsHandler(int lvlToUse)
 	{
-		print(Boo.Lang.Runtime.RuntimeServices.op_Addition("level to use: ",lvlToUse));
+		print("level to use: " + lvlToUse);
 		// At or below level 200 the stars come from the saved record; above that they come from
 		// the live values.
 		if (PlayerPrefs.GetInt("level")<=200)
 		{
-		        levelStats=PlayerPrefs.GetString(Boo.Lang.Runtime.RuntimeServices.op_Addition("level_",lvlToUse));
-		        print(Boo.Lang.Runtime.RuntimeServices.op_Addition("levelStats ",levelStats));
+		        levelStats=PlayerPrefs.GetString("level_" + lvlToUse);
+		        print("levelStats " + levelStats);
 		        lvlStatSplit=levelStats.Split(' ');
 		        bites=  UnityScript.Lang.UnityBuiltins.parseInt(lvlStatSplit[1]);
 		        points=  UnityScript.Lang.UnityBuiltins.parseInt(lvlStatSplit[2]);
@@ -1132,7 +1132,7 @@ public class _MainGame_DEMO : MonoBehaviour
 		        gameOver=true;
 		        gameWon=true;
 		        checkScores=true;
-		        print(Boo.Lang.Runtime.RuntimeServices.op_Addition("ppLevel ",ppLevel));
+		        print("ppLevel " + ppLevel);
 		        playedLevel=ppLevel;
 		        // Advances through the demo level sequence, skipping numbers; level 81 wraps back
 		        // to 1. SaveLevel later stores the record under playedLevel, the level before the
@@ -1780,9 +1780,9 @@ public class _MainGame_DEMO : MonoBehaviour
 		        thisLvlPoints=totalScore;
 		        thisLvlBites=bitesAmount;
 		        thisLvlTime=gameTimer;
-		        if (PlayerPrefs.GetInt("level")<=200&&PlayerPrefs.HasKey(Boo.Lang.Runtime.RuntimeServices.op_Addition("level_",playedLevel)))
+		        if (PlayerPrefs.GetInt("level")<=200&&PlayerPrefs.HasKey("level_" + playedLevel))
 		        {
-		                lvlStat=PlayerPrefs.GetString(Boo.Lang.Runtime.RuntimeServices.op_Addition("level_",playedLevel));
+		                lvlStat=PlayerPrefs.GetString("level_" + playedLevel);
 		                lvlStatSplit=lvlStat.Split(' ');
 		                bites=  UnityScript.Lang.UnityBuiltins.parseInt(lvlStatSplit[1]);
 		                points=  UnityScript.Lang.UnityBuiltins.parseInt(lvlStatSplit[2]);
@@ -1793,13 +1793,13 @@ public class _MainGame_DEMO : MonoBehaviour
 		                if (bites>bitesAmount)bitesAmount=bites;
 		                if (points>totalScore)totalScore=points;
 		                if (gTime<gameTimer&&gTime!=0)gameTimer=gTime;
-		                PlayerPrefs.SetString(Boo.Lang.Runtime.RuntimeServices.op_Addition("level_",playedLevel),Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(playedLevel," "),bitesAmount)," "),totalScore)," "),gameTimer));
+		                PlayerPrefs.SetString("level_" + playedLevel,playedLevel + " " + bitesAmount + " " + totalScore + " " + gameTimer);
 		                HeadStarsHandler(playedLevel);
 		        }
 		        PlayerPrefs.SetInt("level",level);
 		        // Seeds the next level's record with empty stats: 0 bites, 0 points and time 999,
 		        // so any real time beats it.
-		        if (!PlayerPrefs.HasKey(Boo.Lang.Runtime.RuntimeServices.op_Addition("level_",level)))PlayerPrefs.SetString(Boo.Lang.Runtime.RuntimeServices.op_Addition("level_",level),Boo.Lang.Runtime.RuntimeServices.op_Addition(level," 0 0 999"));
+		        if (!PlayerPrefs.HasKey("level_" + level))PlayerPrefs.SetString("level_" + level,level + " 0 0 999");
 		        checkScores=false;
 		}
 	}

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Boo.Lang.Runtime;
 using UnityEngine;
 using UnityScript.Lang;
 
@@ -332,9 +331,9 @@ public class i : MonoBehaviour
 			thisLvlPoints = totalScore;
 			thisLvlBites = bitesAmount;
 			thisLvlTime = gameTimer;
-			if (PlayerPrefs.GetInt("level") <= 200 && PlayerPrefs.HasKey(RuntimeServices.op_Addition("level_", level - 1)))
+			if (PlayerPrefs.GetInt("level") <= 200 && PlayerPrefs.HasKey("level_" + (level - 1)))
 			{
-				lvlStat = PlayerPrefs.GetString(RuntimeServices.op_Addition("level_", level - 1));
+				lvlStat = PlayerPrefs.GetString("level_" + (level - 1));
 				lvlStatSplit = lvlStat.Split(' ');
 				bites = UnityBuiltins.parseInt(lvlStatSplit[1]);
 				points = UnityBuiltins.parseInt(lvlStatSplit[2]);
@@ -354,14 +353,14 @@ public class i : MonoBehaviour
 				{
 					gameTimer = gTime;
 				}
-				PlayerPrefs.SetString(RuntimeServices.op_Addition("level_", level - 1), RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(level - 1, " "), bitesAmount), " "), totalScore), " "), gameTimer));
+				PlayerPrefs.SetString("level_" + (level - 1), level - 1 + " " + bitesAmount + " " + totalScore + " " + gameTimer);
 			}
 			PlayerPrefs.SetInt("level", level);
-			if (!PlayerPrefs.HasKey(RuntimeServices.op_Addition("level_", level)))
+			if (!PlayerPrefs.HasKey("level_" + level))
 			{
 				// A new level is seeded with 0 bites, 0 points and time 999, so it earns no stars
 				// until played.
-				PlayerPrefs.SetString(RuntimeServices.op_Addition("level_", level), RuntimeServices.op_Addition(level, " 0 0 999"));
+				PlayerPrefs.SetString("level_" + level, level + " 0 0 999");
 			}
 			HeadStarsHandler(level - 1);
 			checkScores = false;
@@ -613,7 +612,7 @@ public class i : MonoBehaviour
 				}
 			}
 			guiSkin.label.normal.textColor = Color.yellow;
-			GUI.Label(new Rect(Screen.width * 0.815f, Screen.height * 0.08f, 300, 150), RuntimeServices.op_Addition(string.Empty, bitesAmount));
+			GUI.Label(new Rect(Screen.width * 0.815f, Screen.height * 0.08f, 300, 150), "" + bitesAmount);
 			guiSkin.label.normal.textColor = new Vector4(0, 0.9f, 0, 1);
 		}
 		// displayTimer counts GUI calls, so the web buttons appear after about 200 of them.
@@ -623,12 +622,12 @@ public class i : MonoBehaviour
 			if (displayTimer > 20)
 			{
 				GUI.skin = guiSkin;
-				GUI.Label(new Rect(Screen.width * 0.475f, Screen.height * 0.65f, 300, 150), RuntimeServices.op_Addition(string.Empty, thisLvlPoints));
-				GUI.Label(new Rect(Screen.width * 0.475f, Screen.height * 0.745f, 300, 150), RuntimeServices.op_Addition(string.Empty, thisLvlBites));
-				GUI.Label(new Rect(Screen.width * 0.475f, Screen.height * 0.8437f, 300, 150), RuntimeServices.op_Addition(string.Empty, thisLvlTime));
-				GUI.Label(new Rect(Screen.width * 0.6937f, Screen.height * 0.65f, 300, 150), RuntimeServices.op_Addition(string.Empty, totalScore));
-				GUI.Label(new Rect(Screen.width * 0.6937f, Screen.height * 0.745f, 300, 150), RuntimeServices.op_Addition(string.Empty, bitesAmount));
-				GUI.Label(new Rect(Screen.width * 0.6937f, Screen.height * 0.8437f, 300, 150), RuntimeServices.op_Addition(string.Empty, gameTimer));
+				GUI.Label(new Rect(Screen.width * 0.475f, Screen.height * 0.65f, 300, 150), "" + thisLvlPoints);
+				GUI.Label(new Rect(Screen.width * 0.475f, Screen.height * 0.745f, 300, 150), "" + thisLvlBites);
+				GUI.Label(new Rect(Screen.width * 0.475f, Screen.height * 0.8437f, 300, 150), "" + thisLvlTime);
+				GUI.Label(new Rect(Screen.width * 0.6937f, Screen.height * 0.65f, 300, 150), "" + totalScore);
+				GUI.Label(new Rect(Screen.width * 0.6937f, Screen.height * 0.745f, 300, 150), "" + bitesAmount);
+				GUI.Label(new Rect(Screen.width * 0.6937f, Screen.height * 0.8437f, 300, 150), "" + gameTimer);
 				if (onWebPlayer)
 				{
 					GUI.skin = webSkin;
@@ -808,7 +807,7 @@ public class i : MonoBehaviour
 				// The name is "block_<index>_<col>_<row>". Update and collectInfektable read field
 				// 1 back as the board index, so this format must not change. Because x < x_size
 				// and y < y_size, col and row are just x and y.
-				block.name = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("block_", amount), "_"), col), "_"), row);
+				block.name = "block_" + amount + "_" + col + "_" + row;
 				BoxCollider boxcol = (BoxCollider) block.GetComponent(typeof(BoxCollider));
 				boxcol.size = new Vector3(blockSize, blockSize, 1);
 				block.transform.parent = xform;
@@ -1081,7 +1080,7 @@ public class i : MonoBehaviour
 		// Above level 200 the live values are used instead of the saved record.
 		if (PlayerPrefs.GetInt("level") <= 200)
 		{
-			levelStats = PlayerPrefs.GetString(RuntimeServices.op_Addition("level_", lvlToUse));
+			levelStats = PlayerPrefs.GetString("level_" + lvlToUse);
 			lvlStatSplit = levelStats.Split(' ');
 			bites = UnityBuiltins.parseInt(lvlStatSplit[1]);
 			points = UnityBuiltins.parseInt(lvlStatSplit[2]);

@@ -1,5 +1,4 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
 using UnityScript.Lang;
 
@@ -199,7 +198,7 @@ public class script_loadingScene : MonoBehaviour
             GUILayout.BeginHorizontal();
             GUILayout.Space(Screen.width * 0.5f);
             // Adding to an empty string turns the number into label text.
-            GUILayout.Label(RuntimeServices.op_Addition(string.Empty, levelNumber));
+            GUILayout.Label("" + levelNumber);
             GUILayout.EndHorizontal();
             GUILayout.Space(spaceInLabels * buttonScale);
             GUILayout.BeginHorizontal();

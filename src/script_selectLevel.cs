@@ -1,5 +1,4 @@
 using UnityEngine;
-using Boo.Lang.Runtime;
 using UnityScript.Lang;
 
 /// <summary>
@@ -241,9 +240,9 @@ public class script_selectLevel : MonoBehaviour
 						levelNumber++;
 						// Level 1 is always playable, read as an empty record until one is saved;
 						// other levels unlock only once a "level_N" key is saved.
-						if (PlayerPrefs.HasKey(RuntimeServices.op_Addition("level_", levelNumber)) || levelNumber == 1)
+						if (PlayerPrefs.HasKey("level_" + levelNumber) || levelNumber == 1)
 						{
-							this.lvlStat = PlayerPrefs.GetString(RuntimeServices.op_Addition("level_", levelNumber), RuntimeServices.op_Addition(levelNumber, " 0 0 999"));
+							this.lvlStat = PlayerPrefs.GetString("level_" + levelNumber, levelNumber + " 0 0 999");
 							// Saved value is four space-separated integers: level, bites, points,
 							// time.
 							string[] statParts = this.lvlStat.Split(new char[]{" "[0]});
@@ -256,7 +255,7 @@ public class script_selectLevel : MonoBehaviour
 							this.CheckButtonStat(statLevel, bites, points, time);
 							if (GUILayout.Button(levelNumber.ToString(), new GUILayoutOption[]{GUILayout.Width(this.buttonWidth * this.buttonScale), GUILayout.Height(this.buttonHeight * this.buttonScale)}))
 							{
-								MonoBehaviour.print(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("stats: ", levelNumber), " bites: "), bites), " points: "), points), " time: "), time));
+								MonoBehaviour.print("stats: " + levelNumber + " bites: " + bites + " points: " + points + " time: " + time);
 								this.CheckLvl(levelNumber);
 							}
 						}

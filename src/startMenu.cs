@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using Boo.Lang;
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 [Serializable]
@@ -63,7 +62,7 @@ public class startMenu : MonoBehaviour
 		// keeps whatever AddStartData wrote.
 		for (int i = 1; i <= 200; i++)
 		{
-			if (PlayerPrefs.HasKey(RuntimeServices.op_Addition("level_", i)))
+			if (PlayerPrefs.HasKey("level_" + i))
 			{
 				PlayerPrefs.SetInt("level", i);
 			}
@@ -546,7 +545,7 @@ public class startMenu : MonoBehaviour
 	{
 		// The flag is keyed by the character name, not by the level. Two levels passing the same
 		// name share one flag.
-		if (!PlayerPrefs.HasKey(RuntimeServices.op_Addition("level_", lvl)))
+		if (!PlayerPrefs.HasKey("level_" + lvl))
 		{
 			PlayerPrefs.SetString(character, "on");
 		}
@@ -555,9 +554,9 @@ public class startMenu : MonoBehaviour
 	public virtual void IconBlocksHandler(int lvl)
 	{
 		// The flag key embeds the level number, e.g. level 35 gives "moreBlocks_35".
-		if (!PlayerPrefs.HasKey(RuntimeServices.op_Addition("level_", lvl)))
+		if (!PlayerPrefs.HasKey("level_" + lvl))
 		{
-			PlayerPrefs.SetString(RuntimeServices.op_Addition("moreBlocks_", lvl), "on");
+			PlayerPrefs.SetString("moreBlocks_" + lvl, "on");
 		}
 	}
 
