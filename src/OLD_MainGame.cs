@@ -66,7 +66,7 @@ public class OLD_MainGame : MonoBehaviour
 		switch (effect)
 		{
 			case "fadein":
-				iTween.FadeTo(fader, ((System.Collections.Hashtable)(new Boo.Lang.Hash {
+				iTween.FadeTo(fader, new Boo.Lang.Hash {
 					{
 						"delay", 0.5f
 					}, {
@@ -80,9 +80,9 @@ public class OLD_MainGame : MonoBehaviour
 					}, {
 						"oncompletetarget", this.gameObject
 					}
-				})));
+				});
 				// Snaps the fader back to x 0 so it can cover the board again.
-				iTween.MoveTo(fader, ((System.Collections.Hashtable)(new Boo.Lang.Hash {
+				iTween.MoveTo(fader, new Boo.Lang.Hash {
 					{
 						"delay", 0
 					}, {
@@ -90,12 +90,12 @@ public class OLD_MainGame : MonoBehaviour
 					}, {
 						"time", 0.1f
 					}
-				})));
+				});
 				break;
 			case "fadeout":
 				// The onComplete name is looked up on this object, so renaming startTimer breaks
 				// the timer start.
-				iTween.FadeTo(fader, ((System.Collections.Hashtable)(new Boo.Lang.Hash {
+				iTween.FadeTo(fader, new Boo.Lang.Hash {
 					{
 						"delay", 0.1f
 					}, {
@@ -107,10 +107,10 @@ public class OLD_MainGame : MonoBehaviour
 					}, {
 						"oncompletetarget", this.gameObject
 					}
-				})));
+				});
 				// The 1.2 s delay lets the 0.1 s delay plus 1 s fade finish before the fader is
 				// moved to x 1000.
-				iTween.MoveTo(fader, ((System.Collections.Hashtable)(new Boo.Lang.Hash {
+				iTween.MoveTo(fader, new Boo.Lang.Hash {
 					{
 						"delay", 1.2f
 					}, {
@@ -118,7 +118,7 @@ public class OLD_MainGame : MonoBehaviour
 					}, {
 						"time", 0.1f
 					}
-				})));
+				});
 				break;
 		}
 	}
@@ -131,7 +131,7 @@ public class OLD_MainGame : MonoBehaviour
 			// The three pieces have staggered delays of 0.9, 1 and 1.1 s, so they slide in one
 			// after another.
 			case "lost":
-				iTween.MoveTo(youLost, ((System.Collections.Hashtable)(new Boo.Lang.Hash {
+				iTween.MoveTo(youLost, new Boo.Lang.Hash {
 					{
 						"delay", 0.9f
 					}, {
@@ -141,8 +141,8 @@ public class OLD_MainGame : MonoBehaviour
 					}, {
 						"time", 0.85f
 					}
-				})));
-				iTween.MoveTo(revenge, ((System.Collections.Hashtable)(new Boo.Lang.Hash {
+				});
+				iTween.MoveTo(revenge, new Boo.Lang.Hash {
 					{
 						"delay", 1
 					}, {
@@ -152,8 +152,8 @@ public class OLD_MainGame : MonoBehaviour
 					}, {
 						"time", 0.7f
 					}
-				})));
-				iTween.MoveTo(quitRevenge, ((System.Collections.Hashtable)(new Boo.Lang.Hash {
+				});
+				iTween.MoveTo(quitRevenge, new Boo.Lang.Hash {
 					{
 						"delay", 1.1f
 					}, {
@@ -163,7 +163,7 @@ public class OLD_MainGame : MonoBehaviour
 					}, {
 						"time", 0.7f
 					}
-				})));
+				});
 				break;
 			case "win":
 				break;
@@ -259,15 +259,10 @@ public class OLD_MainGame : MonoBehaviour
 		string bottomBlock = string.Empty;
 		// Index ± 1 is left/right and index ± 20 is up/down on the 20-wide grid.
 		if (col != 0) { leftBlock = (blocks[blockIndex - 1] as GameObject).tag; }
-		;
 		if (col < 19) { rightBlock = (blocks[blockIndex + 1] as GameObject).tag; }
-		;
 		if (row < 9) { bottomBlock = (blocks[blockIndex + 20] as GameObject).tag; }
-		;
 		if (row != 0) { topBlock = (blocks[blockIndex - 20] as GameObject).tag; }
-		;
 		if (bottomBlock == "infekted" || topBlock == "infekted" || leftBlock == "infekted" || rightBlock == "infekted") { infektable = true; }
-		;
 		return infektable;
 	}
 	public virtual IEnumerator collectInfektable(RaycastHit block, int blockIndex)
@@ -366,7 +361,6 @@ public class OLD_MainGame : MonoBehaviour
 	{
 		GameObject block = getBlockAtIndex(blockIndex);
 		if (block.transform.tag == "infekted") { yield break; }
-		;
 		fillsRunning++;
 		string currColor = block.transform.tag;
 		int col = blockIndex % 20;
@@ -407,7 +401,6 @@ public class OLD_MainGame : MonoBehaviour
 	public virtual void infekt(GameObject block, int blockIndex)
 	{
 		if (block.transform.tag == "infekted") { return; }
-		;
 		// z - 1 places the explosion in front of the block.
 		GameObject exInstance = (Object.Instantiate(explosion, block.transform.position + new Vector3(0, 0, -1), Quaternion.AngleAxis(-90, Vector3.right)) as Transform).gameObject;
 		explosionsContainer.Add(exInstance);
